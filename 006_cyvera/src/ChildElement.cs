@@ -1,0 +1,3 @@
+internal abstract partial class ChildElement : IDocumentContext
+{
+}

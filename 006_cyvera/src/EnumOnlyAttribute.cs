@@ -1,0 +1,9 @@
+using System;
+
+[AttributeUsage(AttributeTargets.Enum)]
+internal sealed class EnumOnlyAttribute : Attribute
+{
+    public EnumOnlyAttribute()
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+internal sealed class GroupList
+{
+    private readonly IList<Bucket> items;
+    internal GroupList(List<Bucket> buckets)
+    {
+        // Wraps rather than copies, so later changes to buckets still show.
+        items = buckets.AsReadOnly();
+    }
+    public IList<Bucket> Items()
+    {
+        return items;
+    }
+    public override string ToString()
+    {
+        // Max throws InvalidOperationException when there are no buckets.
+        return string.Format(ResourceStringDecoder.GetString(508157881), (object)this.Items().Count, (object)this.Items().Select(bucket => bucket.Z().Count).Max());
+    }
+}

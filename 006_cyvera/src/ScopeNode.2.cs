@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+
+internal abstract partial class ScopeNode : TreeNode {
+
+	/// <summary>Walk the nodes reached by ymb, starting with this node when it is a leaf</summary>
+	internal IEnumerable<ScopeNode> WalkDescendants(bool includeSelf, ScopeNode boundary) {
+		ScopeNode node;
+		// Text, named and non-parent nodes count as leaves and may start the walk themselves; a
+		// parent always starts at ymb(boundary).
+		if (includeSelf && (this is TextNode || this is NamedNode || !(this is ParentNode))) {
+			node = this;
+		} else {
+			// Each step passes the same boundary to ymb, which limits how far the walk goes.
+			node = ymb(boundary);
+		}
+		for (; node != null; node = node.ymb(boundary)) {
+			yield return node;
+		}
+	}
+
+	/// <summary>Walk the nodes reached by yma, starting with this node when it is a leaf</summary>
+	internal IEnumerable<ScopeNode> WalkExtendedDescendants(bool includeSelf, ScopeNode boundary) {
+		ScopeNode node;
+		// Same leaf rule as WalkDescendants, but stepping with yma.
+		if (includeSelf && (this is TextNode || this is NamedNode || !(this is ParentNode))) {
+			node = this;
+		} else {
+			node = yma(boundary);
+		}
+		for (; node != null; node = node.yma(boundary)) {
+			yield return node;
+		}
+	}
+}

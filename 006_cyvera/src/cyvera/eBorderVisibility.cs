@@ -1,0 +1,9 @@
+namespace cyvera
+{
+public enum eBorderVisibility 
+{ 
+Visible,
+	Hidden,
+	SameAsOriginalHtml
+    }
+}

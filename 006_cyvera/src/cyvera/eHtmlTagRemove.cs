@@ -1,0 +1,9 @@
+namespace cyvera
+{
+public enum eHtmlTagRemove
+{ 
+	No,
+	Yes,
+	YesWithData
+    }
+}

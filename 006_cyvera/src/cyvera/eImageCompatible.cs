@@ -1,0 +1,7 @@
+namespace cyvera
+{
+public enum eImageCompatible
+{ 
+	image_Word,
+	image_WordPad    }
+}

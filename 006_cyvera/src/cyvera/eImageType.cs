@@ -1,0 +1,9 @@
+namespace cyvera
+{
+public enum eImageType
+{
+	Jpeg,
+	Png,
+	Gif,
+	Bmp    }
+}

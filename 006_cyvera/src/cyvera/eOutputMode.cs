@@ -1,0 +1,9 @@
+namespace cyvera
+{
+public enum eOutputMode
+{ 
+	Text,
+	Rtf,
+	Rtf_with_tables
+    }
+}

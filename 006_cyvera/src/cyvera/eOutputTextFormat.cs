@@ -1,0 +1,11 @@
+namespace cyvera
+{
+public enum eOutputTextFormat
+{ 
+	Rtf,
+	TextUnicode,
+    Doc,
+    Html,
+    TextAnsi
+    }
+}

@@ -1,0 +1,12 @@
+namespace cyvera
+{
+public enum ePageAlignment
+{ 
+	AlignLeft,
+	AlignCenter,
+	AlignRight,
+	AlignJustify,
+	AlignTop,
+	AlignBottom
+    }
+}

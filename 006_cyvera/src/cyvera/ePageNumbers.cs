@@ -1,0 +1,8 @@
+namespace cyvera
+{
+public enum ePageNumbers
+{ 
+	PageNumDisable,
+	PageNumFirst,
+	PageNumSecond    }
+}

@@ -1,0 +1,7 @@
+namespace cyvera
+{
+public enum eRtfParts 
+{ 
+	RtfCompletely,
+	RtfBody    }
+}

@@ -1,0 +1,8 @@
+namespace cyvera
+{
+public enum eTraceType
+{ 
+	Standard,
+	Full,
+	Short    }
+}
