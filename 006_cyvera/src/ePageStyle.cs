@@ -62,6 +62,19 @@ public class ePageStyle
             marginValue = -1F;
         }
 
+        internal bool GetAuto()
+        {
+            return IsAuto();
+        }
+
+        /// <summary>
+        /// The margin in points, as the RTF engine reads it.
+        /// </summary>
+        internal float PageMargin
+        {
+            get { return marginValue; }
+        }
+
         internal bool IsAuto()
 		{
 			if (marginValue == -1F)
@@ -95,6 +108,14 @@ public class ePageStyle
         public int GetOrientationNum()
         {
             return pageOrientation;
+        }
+
+        /// <summary>
+        /// The orientation as the RTF engine reads it: 0 default, -1 landscape, 1 portrait.
+        /// </summary>
+        internal global::PageOrientation.ePageOrientation PageOrientation
+        {
+            get { return (global::PageOrientation.ePageOrientation)pageOrientation; }
         }
 
         /// <summary>
@@ -151,6 +172,16 @@ public class ePageStyle
         /// </summary>
         /// <param name="W">Returned value of page width.</param>
         /// <param name="H">Returned value of page height.</param>
+        internal float PageWidth
+        {
+            get { return _valueWidth; }
+        }
+
+        internal float PageHeight
+        {
+            get { return _valueHeigth; }
+        }
+
         public void GetSize(ref float W, ref float H)
         {
             W = _valueWidth;
@@ -405,6 +436,11 @@ public class ePageStyle
         set { ogRoft = value; }
     }
 
+    internal ePageMargin PageMarginRigth
+    {
+        get { return ogRoft; }
+    }
+
     /// <summary>
     /// Get top page margin. 
     /// </summary>
@@ -433,4 +469,12 @@ public class ePageStyle
     }
 
 	#endregion
+}
+
+/// <summary>
+/// Page orientation codes as the RTF engine reads them from ePageStyle.
+/// </summary>
+public class PageOrientation
+{
+    public enum ePageOrientation { DEFAULT = 0, LANDSCAPE = -1, PORTRAET = 1 }
 }

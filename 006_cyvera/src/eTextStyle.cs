@@ -40,6 +40,10 @@ public class eTextStyle
         /// <param name="R">Value of red color.</param>
         /// <param name="G">Value of green color.</param>
         /// <param name="B">Value of blue color.</param>
+        internal int r { get { return rColor; } }
+        internal int g { get { return gColor; } }
+        internal int b { get { return bColor; } }
+
         public void GetRGB(ref int R, ref int G, ref int B)
         {
             R = rColor;
@@ -79,6 +83,11 @@ public class eTextStyle
         public int GetFontNum()
         {
             return _fFace;
+        }
+
+        internal int FontFace
+        {
+            get { return _fFace; }
         }
 
         /// <summary>
@@ -206,6 +215,11 @@ public class eTextStyle
         public int GetAlignmentNum()
         {
             return alignment;
+        }
+
+        internal int TextAlignment
+        {
+            get { return alignment; }
         }
 
         /// <summary>

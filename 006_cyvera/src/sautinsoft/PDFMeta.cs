@@ -55,6 +55,7 @@ namespace sautinsoft
 			PDF.Add(xref.WriteXref (0));
 
 			// trailer
+			trailer.WriteSize (xref);
 			trailer.WriteRoot (xref);
 			// Root must be written before Info; both entries go into the trailer dictionary in
 			// this order.

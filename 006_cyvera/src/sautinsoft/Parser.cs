@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using FontWidth = cyvera.FontWidth;
 
 namespace sautinsoft
 {
@@ -1154,7 +1155,7 @@ namespace sautinsoft
             {
                 if (tbl.view12 == 1)
                 {
-                    tbl.rh = (float)((ReadInt(keyWord, 5)) / 20);
+                    tbl.rh = (int)((ReadInt(keyWord, 5)) / 20);
                 }
                 return eRtfKeyWordType.RtfControlWord;
             }

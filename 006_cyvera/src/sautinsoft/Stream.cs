@@ -37,8 +37,8 @@ namespace sautinsoft
 			len += ">>\r".Length;
 
 			// stream			
-			outBuf.Add("stream\r");
-			len += "stream\r".Length;
+			outBuf.Add("stream\r\n");
+			len += "stream\r\n".Length;
 			
 			// body stream
 			outBuf.Add (contents);

@@ -14,6 +14,16 @@ namespace sautinsoft
 		}
 
 		/// <summary>
+		/// The number of xref entries, the free entry 0 included.
+		/// </summary>
+		public void WriteSize ( XRef xref )
+		{
+			s.Add("/Size ");
+			s.Add((xref.Items.Count + 1).ToString());
+			s.Add("\r");
+		}
+
+		/// <summary>
 		/// Looks up the first Catalog object in the table.
 		/// </summary>
 		public void WriteRoot ( XRef xref )

@@ -10,7 +10,7 @@ namespace sautinsoft
 	{
 		public int ofs;
 
-		private ArrayList Items;
+		public ArrayList Items;
 		private int curNum;
 
 		public XRef ()
@@ -65,7 +65,7 @@ namespace sautinsoft
 			
 			outBuf.Add("\r");
 
-			outBuf.Add("0000000000 65535 f\r");
+			outBuf.Add("0000000000 65535 f\r\n");
 
 			int i, j;
 			
@@ -77,10 +77,9 @@ namespace sautinsoft
 					outBuf.Add("0");
 				}
 				outBuf.Add (ofs.ToString());
-				outBuf.Add(" 00000 n\r");
+				outBuf.Add(" 00000 n\r\n");
+				// len counts the whole object, its "n 0 obj" header included.
 				ofs += ((CustomObject)Items[i]).len;
-				// The 10 extra bytes count the object header that is not in len.
-				ofs += 10;
 			}
 
 			return outBuf;
