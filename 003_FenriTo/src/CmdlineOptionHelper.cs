@@ -436,7 +436,7 @@ namespace FenriTo
         }
         /// <summary>
         /// "auto" gives Color.Empty as its marker. Any other text goes to ColorTranslator.FromHtml,
-        /// which reads HTML forms such as "#FF0000" or known colour names.
+        /// which reads HTML forms such as "#FF0000" or known colour names; a value it can't read gives null.
         /// </summary>
         public System.Drawing.Color? GetOptionFontColorValue(string arg, string optionShort, string optionLong)
         {
@@ -450,7 +450,14 @@ namespace FenriTo
                 return System.Drawing.Color.Empty;
             }
 
-            return System.Drawing.ColorTranslator.FromHtml(strOptExt);
+            try
+            {
+                return System.Drawing.ColorTranslator.FromHtml(strOptExt);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
         /// <summary>
         /// "auto" gives 0, so a size of 0 means auto. Negative numbers give null. A positive number

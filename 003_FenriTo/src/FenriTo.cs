@@ -97,7 +97,7 @@ namespace FenriTo
 
         private PrivovanSoft.PdfFocus.CExcelOptions excelOpts = new PrivovanSoft.PdfFocus.CExcelOptions()
         {
-            CultureInfo = CultureInfo.CurrentCulture,
+            CultureInfo = (CultureInfo)CultureInfo.CurrentCulture.Clone(),
 
             // Convert Non Tabular Data to Spreadsheet.
             ConvertNonTabularDataToSpreadsheet = true,
@@ -190,7 +190,7 @@ namespace FenriTo
         // Helper to print the usage message.
         public void PrintUsage(TextWriter tw)
         {
-            /*
+            tw.WriteLine(System.Text.RegularExpressions.Regex.Replace(@"
              * Usage: FenriTo input-file output-filename [options]
              *
              * input-file       Name of the input file.
@@ -421,7 +421,7 @@ namespace FenriTo
              * 
              *      Text size scale. Scale must be between [0.1, 10.0]. If the value is outside of the range its clipped.
              * 
-             */
+             ", @"^[ \t]*\* ?", "", System.Text.RegularExpressions.RegexOptions.Multiline).Trim());
         }
 
         // Helper to parse the input format from the commandline.
@@ -668,7 +668,7 @@ namespace FenriTo
                         }
                         catch(CultureNotFoundException)
                         {
-                            this.excelOpts.CultureInfo = System.Globalization.CultureInfo.CurrentCulture;
+                            this.excelOpts.CultureInfo = (CultureInfo)System.Globalization.CultureInfo.CurrentCulture.Clone();
                         }
                     }
                     else if ((strValue = helper.GetOptionStrValue(trimmedArg, "nds", "nr-dec-sep")) != null)
@@ -934,7 +934,7 @@ namespace FenriTo
             converter.PreserveImages = !this.skipImages;
             converter.OptimizeImages = this.joinAdjacentImages;
 
-            converter.PreserveEmbeddedFonts = this.fontEmbedding;
+            converter.PreserveEmbeddedFonts = this.fontEmbedding != BoolWithAuto.False;
                         
             converter.OpenPdf(this.inputFilename);
             if (converter.PageCount <= 0)

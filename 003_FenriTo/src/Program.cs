@@ -14,27 +14,27 @@ namespace FenriTo
             FenriTo.Status status;
             string errorMessage;
 
-            // Each step runs only if the previous one succeeded; the first non-Success status
+            // Each step runs only if the previous one succeeded; the first non-Ok status
             // becomes the exit code, and later steps never run.
-            if ((status = mpc.ParseCmdArgs(args, out errorMessage)) != FenriTo.Status.Success)
+            if ((status = mpc.ParseCmdArgs(args, out errorMessage)) != FenriTo.Status.Ok)
             {
                 Environment.ExitCode = (int)status;
                 return;
             }
 
-            if ((status = mpc.CheckParams(out errorMessage)) != FenriTo.Status.Success)
+            if ((status = mpc.CheckParams(out errorMessage)) != FenriTo.Status.Ok)
             {
                 Environment.ExitCode = (int)status;
                 return;
             }
 
-            if ((status = mpc.Convert(out errorMessage)) != FenriTo.Status.Success)
+            if ((status = mpc.Convert(out errorMessage)) != FenriTo.Status.Ok)
             {
                 Environment.ExitCode = (int)status;
                 return;
             }
 
-            // Zero marks success only when all three steps returned Success.
+            // Zero marks success only when all three steps returned Ok.
             Environment.ExitCode = 0;
         }
     }
