@@ -236,8 +236,10 @@ namespace WinDemoProgram
 			else
 			{
 				SetText("Starting conversion");
-				ConvertFiles();
+				// Paints the status first; after ConvertFiles a /close is pending, and Mono's
+				// DoEvents would swallow it and leave the window open.
 				Application.DoEvents();
+				ConvertFiles();
 			}
 		}
 
@@ -551,7 +553,7 @@ namespace WinDemoProgram
 			}
 			if(o is NumericUpDown)
 			{
-				try{(o as NumericUpDown).Value = (int)v;}catch{}
+				try{(o as NumericUpDown).Value = Convert.ToInt32(v);}catch{}
 			}
 		}
 		/// <summary>
@@ -575,7 +577,7 @@ namespace WinDemoProgram
 				}
 			}
 			string[] s = v.Split(',');
-			if(v.Length<2)
+			if(s.Length<2)
 			{
 				try
 				{
@@ -806,7 +808,7 @@ namespace WinDemoProgram
 		}
 		/// <summary>
 		/// Reads only the profile and batch switches, before any restore. "/profile:name" selects a
-		/// registry subkey and "/conffile:path" an XML file. The name is lowercased; an empty name
+		/// registry subkey and "/conffile:path" an XML file. A profile name is lowercased; an empty name
 		/// means "default", and "restoredefaults" as the name acts like /restoredefaults. "/batch"
 		/// equals /nosave /run /close.
 		/// </summary>
@@ -822,7 +824,7 @@ namespace WinDemoProgram
 					string s = m.Groups[1].Value.ToLower();
 					if(s=="profile" || s=="conffile")
 					{
-						ProfileName = m.Groups[2].Value.ToLower();
+						ProfileName = s=="conffile" ? m.Groups[2].Value : m.Groups[2].Value.ToLower();
 						if(s=="conffile")ConfigFile=true;
 						if(ProfileName.Length==0)ProfileName="default";
 						if(ProfileName=="restoredefaults")
