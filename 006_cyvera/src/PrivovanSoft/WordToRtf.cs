@@ -3,7 +3,10 @@ using System.IO;
 using System.IO.Packaging;
 using System.Linq;
 using System.Text;
+using System.Runtime.CompilerServices;
 using System.Xml.Linq;
+
+[assembly: InternalsVisibleTo("Tests")]
 
 namespace PrivovanSoft
 {
