@@ -42,4 +42,6 @@ internal abstract partial class ByteWriter
 	}
 
 	public abstract void Complete();
+
+	protected abstract bool KmFgZ();
 }
