@@ -1249,7 +1249,7 @@ namespace FenriTo
             {
                 retConvert = converter.ToImage(this.ConstructImageOutputFilenameForPage(pg), pg);
 
-                this.Converter_NotifyPageProgress(pg, pages.Count);
+                this.Converter_NotifyPageProgress(pages.GetViewBetween(pages.Min, pg).Count, pages.Count);
                 Status retReturn = this.EvaluateConverterStatus(retConvert, out msg);
                 if (retReturn != Status.Ok)
                 {
@@ -1353,7 +1353,7 @@ namespace FenriTo
                     }
                 }
 
-                this.Converter_NotifyPageProgress(pg, pages.Count);                
+                this.Converter_NotifyPageProgress(pages.GetViewBetween(pages.Min, pg).Count, pages.Count);                
             }
             return Status.Ok;
         }
