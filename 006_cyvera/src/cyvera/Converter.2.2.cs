@@ -42,11 +42,11 @@ cssParams.style_name.Clear();
 cssParams.found = false;
 for ( i = 0; i < tag.Atts.Count; i++ )
 {
-if ( YOMeH66aE(((Att)tag.Atts[ i ]).nameBC, q.am("")))
+if ( ByteClassTextCmpi(((Att)tag.Atts[ i ]).nameBC, q.am("")))
 {
 inlineStyle.Add(((Att)tag.Atts[ i ]).valueBC.ByteToString());
 }
-if ( YOMeH66aE(((Att)tag.Atts[ i ]).nameBC, q.am("YwBsAGEAcwBzAA=="))) // class
+if ( ByteClassTextCmpi(((Att)tag.Atts[ i ]).nameBC, q.am("YwBsAGEAcwBzAA=="))) // class
 {
 cssParams.style_name.Clear();
 cssParams.style_name.Add(((Att)tag.Atts[ i ]).valueBC.ByteToString());
@@ -55,7 +55,7 @@ if ( cssParams.style_name.len > 0)
 cssParams.found = true;
 }
 }
-if ( YOMeH66aE(((Att)tag.Atts[ i ]).nameBC, q.am("")))
+if ( ByteClassTextCmpi(((Att)tag.Atts[ i ]).nameBC, q.am("")))
 {
 cssParams.style_name.Clear();
 cssParams.style_name.Add(((Att)tag.Atts[ i ]).valueBC.ByteToString());
@@ -64,7 +64,7 @@ if ( cssParams.style_name.len > 0)
 cssParams.found = true;
 }
 }
-if ( ( YOMeH66aE(((Att)tag.Atts[ i ]).nameBC, q.am("")) )
+if ( ( ByteClassTextCmpi(((Att)tag.Atts[ i ]).nameBC, q.am("")) )
 				&& ( tag.tagName != eTagName.table ) ) // not table
 {
 alignValue.Clear();
@@ -138,9 +138,9 @@ ApplyCssToTextFormat(tf, cssParams.ablaze, (CSSstyles)cssParams.CSS_style[ i ],
 }
 
 var rr_sget = new CSSstyles();
-CClc5xCbr( rr_sget );
+ResetCssStyle( rr_sget );
 
-if (dccslIJTN7(inlineStyle, ref p, inlineStyle.len,
+if (ParseCssProperties(inlineStyle, ref p, inlineStyle.len,
 				rr_sget, cssParams, firstList, secondList, ref formatter )) // parse "style=..."
 {
 ApplyCssToTextFormat(tf,rr_sget.ablaze, rr_sget,

@@ -30,7 +30,7 @@ namespace cyvera
                     tagpos += 2;
 
                     // is this same as wanted tag?
-                    if (!identical_tag(body, ref tagpos, tag_name))
+                    if (!GatherSequence(body, ref tagpos, tag_name))
                         continue;
 
                     --num_sharp;
@@ -46,7 +46,7 @@ namespace cyvera
                     // nested tag found
                     stepback = tagpos;
                     ++tagpos;
-                    if (identical_tag(body, ref tagpos, tag_name))
+                    if (GatherSequence(body, ref tagpos, tag_name))
                         ++num_sharp;
                 }
             }
@@ -86,7 +86,7 @@ namespace cyvera
                     stepback = tagpos;
                     tagpos += 2;
 
-                    if (identical_tag(body, ref tagpos, tag_name))
+                    if (GatherSequence(body, ref tagpos, tag_name))
                     {
                         ++num_sharp;
                     }
@@ -97,7 +97,7 @@ namespace cyvera
                     // nested tag found
                     stepback = tagpos;
                     ++tagpos;
-                    if (identical_tag(body, ref tagpos, tag_name))
+                    if (GatherSequence(body, ref tagpos, tag_name))
                     {
                         --num_sharp;
                         if (num_sharp == 0)
@@ -193,7 +193,7 @@ namespace cyvera
                     {
                         if (mess.b[mess_index -1] == 34 || mess.b[mess_index -1] == 39)
                            ++ mess_index;
-                        clean_one_tag(mess, ref mess_index, mess_mask_len);                        
+                        RemoveAttribute(mess, ref mess_index, mess_mask_len);                        
                         continue;
                     }
                 ++mess_index;

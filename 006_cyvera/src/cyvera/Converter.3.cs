@@ -34,7 +34,7 @@ namespace cyvera
         {
             int zeroCount = 0;
             int sum = 0;
-            if (bl && count != 0)
+            if (bPreserveTableWidth && count != 0)
             {
                 if (mode == 1)
                 {
@@ -117,7 +117,7 @@ namespace cyvera
             pos = start;
             while (html.b[pos] != 62 && pos < end)
             {
-                if (ACWjL6sOw(html.b[pos]) || html.b[pos] == 34 || html.b[pos] == 39 || html.b[pos] == 59)
+                if (IsSpaceByte(html.b[pos]) || html.b[pos] == 34 || html.b[pos] == 39 || html.b[pos] == 59)
                 {
                     if (html.b[pos + 1] == 119 || html.b[pos + 1] == 87)
                     {
@@ -780,7 +780,7 @@ namespace cyvera
             value.Clear();
             for (; i < html.len; i++)
             {
-                if (FmFxRY2JY(html.b[i]) || J47Q2KaeR(html.b[i]))
+                if (FmFxRY2JY(html.b[i]) || is_digit(html.b[i]))
                 {
                     break;
                 }
@@ -869,11 +869,11 @@ namespace cyvera
             bool result = false;
             while (start + offset < html.len)
             {
-                if ((html.b[start + offset] == 60 && html.b[start + offset + 1] == 47 && ((html.b[start + offset + 2] == 116 || html.b[start + offset + 2] == 84) && ((html.b[start + offset + 3] == 97 || html.b[start + offset + 3] == 65) && ((html.b[start + offset + 4] == 98 || html.b[start + offset + 4] == 66) && ((html.b[start + offset + 5] == 108 || html.b[start + offset + 5] == 76) && ((html.b[start + offset + 6] == 101 || html.b[start + offset + 6] == 69) && html.b[start + offset + 7] == 62)))))) || (html.b[start + offset] == 60 && ((html.b[start + offset + 1] == 116 || html.b[start + offset + 1] == 84) && ((html.b[start + offset + 2] == 100 || html.b[start + offset + 2] == 68 || html.b[start + offset + 2] == 104 || html.b[start + offset + 2] == 72) && (html.b[start + offset + 3] == 62 || ACWjL6sOw(html.b[start + offset + 3]))))))
+                if ((html.b[start + offset] == 60 && html.b[start + offset + 1] == 47 && ((html.b[start + offset + 2] == 116 || html.b[start + offset + 2] == 84) && ((html.b[start + offset + 3] == 97 || html.b[start + offset + 3] == 65) && ((html.b[start + offset + 4] == 98 || html.b[start + offset + 4] == 66) && ((html.b[start + offset + 5] == 108 || html.b[start + offset + 5] == 76) && ((html.b[start + offset + 6] == 101 || html.b[start + offset + 6] == 69) && html.b[start + offset + 7] == 62)))))) || (html.b[start + offset] == 60 && ((html.b[start + offset + 1] == 116 || html.b[start + offset + 1] == 84) && ((html.b[start + offset + 2] == 100 || html.b[start + offset + 2] == 68 || html.b[start + offset + 2] == 104 || html.b[start + offset + 2] == 72) && (html.b[start + offset + 3] == 62 || IsSpaceByte(html.b[start + offset + 3]))))))
                 {
                     break;
                 }
-                if (html.b[start + offset] == 60 && (html.b[start + offset + 1] == 116 || html.b[start + offset + 1] == 84) && (html.b[start + offset + 2] == 114 || html.b[start + offset + 2] == 82) && (html.b[start + offset + 3] == 62 || ACWjL6sOw(html.b[start + offset + 3])))
+                if (html.b[start + offset] == 60 && (html.b[start + offset + 1] == 116 || html.b[start + offset + 1] == 84) && (html.b[start + offset + 2] == 114 || html.b[start + offset + 2] == 82) && (html.b[start + offset + 3] == 62 || IsSpaceByte(html.b[start + offset + 3])))
                 {
                     result = true;
                     break;
@@ -907,7 +907,7 @@ namespace cyvera
             bool inDoubleQuotes = false;
             while (position < html.len)
             {
-                if (FmFxRY2JY(html.b[position]) || J47Q2KaeR(html.b[position]))
+                if (FmFxRY2JY(html.b[position]) || is_digit(html.b[position]))
                 {
                     break;
                 }
@@ -1069,19 +1069,19 @@ namespace cyvera
             int found = 0;
             for (i = 0; i < len; i++)
             {
-                if (J47Q2KaeR(source.b[i]) && found == 0)
+                if (is_digit(source.b[i]) && found == 0)
                 {
                     ReadLowerNumber(source, ref i, len, number, 5);
                     red = FYtanRlKh(number);
                     found++;
                 }
-                if (J47Q2KaeR(source.b[i]) && found == 1)
+                if (is_digit(source.b[i]) && found == 1)
                 {
                     ReadLowerNumber(source, ref i, len, number, 5);
                     green = FYtanRlKh(number);
                     found++;
                 }
-                if (J47Q2KaeR(source.b[i]) && found == 2)
+                if (is_digit(source.b[i]) && found == 2)
                 {
                     ReadLowerNumber(source, ref i, len, number, 5);
                     blue = FYtanRlKh(number);

@@ -117,14 +117,14 @@ namespace cyvera
       tag.tagName = style.styleStruct.tagName;
       while (pos < end && source.b[pos] != 125)
       {
-        this.xIdshK5mNh(source, ref pos, end, bcCssValue, -1111, bMinus);
+        this.ReadToken(source, ref pos, end, bcCssValue, -1111, bMinus);
         if (pos < source.len - 1)
         {
           for (; source.b[pos] == 58 || source.b[pos] == 59 || source.b[pos] >= 0 && source.b[pos] <= 32 && pos < source.len - 1; ++pos)
             ;
         }
         ByteClass bcCssAttr = new ByteClass();
-        this.HQysoVy67Q(bcCssValue, bcCssAttr, source, ref pos, ref tag, Converter.eParseType.Css, ref formatter);
+        this.ParseStyleAttribute(bcCssValue, bcCssAttr, source, ref pos, ref tag, Converter.eParseType.Css, ref formatter);
       }
       formatter.css.Add(tag);
       return true;
@@ -148,7 +148,7 @@ namespace cyvera
         ++pos;
       while (pos < end && source.b[pos] != 125)
       {
-        this.xIdshK5mNh(source, ref pos, end, bcCssValue, -1111, bMinus);
+        this.ReadToken(source, ref pos, end, bcCssValue, -1111, bMinus);
         if (pos < source.len - 1)
         {
           for (; source.b[pos] == 58 || source.b[pos] == 59 || source.b[pos] >= 0 && source.b[pos] <= 32 && pos < source.len - 1; ++pos)
@@ -156,7 +156,7 @@ namespace cyvera
         }
         if (bcCssValue.byteCmpi((string) cssParams.names[0]) == 0)
         {
-          this.xIdshK5mNh(source, ref pos, end, bcCssValue, -1111, true);
+          this.ReadToken(source, ref pos, end, bcCssValue, -1111, true);
           int index = 0;
           bool found = false;
           for (; index < cssParams.font_list_num && index < this.HS9htC99yi; ++index)
@@ -210,7 +210,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[2]) == 0)
         {
-          this.xIdshK5mNh(source, ref pos, end, bcCssValue, -1111, bMinus);
+          this.ReadToken(source, ref pos, end, bcCssValue, -1111, bMinus);
           if (bcCssValue.byteCmpi(q.am("YgBvAGwAZAA=")) == 0)
           {
             style.ablaze.b[2] = 1;
@@ -224,7 +224,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[3]) == 0)
         {
-          this.cm(source, ref pos, end, bcCssValue, -1111);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           double size = this.rXjd8WghD(bcCssValue);
           if (bcCssValue.IndexOfBegin(q.am("cAB4AA==")) != -1)
             size /= 1.29;
@@ -255,7 +255,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[4]) == 0 || bcCssValue.byteCmpi(q.am("")) == 0)
         {
-          this.cm(source, ref pos, end, bcCssValue, -1111);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           if (bcCssValue.b[0] == 108 || bcCssValue.b[0] == 114 || bcCssValue.b[0] == 99 || bcCssValue.b[0] == 106)
           {
             style.ablaze.b[4] = 1;
@@ -264,7 +264,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[5]) == 0)
         {
-          this.xIdshK5mNh(source, ref pos, end, bcCssValue, -1111, bMinus);
+          this.ReadToken(source, ref pos, end, bcCssValue, -1111, bMinus);
           if (bcCssValue.byteCmpi(q.am("aQB0AGEAbABpAGMA")) == 0)
           {
             style.ablaze.b[5] = 1;
@@ -307,7 +307,7 @@ namespace cyvera
           bool lastRead = true;
           for (int count = 0; (previousRead || lastRead) && count < 10; ++count)
           {
-            this.xIdshK5mNh(source, ref pos, end, bcCssValue, -1111, bMinus);
+            this.ReadToken(source, ref pos, end, bcCssValue, -1111, bMinus);
             previousRead = lastRead;
             lastRead = bcCssValue.b[0] != 0;
             if (bcCssValue.byteCmpi(q.am("aQB0AGEAbABpAGMA")) == 0)
@@ -373,7 +373,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[9]) == 0)
         {
-          this.cm(source, ref pos, end, bcCssValue, -1111);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           double number = (int) this.rXjd8WghD(bcCssValue);
           if (number > 0.0)
           {
@@ -383,7 +383,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[10]) == 0)
         {
-          this.cm(source, ref pos, end, bcCssValue, -1111);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           double number = (int) this.rXjd8WghD(bcCssValue);
           if (number > 0.0)
           {
@@ -393,7 +393,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[11]) == 0)
         {
-          this.cm(source, ref pos, end, bcCssValue, -1111);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           double number = (int) this.rXjd8WghD(bcCssValue);
           if (number > 0.0)
           {
@@ -407,7 +407,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[12]) == 0)
         {
-          this.xIdshK5mNh(source, ref pos, end, bcCssValue, -1111, bMinus);
+          this.ReadToken(source, ref pos, end, bcCssValue, -1111, bMinus);
           if (bcCssValue.byteCmpi(q.am("dQBuAGQAZQByAGwAaQBuAGUA")) == 0)
           {
             style.ablaze.b[12] = 1;
@@ -426,7 +426,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[13]) == 0)
         {
-          this.xIdshK5mNh(source, ref pos, end, bcCssValue, -1111, bMinus);
+          this.ReadToken(source, ref pos, end, bcCssValue, -1111, bMinus);
           if (bcCssValue.byteCmpi(q.am("cwB1AGIA")) == 0)
           {
             style.ablaze.b[13] = 1;
@@ -440,7 +440,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[14]) == 0)
         {
-          this.xIdshK5mNh(source, ref pos, end, bcCssValue, -1111, bMinus);
+          this.ReadToken(source, ref pos, end, bcCssValue, -1111, bMinus);
           if (bcCssValue.byteCmpi(q.am("YQB2AG8AaQBkAA==")) == 0)
           {
             style.ablaze.b[14] = 1;
@@ -454,7 +454,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[15]) == 0)
         {
-          this.xIdshK5mNh(source, ref pos, end, bcCssValue, -1111, bMinus);
+          this.ReadToken(source, ref pos, end, bcCssValue, -1111, bMinus);
           if (bcCssValue.byteCmpi(q.am("YQB2AG8AaQBkAA==")) == 0)
           {
             style.ablaze.b[15] = 1;
@@ -468,7 +468,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[16]) == 0)
         {
-          this.xIdshK5mNh(source, ref pos, end, bcCssValue, -1111, bMinus);
+          this.ReadToken(source, ref pos, end, bcCssValue, -1111, bMinus);
           if (bcCssValue.byteCmpi(q.am("bgBvAG4AZQA=")) == 0)
           {
             style.ablaze.b[16] = 1;
@@ -521,12 +521,12 @@ namespace cyvera
           int marginRight = 0;
           int marginBottom = 0;
           int marginLeft = 0;
-          this.cm(source, ref pos, end, bcCssValue, -1111);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           if (bcCssValue.len != 0)
           {
             marginTop = (int) this.SWMyRyTEt(bcCssValue);
             ++pos;
-            this.cm(source, ref pos, end, bcCssValue, -1111);
+            this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
             if (bcCssValue.len != 0)
             {
               marginRight = (int) this.SWMyRyTEt(bcCssValue);
@@ -543,7 +543,7 @@ namespace cyvera
               style.margin_left = marginTop;
               continue;
             }
-            this.cm(source, ref pos, end, bcCssValue, -1111);
+            this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
             if (bcCssValue.len != 0)
             {
               marginBottom = (int) this.SWMyRyTEt(bcCssValue);
@@ -560,7 +560,7 @@ namespace cyvera
               style.margin_left = marginRight;
               continue;
             }
-            this.cm(source, ref pos, end, bcCssValue, -1111);
+            this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
             if (bcCssValue.len != 0)
             {
               marginLeft = (int) this.SWMyRyTEt(bcCssValue);
@@ -589,35 +589,35 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[6]) == 0)
         {
-          this.cm(source, ref pos, end, bcCssValue, -1111);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           int number = (int) this.SWMyRyTEt(bcCssValue);
           style.ablaze.b[6] = 1;
           style.margin_top = number;
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[17]) == 0)
         {
-          this.cm(source, ref pos, end, bcCssValue, -1111);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           int number = (int) this.SWMyRyTEt(bcCssValue);
           style.ablaze.b[17] = 1;
           style.margin_bottom = number;
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[19]) == 0)
         {
-          this.cm(source, ref pos, end, bcCssValue, -1111);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           int number = (int) this.SWMyRyTEt(bcCssValue);
           style.ablaze.b[19] = 1;
           style.margin_left = number;
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[20]) == 0)
         {
-          this.cm(source, ref pos, end, bcCssValue, -1111);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           int number = (int) this.SWMyRyTEt(bcCssValue);
           style.ablaze.b[20] = 1;
           style.margin_right = number;
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[18]) == 0)
         {
-          this.cm(source, ref pos, end, bcCssValue, this.WEjHCOIFLj);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, this.WEjHCOIFLj);
           if (bcCssValue.IndexOfBegin(q.am("")) != 0)
           {
             style.ablaze.b[18] = 1;
@@ -635,7 +635,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[21]) == 0)
         {
-          this.cm(source, ref pos, end, bcCssValue, -1111);
+          this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           int number = (int) this.SWMyRyTEt(bcCssValue);
           style.ablaze.b[21] = 1;
           style.text_indent = number;
@@ -662,7 +662,7 @@ namespace cyvera
     private bool SetNumericAtt(string name, ref Converter.Tag tag, ref Converter.Att att, ByteClass value, Converter.eParseType parseType)
     {
       att.nameBC.Add(name);
-      this.oYwhLCKXp(att.nameBC, ref att.name, ref att.valueType);
+      this.GetCssStyleFromByteClass(att.nameBC, ref att.name, ref att.valueType);
       att.nameS = name;
       att.valueBC.Add(value);
       att.valueS = value.ByteToString();
@@ -690,7 +690,7 @@ namespace cyvera
     private bool SetColorAtt(string name, ref Converter.Tag tag, ref Converter.Att att, ByteClass value, Converter.eParseType parseType)
     {
       att.nameBC.Add(name);
-      this.oYwhLCKXp(att.nameBC, ref att.name, ref att.valueType);
+      this.GetCssStyleFromByteClass(att.nameBC, ref att.name, ref att.valueType);
       att.nameS = name;
       int index = 0;
       ByteClass bcStr = new ByteClass();
@@ -707,7 +707,7 @@ namespace cyvera
     private bool AddNumericAtt(string name, ByteClass source, ref int position, ByteClass value, ref Converter.Tag tag, bool readNext, Converter.eParseType parseType)
     {
       if (readNext)
-        this.cm(source, ref position, source.len, value, -1111);
+        this.ReadLowerNumber(source, ref position, source.len, value, -1111);
       if (value.len == 0)
         return false;
       Converter.Att att = new Converter.Att();
@@ -718,13 +718,13 @@ namespace cyvera
     private bool ParseBorderShorthand(string name, ByteClass source, ref int position, ByteClass value, ref Converter.Tag tag, bool readNext, Converter.eParseType parseType)
     {
       if (readNext)
-        this.cm(source, ref position, source.len, value, -1111);
+        this.ReadLowerNumber(source, ref position, source.len, value, -1111);
       Converter.eValueType eValueType = this.GetValueType(value);
       switch (eValueType)
       {
         case Converter.eValueType.Numeric:
           this.AddNumericAtt((name + q.am("")).ToLower(), source, ref position, value, ref tag, false, parseType);
-          this.cm(source, ref position, source.len, value, -1111);
+          this.ReadLowerNumber(source, ref position, source.len, value, -1111);
           eValueType = this.GetValueType(value);
           if (eValueType == Converter.eValueType.BorderType)
           {
@@ -739,7 +739,7 @@ namespace cyvera
           break;
         case Converter.eValueType.BorderType:
           this.AddStringAtt((name + q.am("")).ToLower(), source, ref position, value, ref tag, false, parseType);
-          this.cm(source, ref position, source.len, value, -1111);
+          this.ReadLowerNumber(source, ref position, source.len, value, -1111);
           eValueType = this.GetValueType(value);
           if (eValueType == Converter.eValueType.Numeric)
           {
@@ -754,7 +754,7 @@ namespace cyvera
           break;
         default:
           this.AddColorAtt((name + q.am("")).ToLower(), source, ref position, value, ref tag, false, parseType);
-          this.cm(source, ref position, source.len, value, -1111);
+          this.ReadLowerNumber(source, ref position, source.len, value, -1111);
           eValueType = this.GetValueType(value);
           if (eValueType == Converter.eValueType.Numeric)
           {
@@ -774,15 +774,15 @@ namespace cyvera
     private bool AddValueAtt(string name, ByteClass source, ref int position, ByteClass value, ref Converter.Tag tag, bool readNext, Converter.eParseType parseType)
     {
       if (readNext)
-        this.cm(source, ref position, source.len, value, -1111);
+        this.ReadLowerNumber(source, ref position, source.len, value, -1111);
       if (value.len == 0)
         return false;
       Converter.Att att = new Converter.Att();
       att.nameBC.Add(name);
-      this.oYwhLCKXp(att.nameBC, ref att.name, ref att.valueType);
+      this.GetCssStyleFromByteClass(att.nameBC, ref att.name, ref att.valueType);
       att.nameS = name;
       att.valueBC.Add(value);
-      att.value = this.XDTsuXkOW(att.valueBC);
+      att.value = this.GetAlignFromByteClass(att.valueBC);
       att.valueS = value.ByteToString();
       if (parseType == Converter.eParseType.Css)
         tag.Styles.Add(att);
@@ -799,12 +799,12 @@ namespace cyvera
       ByteClass byteClass3 = new ByteClass();
       ByteClass byteClass4 = new ByteClass();
       ByteClass bc = new ByteClass();
-      this.cm(source, ref position, source.len, byteClass1, -1111);
+      this.ReadLowerNumber(source, ref position, source.len, byteClass1, -1111);
       if (byteClass1.len != 0)
         byteClass2.Add(byteClass1);
       else
         return arrayList;
-      this.cm(source, ref position, source.len, byteClass1, -1111);
+      this.ReadLowerNumber(source, ref position, source.len, byteClass1, -1111);
       if (byteClass1.len != 0)
         byteClass3.Add(byteClass1);
       else
@@ -815,7 +815,7 @@ namespace cyvera
           byteClass2,
           byteClass2
         };
-      this.cm(source, ref position, source.len, byteClass1, -1111);
+      this.ReadLowerNumber(source, ref position, source.len, byteClass1, -1111);
       if (byteClass1.len != 0)
         byteClass4.Add(byteClass1);
       else
@@ -826,7 +826,7 @@ namespace cyvera
           byteClass2,
           byteClass3
         };
-      this.cm(source, ref position, source.len, byteClass1, -1111);
+      this.ReadLowerNumber(source, ref position, source.len, byteClass1, -1111);
       if (byteClass1.len != 0)
         bc.Add(byteClass1);
       else
@@ -849,12 +849,12 @@ namespace cyvera
     private bool AddStringAtt(string name, ByteClass source, ref int position, ByteClass value, ref Converter.Tag tag, bool readNext, Converter.eParseType parseType)
     {
       if (readNext)
-        this.cm(source, ref position, source.len, value, -1111);
+        this.ReadLowerNumber(source, ref position, source.len, value, -1111);
       if (value.len == 0)
         return false;
       Converter.Att att = new Converter.Att();
       att.nameBC.Add(name);
-      this.oYwhLCKXp(att.nameBC, ref att.name, ref att.valueType);
+      this.GetCssStyleFromByteClass(att.nameBC, ref att.name, ref att.valueType);
       att.nameS = name;
       att.valueBC.Add(value);
       att.valueS = value.ByteToString();
@@ -877,7 +877,7 @@ namespace cyvera
     private bool AddColorAtt(string name, ByteClass source, ref int position, ByteClass value, ref Converter.Tag tag, bool readNext, Converter.eParseType parseType)
     {
       if (readNext)
-        this.AkGsHmE8In(source, ref position, source.len, value, -1111);
+        this.ReadLowerPhrase(source, ref position, source.len, value, -1111);
       if (value.len == 0)
         return false;
       Converter.Att att = new Converter.Att();

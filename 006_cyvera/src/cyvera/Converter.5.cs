@@ -42,23 +42,23 @@ return ApplyCssClass( value, ref tag, ref formatter );
 }
 if (name.byteCmpi(q.am("YgBvAHIAZABlAHIA")) == 0) // border
 {
-return d3hsZ7ilvu(name.ByteToString(), buffer, ref i, value, ref tag, false, parseType);
+return AddNumericAtt(name.ByteToString(), buffer, ref i, value, ref tag, false, parseType);
 }
 if (name.byteCmpi(q.am("")) == 0)
 {
-return d3hsZ7ilvu(name.ByteToString(), buffer, ref i, value, ref tag, false, parseType);
+return AddNumericAtt(name.ByteToString(), buffer, ref i, value, ref tag, false, parseType);
 }
 if (name.byteCmpi(q.am("YgBvAHIAZABlAHIAYwBvAGwAbwByAA==")) == 0) // bordercolor
 {
-return VCEsQZA7lm(name.ByteToString(), buffer, ref i, value, ref tag, false, parseType);
+return AddColorAtt(name.ByteToString(), buffer, ref i, value, ref tag, false, parseType);
 }
 if (name.byteCmpi(q.am("")) == 0)
 {
-return d3hsZ7ilvu(name.ByteToString(), buffer, ref i, value, ref tag, false, parseType);
+return AddNumericAtt(name.ByteToString(), buffer, ref i, value, ref tag, false, parseType);
 }
 if (name.byteCmpi(q.am("")) == 0)
 {
-return d3hsZ7ilvu(name.ByteToString(), buffer, ref i, value, ref tag, false, parseType);
+return AddNumericAtt(name.ByteToString(), buffer, ref i, value, ref tag, false, parseType);
 }
 var otherAtt = new Att();
 otherAtt.nameBC.Add( name);
@@ -72,7 +72,7 @@ if ((parseType==eParseType.Css) || (parseType==eParseType.Xaml))
 {
 if (name.byteCmpi(q.am("YgBvAHIAZABlAHIA")) == 0) // border
 {
-bool r = Cdbsbm5aU6(
+bool r = ParseBorderShorthand(
 				q.am("YgBvAHIAZABlAHIALQB0AG8AcAA="), buffer, ref i, value, ref tag, true, parseType);
 if ( r )
 {
@@ -113,105 +113,105 @@ return r;
 }
 if (name.byteCmpi( q.am("YgBvAHIAZABlAHIALQB0AG8AcAA=")) == 0)
 {
-return Cdbsbm5aU6(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return ParseBorderShorthand(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-return Cdbsbm5aU6(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return ParseBorderShorthand(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("YgBvAHIAZABlAHIALQBiAG8AdAB0AG8AbQA=")) == 0)
 {
-return Cdbsbm5aU6(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return ParseBorderShorthand(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("YgBvAHIAZABlAHIALQBsAGUAZgB0AA==")) == 0)
 {
-return Cdbsbm5aU6(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return ParseBorderShorthand(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("YgBvAHIAZABlAHIALQBzAHQAeQBsAGUA")) == 0)
 {
-var styles_array = Aq5s2pDbfk( buffer, ref i );
+var styles_array = ParseBoxValues( buffer, ref i );
 if ( styles_array.Count != 4 )
 {
 return false;
 }
-cs(q.am("YgBvAHIAZABlAHIALQB0AG8AcAAtAHMAdAB5AGwAZQA="), buffer, ref i,
+AddStringAtt(q.am("YgBvAHIAZABlAHIALQB0AG8AcAAtAHMAdAB5AGwAZQA="), buffer, ref i,
 				(ByteClass)styles_array[0], ref tag, false, parseType );
-cs(q.am(""), buffer, ref i,
+AddStringAtt(q.am(""), buffer, ref i,
 				(ByteClass)styles_array[1], ref tag, false, parseType);
-cs(q.am("YgBvAHIAZABlAHIALQBiAG8AdAB0AG8AbQAtAHMAdAB5AGwAZQA="), buffer, ref i,
+AddStringAtt(q.am("YgBvAHIAZABlAHIALQBiAG8AdAB0AG8AbQAtAHMAdAB5AGwAZQA="), buffer, ref i,
 				(ByteClass)styles_array[2], ref tag, false, parseType);
-cs(q.am(""), buffer, ref i,
+AddStringAtt(q.am(""), buffer, ref i,
 				(ByteClass)styles_array[3], ref tag, false, parseType);
 return true;
 }
  
 if (name.byteCmpi( q.am("YgBvAHIAZABlAHIALQB0AG8AcAAtAHMAdAB5AGwAZQA=")) == 0)
 {
-return cs(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddStringAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-return cs(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddStringAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("YgBvAHIAZABlAHIALQBiAG8AdAB0AG8AbQAtAHMAdAB5AGwAZQA=")) == 0)
 {
-return cs(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddStringAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-return cs(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddStringAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("YgBvAHIAZABlAHIALQB0AG8AcAAtAHcAaQBkAHQAaAA=")) == 0)
 {
-return d3hsZ7ilvu(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddNumericAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-return d3hsZ7ilvu(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddNumericAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("YgBvAHIAZABlAHIALQBiAG8AdAB0AG8AbQAtAHcAaQBkAHQAaAA=")) == 0)
 {
-return d3hsZ7ilvu(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddNumericAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("YgBvAHIAZABlAHIALQBsAGUAZgB0AC0AdwBpAGQAdABoAA==")) == 0)
 {
-return d3hsZ7ilvu(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddNumericAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("YgBvAHIAZABlAHIALQB0AG8AcAAtAGMAbwBsAG8AcgA=")) == 0)
 {
-return VCEsQZA7lm(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddColorAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-return VCEsQZA7lm(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddColorAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("YgBvAHIAZABlAHIALQBiAG8AdAB0AG8AbQAtAGMAbwBsAG8AcgA=")) == 0)
 {
-return VCEsQZA7lm(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddColorAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-return VCEsQZA7lm(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddColorAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("ZgBvAG4AdAAtAHMAaQB6AGUA")) == 0)
 {
-return d3hsZ7ilvu(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddNumericAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-return cs(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddStringAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-return d3hsZ7ilvu(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddNumericAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-return NrOsP1pbFO(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddValueAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-var resu = cs(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+var resu = AddStringAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 if ((resu) && (value.IndexOfBegin(q.am("")) == 0))
 {
 tag.tagVisibility = eVisibility.Hidden;
@@ -220,7 +220,7 @@ return resu;
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-return d3hsZ7ilvu(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+return AddNumericAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
 }
 }
 return true;
@@ -249,7 +249,7 @@ var result = false;
 var flag = false;
 for ( pos = 0; pos < style.len; )
 {
-xIdshK5mNh(style, ref pos, style.len, property, -1111, flag);
+ReadToken(style, ref pos, style.len, property, -1111, flag);
 if ( pos < style.len - 1)
 {
 while ( ( style.b[ pos ] == q.ami( q.am("Ow=="))[0]) || ( style.b[ pos ] == q.ami( q.am("Og=="))[0]) || ( (style.b[ pos ] >= 0) && ( (style.b[ pos ] <= q.ami( q.am("IA=="))[0]) && (pos < style.len-1)) ) )
@@ -273,7 +273,7 @@ var k = 0;
 var o = 1;
 for ( k = i; k > 0; k-- )
 {
-if ( ( cf(rr_selector.b[k])) || ( gDgpBVoq8(rr_selector.b[k])) )
+if ( ( IsSpaceByte(rr_selector.b[k])) || ( gDgpBVoq8(rr_selector.b[k])) )
 {
 continue;
 }
@@ -286,7 +286,7 @@ if ( rr_selector.b[k] == q.ami( q.am("LA=="))[0])
 {
 o++;
 }
-if (( !FmFxRY2JY(rr_selector.b[k])) && ( !gDgpBVoq8(rr_selector.b[k])) && ( !J47Q2KaeR(rr_selector.b[k])) && ( rr_selector.b[k] != q.ami( q.am("IA=="))[0]) )
+if (( !FmFxRY2JY(rr_selector.b[k])) && ( !gDgpBVoq8(rr_selector.b[k])) && ( !is_digit(rr_selector.b[k])) && ( rr_selector.b[k] != q.ami( q.am("IA=="))[0]) )
 {
 k++;
 break;
@@ -337,7 +337,7 @@ private void ParseSelector( ByteClass css, ref int i, int end, ByteClass selecto
 {
 var c = i;
 selector.Clear();
-while (( ACWjL6sOw(css.b[c])) ) // space
+while (( IsSpaceByte(css.b[c])) ) // space
 {
 c++;
 }
@@ -358,7 +358,7 @@ private int ResolveSelectorTag( ByteClass selector, CSSstyles style )
 var i = 0;
 var j = 0;
 var prefix = new ByteClass();
-if (hPSLi5H2b(selector, ref style.styleStruct.tagName,
+if (GetTagFrombyteClass(selector, ref style.styleStruct.tagName,
 			ref style.styleStruct.tagType))
 {
 selector.Clear();
@@ -476,7 +476,7 @@ l_multiselector_number = 0;
 for ( i = 0; i < cssParams.styles; i++ )
 {
 var ttt = new CSSstyles();
-CClc5xCbr(ttt);
+ResetCssStyle(ttt);
 cssParams.CSS_style.Add(ttt);
 }
 i = 0;
@@ -524,10 +524,10 @@ else
 ResolveSelectorTag(((CSSstyles)cssParams.CSS_style[ k ]).name, (CSSstyles)cssParams.CSS_style[ k ]);
 }
 parsePos = i;
-vXPsMIBvrC(css, ref parsePos,
+ParseCssBlock(css, ref parsePos,
 						cssParams.buf_size, (CSSstyles)cssParams.CSS_style[k ],
 						ref formatter );
-dccslIJTN7( css, ref i,
+ParseCssProperties( css, ref i,
 						cssParams.buf_size,
 						(CSSstyles)cssParams.CSS_style[ k ],
 						cssParams, firstList,
@@ -544,7 +544,7 @@ if ( k < cssParams.styles - 1 )
 ((CSSstyles)cssParams.CSS_style[ k - 1 ]).CopyCSS_styles((CSSstyles)cssParams.CSS_style[ k ]);
 ParseSelector(css, ref l_rr, cssParams.buf_size, ((CSSstyles)cssParams.CSS_style[k]).name);
 ResolveSelectorTag(((CSSstyles)cssParams.CSS_style[k]).name, (CSSstyles)cssParams.CSS_style[k ]);
-bOQs6h2CRY( (CSSstyles)cssParams.CSS_style[ k ], ref formatter );
+AddInheritedCssTag( (CSSstyles)cssParams.CSS_style[ k ], ref formatter );
 k++;
 }
 }
@@ -560,7 +560,7 @@ if ( (cssParams.pos.open == false) && ( flags.b[ 9/*css_absolute_pos_member*/] =
 {
 cssParams.pos.x = style.left *brEhJsfTXs;
 cssParams.pos.y = style.top *brEhJsfTXs;
-if ( Cx4Lr0fSJH == ePageOrientation.Portrait)
+if ( iPageOrientation == ePageOrientation.Portrait)
 {
 cssParams.pos.w = iNaHh9Ux3I;
 }
@@ -579,7 +579,7 @@ output.Add(cssParams.pos.pos_open_str);
 }
 }
 if ((flags.b[14/*css_handle_page_break_before_member*/] == 1)
-			&& (XG8LphKHpc)) // if option "page-break before" is set
+			&& (bPreservePageBreaks)) // if option "page-break before" is set
 {
 if (style.page_break_before == 1) // and tag has "page-break-before: always"
 {
@@ -587,11 +587,11 @@ output.Add(q.am(""));
 }
 }
 if ((flags.b[15/*css_page_break_after_member*/] == 1)
-			&& (XG8LphKHpc) )
+			&& (bPreservePageBreaks) )
 {
 tf.pageBreakAfter = true;
 }
-if ((flags.b[0/*css_font_family_member*/] == 1) && KkVLDGPob5)
+if ((flags.b[0/*css_font_family_member*/] == 1) && bPreserveFontFace)
 {
 fontIndex = style.font_family;
 if ( ( fontIndex >= 0 ) && ( fontIndex < HS9htC99yi) )
@@ -600,7 +600,7 @@ tf.fontFamily = fontIndex + 2;
 }
 }
 if (( flags.b[ 1/*css_color_member*/] == 1)
-			&& ( UlKLbOnU4x ) )
+			&& ( bPreserveFontColor ) )
 {
 tf.fontColor = style.color + 3;
 }
@@ -615,11 +615,11 @@ if ( style.font_weight == 0)
 tf.bold = false;
 }
 }
-if ((flags.b[ 3/*css_font_size_member*/] == 1) && ( bk ) )
+if ((flags.b[ 3/*css_font_size_member*/] == 1) && ( bPreserveFontSize ) )
 {
 tf.fontSize = style.font_size/2;
 }
-if ((flags.b[4/*css_text_align_member*/] == 1) && ( P9ML2yZfXN ))
+if ((flags.b[4/*css_text_align_member*/] == 1) && ( bPreserveAlignment ))
 {
 if (style.text_align == (int)'l')
 {
@@ -659,7 +659,7 @@ if (( flags.b[20/*css_margin_right_member*/] == 1) )
 tf.ri = style.margin_right;
 }
 if (( flags.b[ 7/*css_background_color_member*/] == 1)
-			&& ( gFuLPkYEY1) && ( tag.tagName != eTagName.td) // do not set background-color if this is table
+			&& ( bPreserveBackgroundColor) && ( tag.tagName != eTagName.td) // do not set background-color if this is table
 			&& ( tag.tagName != eTagName.th)
 			&& ( tag.tagName != eTagName.tr) && ( tag.tagName != eTagName.table))
 {

@@ -35,7 +35,7 @@ namespace cyvera
 			Tag tag = new Tag();
 			
 			//determination of begin of tag 
-			wEfY9TCCV(html , ref j) ;
+			go_to_end_htm_tag(html , ref j) ;
 			j ++;
 			
 			for ( ; j < end ; j++)
@@ -57,7 +57,7 @@ namespace cyvera
 						if (html.b[j+3]=='b' || html.b[j+3] == 'B')
 							if (html.b[j+4]=='l' || html.b[j+4] == 'L')
 								if (html.b[j+5]=='e' || html.b[j+5] == 'E')
-									if (html.b[j+6]=='>' || ACWjL6sOw(html.b[j+6])) 
+									if (html.b[j+6]=='>' || IsSpaceByte(html.b[j+6])) 
 									{
 										j+=6;
 										tablesh ++;
@@ -84,11 +84,11 @@ namespace cyvera
 															if (html.b[j+4]=='l' || html.b[j+4] == 'L')
 																if (html.b[j+5]=='e' || html.b[j+5] == 'E')
 																	if (html.b[j+6]=='>'
-																		|| ACWjL6sOw(html.b[j+6]))
+																		|| IsSpaceByte(html.b[j+6]))
 																		tablesh ++;
 										}
 
-										wEfY9TCCV(html, ref j);
+										go_to_end_htm_tag(html, ref j);
 										continue;
 									}; 
 
@@ -124,7 +124,7 @@ namespace cyvera
 		
 				if (html.b[j]=='<' && (html.b[j+1]=='t' || html.b[j+1] =='T'))
 					if (html.b[j+2]=='r' || html.b[j+2] == 'R')
-						if (html.b[j+3]=='>' || ACWjL6sOw(html.b[j+3]))
+						if (html.b[j+3]=='>' || IsSpaceByte(html.b[j+3]))
 						{
 							if (bStartNewRow || bStartRow)
 								if (tp.cols == 0)
@@ -142,7 +142,7 @@ namespace cyvera
 							bStartNewRow = false;
 							bStartRow = true;
 							bAnyTd = false;
-							wEfY9TCCV(html, ref j);
+							go_to_end_htm_tag(html, ref j);
 							continue;
 						}
 
@@ -170,7 +170,7 @@ namespace cyvera
 
 				if (html.b[j]=='<' && (html.b[j+1]=='t' || html.b[j+1] == 'T'))
 					if (html.b[j+2]=='d' || html.b[j+2] == 'D' || html.b[j+2] == 'H' || html.b[j+2] == 'h')
-						if (html.b[j+3]=='>' || ACWjL6sOw(html.b[j+3])) 
+						if (html.b[j+3]=='>' || IsSpaceByte(html.b[j+3])) 
 						{
 							if (bStartRow == false)
 							{
@@ -185,14 +185,14 @@ namespace cyvera
 							line_cn2 = 0;
 
 							int toInsert8 = -1111 ;
-							ci(html, j , end, ref str_begin2, ref line_cn2, ref strsh2, null, toInsert8, ref toInsert8, null, ref toInsert8, ref toInsert8, ref toInsert8);
+							ParseCellAttributes(html, j , end, ref str_begin2, ref line_cn2, ref strsh2, null, toInsert8, ref toInsert8, null, ref toInsert8, ref toInsert8, ref toInsert8);
 						
 							if (line_cn2 >1) 
 								strsh1 += line_cn2 -1;
 
 							tp.cols ++ ;
 							bAnyTd = true;
-							wEfY9TCCV(html, ref j);
+							go_to_end_htm_tag(html, ref j);
 							continue;
 						} 
 
@@ -226,9 +226,9 @@ namespace cyvera
 									} 
 
 				if (html.b[j]=='<')
-					wEfY9TCCV(html, ref j) ;
+					go_to_end_htm_tag(html, ref j) ;
 				else
-					if (!ACWjL6sOw(html.b[j]))
+					if (!IsSpaceByte(html.b[j]))
 						if (bStartRow && !bAnyTd)
 						{
 							html.b[posBoldBegin] = (byte)' ';
@@ -267,7 +267,7 @@ namespace cyvera
 			Tag tag = new Tag(); 
 
 			//determination of begin of tag 
-			wEfY9TCCV(html , ref j) ; 
+			go_to_end_htm_tag(html , ref j) ; 
 			j ++; 
 			
 			for ( ; j < (int)html.len ; j++)
@@ -289,7 +289,7 @@ namespace cyvera
 							if (html.b[j+3]=='b' || html.b[j+3]=='B')
 								if (html.b[j+4]=='l' || html.b[j+4]=='L')
 									if (html.b[j+5]=='e' || html.b[j+5]=='E')
-										if (html.b[j+6]=='>' || ACWjL6sOw(html.b[j+6]) ) 
+										if (html.b[j+6]=='>' || IsSpaceByte(html.b[j+6]) ) 
 										{
 											j+=6;
 											tablesh ++;
@@ -315,11 +315,11 @@ namespace cyvera
 															if (html.b[j+3]=='b' || html.b[j+3]=='B')
 																if (html.b[j+4]=='l' || html.b[j+4]=='L')
 																	if (html.b[j+5]=='e' || html.b[j+5]=='E')
-																		if (html.b[j+6]=='>' || ACWjL6sOw(html.b[j+6]) )
+																		if (html.b[j+6]=='>' || IsSpaceByte(html.b[j+6]) )
 																			tablesh ++;
 											}
 
-											wEfY9TCCV(html, ref j);
+											go_to_end_htm_tag(html, ref j);
 											continue;
 										}; 
 			
@@ -354,7 +354,7 @@ namespace cyvera
 				if (html.b[j]=='<')
 					if (html.b[j+1]=='t' || html.b[j+1]=='T')
 						if (html.b[j+2]=='r' || html.b[j+2]=='R')
-							if (html.b[j+3]=='>' || ACWjL6sOw(html.b[j+3]))
+							if (html.b[j+3]=='>' || IsSpaceByte(html.b[j+3]))
 							{
 								if (bStartNewRow || bStartRow)
 									if (cols == 0)
@@ -369,7 +369,7 @@ namespace cyvera
 								bStartNewRow = false;
 								bStartRow = true;
 								bAnyTd = false;
-								wEfY9TCCV(html, ref j);
+								go_to_end_htm_tag(html, ref j);
 								continue;
 							} ; 
 
@@ -402,7 +402,7 @@ namespace cyvera
 				if (html.b[j]=='<')
 					if (html.b[j+1]=='t' || html.b[j+1]=='T')
 						if (html.b[j+2]=='d' || html.b[j+2]=='D' || html.b[j+2]=='H' || html.b[j+2]=='h')
-							if (html.b[j+3]=='>' || ACWjL6sOw(html.b[j+3])) 
+							if (html.b[j+3]=='>' || IsSpaceByte(html.b[j+3])) 
 							{
 								if (bStartRow == false)
 								{
@@ -417,12 +417,12 @@ namespace cyvera
 								line_cn2 = 0;
 
 								int toInsert8 = -1111 ;
-								ci(html, j , (int)html.len , ref str_begin2, ref line_cn2, ref strsh2, null, toInsert8, ref toInsert8, null, ref toInsert8, ref toInsert8, ref toInsert8);
+								ParseCellAttributes(html, j , (int)html.len , ref str_begin2, ref line_cn2, ref strsh2, null, toInsert8, ref toInsert8, null, ref toInsert8, ref toInsert8, ref toInsert8);
 								if (line_cn2 >1) 
 									strsh1 += line_cn2 -1;
 								cols ++ ;
 								bAnyTd = true;
-								wEfY9TCCV(html , ref j );
+								go_to_end_htm_tag(html , ref j );
 								continue;
 							} 
 				
@@ -454,9 +454,9 @@ namespace cyvera
 									} ; 
 
 				if (html.b[j]=='<')
-					wEfY9TCCV(html, ref j) ;
+					go_to_end_htm_tag(html, ref j) ;
 				else
-					if (!ACWjL6sOw(html.b[j]))
+					if (!IsSpaceByte(html.b[j]))
 						if (bStartRow && !bAnyTd)
 						{
 							html.b[posBoldBegin] = (byte)' ';
@@ -698,7 +698,7 @@ namespace cyvera
 
 			if (codepage == 65001)
 			{
-				string codeString = System.Text.Encoding.UTF8.GetString(html.b);
+				string codeString = System.Text.Encoding.UTF8.GetString(html.b, 0, html.len);
 				html.Clear();
 
 				for (int i = 0; i < codeString.Length; ++i)
@@ -728,11 +728,11 @@ namespace cyvera
 		{
 			add
 			{
-				sOUH67TRyu += value;
+				beforeImageDownloadHandler += value;
 			}
 			remove
 			{
-				sOUH67TRyu -= value;
+				beforeImageDownloadHandler -= value;
 			}
 		}
 
@@ -743,8 +743,8 @@ namespace cyvera
 			if (webFileRequest == null)
 				throw new System.ArgumentNullException(q.am("YQBXAGUAYgBSAGUAcQB1AGUAcwB0AA=="));
 			
-			if (sOUH67TRyu != null)
-				sOUH67TRyu(webFileRequest);
+			if (beforeImageDownloadHandler != null)
+				beforeImageDownloadHandler(webFileRequest);
 		}
 
 
@@ -839,7 +839,7 @@ namespace cyvera
 							{
 								//sUrl value will be == "" if no HTTP stream was retrieved
 								sUrl   = PBgSaRbOa(htmlFile);
-								GOALSVdUoq = SgNoOvhsi(htmlFile);
+								sHTMLPath = check_url_addr(htmlFile);
 							}
 
 			if (sUrl.Length > 0)
@@ -962,11 +962,11 @@ namespace cyvera
 			string strFileName = Path.GetFileNameWithoutExtension(htmlFile);
 			string outputFormatName ;
 
-			if (YAPLNo6orA == eOutputTextFormat.Doc)
+			if (iOutputTextFormat == eOutputTextFormat.Doc)
 				strFileName = strFileName + ".doc";
-			else if (YAPLNo6orA == eOutputTextFormat.TextUnicode ||	YAPLNo6orA == eOutputTextFormat.TextAnsi )
+			else if (iOutputTextFormat == eOutputTextFormat.TextUnicode ||	iOutputTextFormat == eOutputTextFormat.TextAnsi )
 				strFileName = strFileName + ".txt";			
-			else if (YAPLNo6orA == eOutputTextFormat.Html)
+			else if (iOutputTextFormat == eOutputTextFormat.Html)
 				strFileName = strFileName + ".htm";
 			else
 				strFileName = strFileName + ".rtf";
@@ -978,10 +978,10 @@ namespace cyvera
 
 			if (bCode == false)
 			{
-				GOALSVdUoq = Path.GetDirectoryName(htmlFile);
+				sHTMLPath = Path.GetDirectoryName(Path.GetFullPath(htmlFile));
 
-				if (GOALSVdUoq[GOALSVdUoq.Length - 1] != '\\')
-					GOALSVdUoq = GOALSVdUoq + "\\";
+				if (sHTMLPath[sHTMLPath.Length - 1] != '\\')
+					sHTMLPath = sHTMLPath + "\\";
 			}
 
 			try
@@ -991,8 +991,8 @@ namespace cyvera
 				if (cnvtxt.Length == 0)
 					return 3;
 
-				if (YAPLNo6orA == eOutputTextFormat.TextAnsi ||
-					YAPLNo6orA == eOutputTextFormat.Html)
+				if (iOutputTextFormat == eOutputTextFormat.TextAnsi ||
+					iOutputTextFormat == eOutputTextFormat.Html)
 				{
 					FileStream fo = new FileStream(outputFormatName , FileMode.Create , FileAccess.Write);
 					
@@ -1044,7 +1044,7 @@ namespace cyvera
 
 								//sUrl value will be == "" if no HTTP stream was retrieved
 								sUrl = PBgSaRbOa(htmlFile);
-								GOALSVdUoq = SgNoOvhsi(htmlFile);   
+								sHTMLPath = check_url_addr(htmlFile);   
 	            
 								if (sUrl.Length > 0)
 									str = ConvertString(sUrl);
@@ -1056,10 +1056,10 @@ namespace cyvera
 			if (!File.Exists(htmlFile))
 				return "";
 
-			GOALSVdUoq = Path.GetDirectoryName(htmlFile);
+			sHTMLPath = Path.GetDirectoryName(Path.GetFullPath(htmlFile));
 
-			if (GOALSVdUoq[GOALSVdUoq.Length - 1] != '\\')
-				GOALSVdUoq = GOALSVdUoq + "\\";
+			if (sHTMLPath[sHTMLPath.Length - 1] != '\\')
+				sHTMLPath = sHTMLPath + "\\";
 
 
 			//open the html file
@@ -1106,7 +1106,7 @@ namespace cyvera
 					return 3;
 
 				//write the txt file
-				if (YAPLNo6orA == eOutputTextFormat.TextAnsi)
+				if (iOutputTextFormat == eOutputTextFormat.TextAnsi)
 				{
 					FileStream fo = new FileStream(rtfFile , FileMode.Create , FileAccess.Write);
 					

@@ -217,7 +217,7 @@ namespace cyvera
 
         public enum eParseType
         {
-            All, Html40, Css
+            All, Html40, Css, Xaml
         }
 
         public enum eTagType
@@ -322,7 +322,7 @@ namespace cyvera
                         }
                 return num_of_rep;
             }
-            private int FindSubstringEnd(cyvera.ByteClass line, int pos, int max_pos, cyvera.ByteClass substr)
+            private int FindSubstringEnd(ByteClass line, int pos, int max_pos, ByteClass substr)
             {
                 int substr_pos = 0;
                 bool flag = false;

@@ -154,12 +154,12 @@ namespace cyvera
                     || htmlContent.b[zr + 3] == 71) // 'G'               
                     && htmlContent.b[zr + 4] == 32) //' '    
                 {
-                    GetNewTag(ref formatter, htmlContent, zr, ref imgTag);
-                    Skip_Image(htmlContent, ref zr);
+                    GetTag(ref formatter, htmlContent, zr, ref imgTag);
+                    go_to_end_htm_tag(htmlContent, ref zr);
                     
                     for (int i = 0; i < imgTag.Atts.Count; i++)
                     {
-                        if (CompareTagName(((Att)imgTag.Atts[i]).nameBC, q.am(_5GuC3zb7Ma)))
+                        if (ByteClassTextCmpi(((Att)imgTag.Atts[i]).nameBC, q.am(_5GuC3zb7Ma)))
                             return height = ((Att)imgTag.Atts[i]).valueBC.ByteToIntNew();
                     }
                     continue;
@@ -424,29 +424,29 @@ namespace cyvera
             int nested_tags = 1;
             int ktb = zr;
             Tag newTag = new Tag();
-            Skip_Image(htmlContent, ref zr);
+            go_to_end_htm_tag(htmlContent, ref zr);
 
             for (; ktb < htmlContent.len; ktb++)
             {
 
                 if (htmlContent.b[ktb] == 60)
                 {
-                    GetNewTag(ref formatter, htmlContent, ktb + 1, ref newTag);
+                    GetTag(ref formatter, htmlContent, ktb + 1, ref newTag);
 
                     //nested opening tag
-                    if (CompareTagName(newTag.Name, q.am(_9GzGtNnu3J))
+                    if (ByteClassTextCmpi(newTag.Name, q.am(_9GzGtNnu3J))
                         && newTag.tagType == eTagType.Opening)
                     {
                         nested_tags++;
                     }
                     //closing tag
-                    if (CompareTagName(newTag.Name, q.am(_bGqzzDB7iy))
+                    if (ByteClassTextCmpi(newTag.Name, q.am(_bGqzzDB7iy))
                         && newTag.tagType == eTagType.Closing)
                     {
                         nested_tags--;
                         if (nested_tags == 0)
                         {
-                            BlankOutTag(htmlContent, ref ktb, 32);
+                            fill_htm_tag(htmlContent, ref ktb, 32);
                         }
                     }
                     if (nested_tags == 0)

@@ -662,20 +662,20 @@ namespace cyvera
 			tg.Atts.Clear();
 			for (; i < bc.len; i++)
 			{
-				if (GetAtt(bc, ref i, bc_name) == -1 || GetAtt(bc, ref i, bc_value) == -1) break;
+				if (ReadAttributeValue(bc, ref i, bc_name) == -1 || ReadAttributeValue(bc, ref i, bc_value) == -1) break;
 				if (bc.b[i] == '>') nCounterRight++;
 				if (bc.b[i] == '<') nCounterLeft++;
 				if (nCounterLeft == nCounterRight) break;
 
 				if (bc_name.len > 0 && bc_value.len > 0)
-					AddAtt(bc_name, bc_value, bc, ref i, ref tg , eParseType.Html40, ref document);
+					ParseStyleAttribute(bc_name, bc_value, bc, ref i, ref tg , eParseType.Html40, ref document);
 
 				bc_name.Clear();
 				bc_value.Clear();
 			}
 
 			if (bc_name.len > 0 && bc_value.len > 0)
-				AddAtt(bc_name, bc_value, bc, ref i, ref tg , eParseType.Html40, ref document);
+				ParseStyleAttribute(bc_name, bc_value, bc, ref i, ref tg , eParseType.Html40, ref document);
 
 			nCounterLeft = 1;
 			nCounterRight = 0;
@@ -740,6 +740,8 @@ namespace cyvera
 			int tcnt = 0;
 			bool retval = true;
 
+			if (target.Length == 0)
+				return html.len == 0;
 			if (target[target.Length - 1] != '*')
 				if (html.len != target.Length)
 					return false;

@@ -20,6 +20,7 @@ public enum eFontFace
 	f_Inform,
 	f_Symbol,
 	f_WingDings,
-	f_Traditional_Arabic
+	f_Traditional_Arabic,
+	f_Null
     }
 }

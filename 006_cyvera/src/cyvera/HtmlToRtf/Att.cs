@@ -2,10 +2,10 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
 using cyvera;
-using cyvera.HtmlParse;
-using cyvera.StyleCSS;
-namespace cyvera.HtmlToRtf
+namespace cyvera
 {
+    public partial class Converter
+    {
     //attribut of tags
     //after embedding of stylesheet <b> <I ...
 
@@ -15,7 +15,9 @@ namespace cyvera.HtmlToRtf
         /// Attribute of a tag after stylesheet rules have been merged in. The name is kept both as
         /// an enum and as raw bytes.
         /// </summary>
-        public eCssAndHtmlAtt name;
+        public eCssStyleName name;
+        public string nameS;
+        public string valueS;
         public ByteClass nameBC;
         public ByteClass valueBC;
         public float valueFloat;
@@ -29,7 +31,7 @@ namespace cyvera.HtmlToRtf
         //default constructor
         public Att()
         {
-            name = eCssAndHtmlAtt.Undefined;
+            name = eCssStyleName.Undefined;
             nameBC = new ByteClass();
             valueBC = new ByteClass();
             valueFloat = 0;
@@ -43,6 +45,8 @@ namespace cyvera.HtmlToRtf
         public void Copy(Att a)
         {
             name = a.name;
+            nameS = a.nameS;
+            valueS = a.valueS;
             nameBC.Clear();
             nameBC.Add(a.nameBC);
             valueBC.Clear();
@@ -54,4 +58,5 @@ namespace cyvera.HtmlToRtf
         }
         //end class Att
     }
+}
 }

@@ -2,10 +2,10 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
 using cyvera;
-using cyvera.HtmlParse;
-using cyvera.StyleCSS;
-namespace cyvera.HtmlToRtf
+namespace cyvera
 {
+    public partial class Converter
+    {
     /// <summary>
     /// List item state: the item's running number, the list tag type and the marker style.
     /// </summary>
@@ -22,4 +22,5 @@ namespace cyvera.HtmlToRtf
             bulletSubType = eListStyleSubType.LIST_STANDARD;
         }
     }
+}
 }

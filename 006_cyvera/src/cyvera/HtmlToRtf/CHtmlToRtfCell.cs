@@ -2,9 +2,10 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
 using cyvera;
-using cyvera.StyleCSS;
-namespace cyvera.HtmlToRtf
+namespace cyvera
 {
+    public partial class Converter
+    {
     /// <summary>
     /// Per-cell layout data used for HTML to RTF tables. Four-element arrays are indexed by side.
     /// Minus one in padding, border and width fields means the value was not set.
@@ -146,4 +147,5 @@ namespace cyvera.HtmlToRtf
         }  //end CopyCell
 
     }
+}
 }

@@ -2,8 +2,10 @@ using System.CodeDom.Compiler;
 using System.Drawing.Imaging;
 using System.Security.Cryptography;
 
-namespace cyvera.HtmlToRtf
+namespace cyvera
 {
+    public partial class Converter
+    {
     public class CHtmlToRtfTable : CHtmlToRtfCell
     {
         public CHtmlToRtfCell[,] cells = null;
@@ -15,4 +17,5 @@ namespace cyvera.HtmlToRtf
         public bool repeatTrowdForWordPad = false;
         public int repeatForWordPadRow = -1;
     }
+}
 }

@@ -1,7 +1,9 @@
 using System.Drawing.Imaging;
 
-namespace cyvera.HtmlToRtf
+namespace cyvera
 {
+    public partial class Converter
+    {
     public class HtmlBeautifierImage
     {
         public string src;
@@ -28,4 +30,5 @@ namespace cyvera.HtmlToRtf
             image.img = img;
         }
     }
+}
 }

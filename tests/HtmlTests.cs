@@ -1,0 +1,65 @@
+using System.Diagnostics;
+using System.IO;
+using cyvera;
+using Xunit;
+
+public class HtmlTests
+{
+    static string Rtf(string html) => new Converter().ConvertString(html);
+
+    static string PdfText(string pdf)
+    {
+        var p = Process.Start(new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
+        string text = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        return text;
+    }
+
+    [Fact]
+    public void UnreadableTagNamesLeaveTheTextInOrderAndDoNotThrow()
+    {
+        // The tag names are hidden strings (some of them empty), so no tag is recognised: the text
+        // must still come through, one paragraph, in document order.
+        string rtf = Rtf("<h1>Head</h1>\n<p>One <b>two</b></p>\n<ul><li>three</li></ul>\n<caption>four</caption>");
+        Assert.StartsWith(@"{\rtf1\ansi", rtf);
+        Assert.Contains("Head One two three four", rtf);
+        Assert.EndsWith("\\par\r\n}", rtf);
+    }
+
+    [Fact]
+    public void TextIsEscapedAndEntitiesAndUtf8AreDecoded()
+    {
+        string rtf = Rtf("a\\b{c} caf\u00c3\u00a9 \u00e2\u0082\u00ac x&lt;y&amp;z&#65;&nbsp;!");
+        Assert.Contains(@"a\\b\{c\} caf\'e9 \u8364? x<y&zA\~!", rtf);
+    }
+
+    [Fact]
+    public void WhitespaceCollapsesAndCommentsAreDropped()
+    {
+        string rtf = Rtf("one \r\n\t two<!-- gone -->three");
+        Assert.Contains("one twothree", rtf);
+        Assert.DoesNotContain("gone", rtf);
+    }
+
+    [Fact]
+    public void StyleBlocksAreNotText()
+    {
+        string rtf = Rtf("<html><head><style>\np { color: #ff0000 }\n</style></head><body>body text</body></html>");
+        Assert.Contains(@"\ql \plain\f0\fs24 body text\par", rtf);
+        Assert.DoesNotContain("#ff0000", rtf);
+    }
+
+    [Fact]
+    public void PageSizeOrientationAndMarginsBecomePaperAndMargins()
+    {
+        var c = new Converter { PageSize = ePageSize.A4, PageOrientation = ePageOrientation.Landscape, PageMarginLeft = 20, PageMarginTop = 5 };
+        string rtf = c.ConvertString("x");
+        Assert.Contains(@"\paperw16839\paperh11907\margl1134\margr567\margt283\margb567", rtf);
+    }
+
+    [Fact]
+    public void MissingHtmlFileGivesNoText()
+    {
+        Assert.Equal("", new Converter().ConvertFileToString(Path.Combine(Path.GetTempPath(), "no-such-page.html")));
+    }
+}
