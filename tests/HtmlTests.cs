@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.IO;
 using cyvera;
+using PrivovanSoft;
 using Xunit;
 
 public class HtmlTests
@@ -13,6 +14,23 @@ public class HtmlTests
         string text = p.StandardOutput.ReadToEnd();
         p.WaitForExit();
         return text;
+    }
+
+    [Fact]
+    public void HtmlFileBecomesPdfWithItsTextInOrder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "htmltests");
+        Directory.CreateDirectory(dir);
+        string html = Path.Combine(dir, "page.html"), pdf = Path.Combine(dir, "page.pdf");
+        File.WriteAllText(html, "<html><body>\n<h1>Quarterly Report</h1>\n<p>First paragraph with <b>bold</b> words.</p>\n"
+            + "<ul>\n<li>Apple item</li>\n<li>Banana item</li>\n</ul>\n<table border=\"1\">\n<tr><td>Cell one</td> <td>Cell two</td></tr>\n</table>\n"
+            + "<img src=\"missing.png\">\n<p>Closing words.</p>\n</body></html>");
+        File.Delete(pdf);
+
+        Assert.Equal(0, new RenlaZa().HtmlToPdfConvertFile(html, pdf));
+        string text = string.Join(" ", PdfText(pdf).Split(new[] { ' ', '\n', '\r', '\f' }, System.StringSplitOptions.RemoveEmptyEntries));
+        Assert.Contains("Quarterly Report First paragraph with bold words. Apple item Banana item Cell one Cell two Closing words.", text);
+        Assert.Equal(1, new RenlaZa().HtmlToPdfConvertFile(Path.Combine(dir, "absent.html"), pdf));
     }
 
     [Fact]

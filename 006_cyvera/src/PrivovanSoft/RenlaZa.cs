@@ -113,9 +113,24 @@ namespace PrivovanSoft
 			return RtfToPdfFile(TextToRtf(text), outputFile);
 		}
 
+		/// <summary>
+		/// HTML through cyvera.Converter (images are looked for beside the HTML file) to RTF.
+		/// </summary>
 		public int HtmlToPdfConvertFile(string inputFile, string outputFile)
 		{
-			return 3;
+			string rtf;
+			try
+			{
+				File.ReadAllBytes(inputFile);
+				rtf = new cyvera.Converter().ConvertFileToString(Path.GetFullPath(inputFile));
+			}
+			catch (Exception)
+			{
+				return 1;
+			}
+			if (rtf.Length == 0)
+				return 3;
+			return RtfToPdfFile(rtf, outputFile);
 		}
 
 		public int DocxToPdfConvertFile(string inputFile, string outputFile)
