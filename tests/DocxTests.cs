@@ -1,9 +1,57 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 using PrivovanSoft;
 using Xunit;
 
 public class DocxTests
 {
+    static readonly string Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "docx");
+
+    // The words of the PDF's text, as pdftotext gives it, joined by single spaces.
+    static string PdfWords(string pdf)
+    {
+        var pdftotext = Process.Start(new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
+        var words = pdftotext.StandardOutput.ReadToEnd().Split(new[] { ' ', '\n', '\r', '\f' }, StringSplitOptions.RemoveEmptyEntries);
+        pdftotext.WaitForExit();
+        return string.Join(" ", words);
+    }
+
+    [Fact]
+    public void DocxFileBecomesPdfWithItsTextInOrder()
+    {
+        string pdf = Path.Combine(Path.GetTempPath(), "docxtests-sample.docx.pdf");
+        File.Delete(pdf);
+        Assert.Equal(0, new RenlaZa().DocxToPdfConvertFile(Path.Combine(Data, "sample.docx"), pdf));
+        Assert.Contains("Quarterly Report The first paragraph has a bold word and an italic word. Second paragraph: underlined after tab next line "
+            + "Cell A1 Cell B1 Cell A2 Caf\u00e9 B2 Closing paragraph.", PdfWords(pdf));
+    }
+
+    [Fact]
+    public void DocFileBecomesPdfWithItsTextInOrder()
+    {
+        string pdf = Path.Combine(Path.GetTempPath(), "docxtests-sample.doc.pdf");
+        File.Delete(pdf);
+        Assert.Equal(0, new RenlaZa().DocToPdfConvertFile(Path.Combine(Data, "sample.doc"), pdf));
+        Assert.Contains("First paragraph of the Word document. Second paragraph, caf\u00e9", PdfWords(pdf));
+    }
+
+    [Theory]
+    [InlineData("sample.docx")]
+    [InlineData("sample.doc")]
+    public void DamagedOrMissingInputReturnsOne(string name)
+    {
+        byte[] whole = File.ReadAllBytes(Path.Combine(Data, name));
+        string damaged = Path.Combine(Path.GetTempPath(), "docxtests-damaged-" + name), pdf = damaged + ".pdf";
+        File.WriteAllBytes(damaged, whole.Take(whole.Length / 2).ToArray());
+        Func<string, string, int> convert = name.EndsWith(".docx") ? new RenlaZa().DocxToPdfConvertFile : (Func<string, string, int>)new RenlaZa().DocToPdfConvertFile;
+        Assert.Equal(1, convert(damaged, pdf));
+        Assert.Equal(1, convert(Path.Combine(Data, "absent-" + name), pdf));
+        Assert.False(File.Exists(pdf));
+    }
+
     static string Rtf(string bodyXml) => WordToRtf.FromDocx(XElement.Parse(
         "<w:body xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\">" + bodyXml + "</w:body>"));
 
@@ -49,11 +97,5 @@ public class DocxTests
         var rtf = Rtf("<w:tbl><w:tr>" + Cell("A1") + Cell("B1") + "</w:tr><w:tr>" + Cell("A2")
             + "<w:tc><w:tbl><w:tr>" + Cell("inner") + "</w:tr></w:tbl></w:tc></w:tr></w:tbl>");
         Assert.Contains(@"\pard\ql {A1}\par" + "\r\n" + @"\pard\ql {B1}\par" + "\r\n" + @"\pard\ql {A2}\par" + "\r\n" + @"\pard\ql {inner}\par", rtf);
-    }
-
-    [Fact]
-    public void DocTextParagraphsBecomeRtfParagraphs()
-    {
-        Assert.Equal("{\\rtf1\\ansi\\deff0\r\n\\pard\\ql one\\tab two\\par\r\n\\pard\\ql \\{3\\}\\par\r\n}", WordToRtf.FromText("one\ttwo\r{3}\r"));
     }
 }

@@ -13,8 +13,8 @@ namespace b2xtranslator
     public static class DocText
     {
         /// <summary>
-        /// The main document text. Paragraph and cell ends become '\r'; tabs '\t', line breaks '\v' and
-        /// page breaks '\f' stay; of a field only its result is kept; other marks are dropped.
+        /// The main document text as plain text: paragraph, cell and page or section ends become '\r',
+        /// line breaks '\n'; tabs stay; of a field only its result is kept; other marks are dropped.
         /// Throws when the file is not a readable Word 97-2003 document.
         /// </summary>
         public static string Read(string path)
@@ -87,9 +87,10 @@ namespace b2xtranslator
                 if (c == 0x14) { if (hidden.Count > 0) { hidden.Pop(); hidden.Push(false); } continue; }
                 if (c == 0x15) { if (hidden.Count > 0) hidden.Pop(); continue; }
                 if (hidden.Contains(true)) continue;
-                if (c == 0x07) text.Append('\r');
+                if (c == 0x07 || c == '\f') text.Append('\r');
+                else if (c == '\v') text.Append('\n');
                 else if (c == 0x1E) text.Append('-');
-                else if (c == '\r' || c == '\t' || c == '\v' || c == '\f' || c >= 0x20) text.Append(c);
+                else if (c == '\r' || c == '\t' || c >= 0x20) text.Append(c);
             }
             return text.ToString();
         }

@@ -135,12 +135,33 @@ namespace PrivovanSoft
 
 		public int DocxToPdfConvertFile(string inputFile, string outputFile)
 		{
-			return 3;
+			System.Xml.Linq.XElement body;
+			try
+			{
+				body = WordToRtf.ReadDocxBody(inputFile);
+			}
+			catch (Exception)
+			{
+				return 1;
+			}
+			return RtfToPdfFile(WordToRtf.FromDocx(body), outputFile);
 		}
 
+		/// <summary>
+		/// The text of the .doc, read by the DOC translator's stand-in (stubs/DocTranslator), set as text.
+		/// </summary>
 		public int DocToPdfConvertFile(string inputFile, string outputFile)
 		{
-			return 3;
+			string text;
+			try
+			{
+				text = b2xtranslator.DocText.Read(inputFile);
+			}
+			catch (Exception)
+			{
+				return 1;
+			}
+			return RtfToPdfFile(TextToRtf(text), outputFile);
 		}
 
 		private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);

@@ -11,9 +11,8 @@ using System.Xml.Linq;
 namespace PrivovanSoft
 {
     /// <summary>
-    /// Word documents as RTF for the plain RTF engine: the body of a .docx (paragraphs and their
-    /// alignment, runs with bold, italic, underline and size, tabs, line and page breaks, each table
-    /// cell's paragraphs in turn), or the plain text of a .doc.
+    /// The body of a .docx as RTF for the plain RTF engine: paragraphs and their alignment, runs with
+    /// bold, italic, underline and size, tabs, line and page breaks, each table cell's paragraphs in turn.
     /// </summary>
     internal static class WordToRtf
     {
@@ -37,15 +36,6 @@ namespace PrivovanSoft
         {
             var rtf = new StringBuilder(Header);
             Blocks(body, rtf);
-            return rtf.Append('}').ToString();
-        }
-
-        /// <summary>Text with '\r' paragraph ends, '\t' tabs, '\v' line and '\f' page breaks.</summary>
-        public static string FromText(string text)
-        {
-            var rtf = new StringBuilder(Header);
-            foreach (var paragraph in text.TrimEnd('\r').Split('\r'))
-                rtf.Append("\\pard\\ql ").Append(Escape(paragraph)).Append("\\par\r\n");
             return rtf.Append('}').ToString();
         }
 
