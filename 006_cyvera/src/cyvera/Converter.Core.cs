@@ -197,7 +197,6 @@ namespace cyvera
 			public bool space = true;
 			public ArrayList lists = new ArrayList();
 			public nest_tables table;
-			public ArrayList colors;
 		}
 
 		private void SetPageGeometry(out int width, out int height)
@@ -282,7 +281,6 @@ namespace cyvera
 
 			RtfState st = new RtfState();
 			st.rtf = new ByteClass(html.len * 2 + 1024);
-			st.colors = colorList;
 			st.written = new TextFormat();
 			st.written.fontSize = -1;
 
@@ -556,8 +554,8 @@ namespace cyvera
 		{
 			nest_tables table = new nest_tables();
 			InitializeNested(table);
-			BeautifyTable(html, start, table.table_p);
 			ParseTable(html, start, html.len, table.table_p);
+			BeautifyTable(html, start, table.table_p);
 			if (table.table_p.cols < 1)
 				table.table_p.cols = 1;
 			table.table = true;
