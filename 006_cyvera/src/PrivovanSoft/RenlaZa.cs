@@ -87,7 +87,7 @@ namespace PrivovanSoft
 		}
 
 		/// <summary>
-		/// The text is read as UTF-8 (or by its byte order mark), else as Latin-1, and set as RTF
+		/// The text is read as UTF-8, else as Latin-1, and set as RTF
 		/// paragraphs; TextSettings give its face, size, colour and alignment.
 		/// </summary>
 		public int TextToPdfConvertFile(string inputFile, string outputFile)
@@ -98,8 +98,7 @@ namespace PrivovanSoft
 				byte[] data = File.ReadAllBytes(inputFile);
 				try
 				{
-					using (StreamReader reader = new StreamReader(new MemoryStream(data), new UTF8Encoding(false, true), true))
-						text = reader.ReadToEnd();
+					text = new UTF8Encoding(false, true).GetString(data).TrimStart('\uFEFF');
 				}
 				catch (DecoderFallbackException)
 				{

@@ -403,7 +403,7 @@ namespace sautinsoft
                 }
 
                 f.AddFont( xref, 0, tempBC );
-                this.tf.arFont.Add( new PosStruct( 0, rtfByte.Length, ( ( FontOne )f.FontTable[0] ).nrtf ) );
+                this.tf.arFont.Add( new PosStruct( 0, rtfByte.Length, ( ( FontOne )f.FontTable[f.FontTable.Count - 1] ).nrtf ) );
             }
             else
             {
