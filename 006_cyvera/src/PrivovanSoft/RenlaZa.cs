@@ -87,7 +87,7 @@ namespace PrivovanSoft
 		}
 
 		/// <summary>
-		/// The text is read as UTF-8 (or by its byte order mark), else as Latin-1, and set as RTF
+		/// The text is read as UTF-8, else as Latin-1, and set as RTF
 		/// paragraphs; TextSettings give its face, size, colour and alignment.
 		/// </summary>
 		public int TextToPdfConvertFile(string inputFile, string outputFile)
@@ -98,8 +98,7 @@ namespace PrivovanSoft
 				byte[] data = File.ReadAllBytes(inputFile);
 				try
 				{
-					using (StreamReader reader = new StreamReader(new MemoryStream(data), new UTF8Encoding(false, true), true))
-						text = reader.ReadToEnd();
+					text = new UTF8Encoding(false, true).GetString(data).TrimStart('\uFEFF');
 				}
 				catch (DecoderFallbackException)
 				{
@@ -113,19 +112,55 @@ namespace PrivovanSoft
 			return RtfToPdfFile(TextToRtf(text), outputFile);
 		}
 
+		/// <summary>
+		/// HTML through cyvera.Converter (images are looked for beside the HTML file) to RTF.
+		/// </summary>
 		public int HtmlToPdfConvertFile(string inputFile, string outputFile)
 		{
-			return 3;
+			string rtf;
+			try
+			{
+				File.ReadAllBytes(inputFile);
+				rtf = new cyvera.Converter().ConvertFileToString(Path.GetFullPath(inputFile));
+			}
+			catch (Exception)
+			{
+				return 1;
+			}
+			if (rtf.Length == 0)
+				return 3;
+			return RtfToPdfFile(rtf, outputFile);
 		}
 
 		public int DocxToPdfConvertFile(string inputFile, string outputFile)
 		{
-			return 3;
+			System.Xml.Linq.XElement body;
+			try
+			{
+				body = WordToRtf.ReadDocxBody(inputFile);
+			}
+			catch (Exception)
+			{
+				return 1;
+			}
+			return RtfToPdfFile(WordToRtf.FromDocx(body), outputFile);
 		}
 
+		/// <summary>
+		/// The text of the .doc, read by the DOC translator's stand-in (stubs/DocTranslator), set as text.
+		/// </summary>
 		public int DocToPdfConvertFile(string inputFile, string outputFile)
 		{
-			return 3;
+			string text;
+			try
+			{
+				text = b2xtranslator.DocText.Read(inputFile);
+			}
+			catch (Exception)
+			{
+				return 1;
+			}
+			return RtfToPdfFile(TextToRtf(text), outputFile);
 		}
 
 		private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
