@@ -14,9 +14,11 @@ using UglyToad.PdfPig.Writer;
 using Xunit;
 using Status = FenriTo.FenriTo.Status;
 
-public class FenriToTests
+public class FenriToTests : IDisposable
 {
     readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "fenrito-" + Guid.NewGuid())).FullName;
+
+    public void Dispose() => Directory.Delete(dir, true);
 
     string In(string name) => Path.Combine(dir, name);
 
