@@ -151,7 +151,7 @@ public class FenriToTests : IDisposable
     public void RtfToPdfTakesPageAndTextOptions()
     {
         File.WriteAllText(In("in.rtf"), @"{\rtf1\ansi{\fonttbl{\f0 Times New Roman;}}\f0\fs24 Hello RTF\par}");
-        Assert.Equal(Status.Ok, Run("-por=landscape", "-pml=50mm", "-fsz=20", "-fco=#FF0000", In("in.rtf"), In("out.pdf")));
+        Assert.Equal(Status.Ok, Run("-por=landscape", "-pml=50mm", "-fsz=20", "-fco=#FF0000", "-ffc=AF:courier", In("in.rtf"), In("out.pdf")));
         using (var document = PdfDocument.Open(In("out.pdf")))
         {
             var page = document.GetPage(1);
@@ -160,6 +160,7 @@ public class FenriToTests : IDisposable
             Assert.Equal("H", first.Value);
             Assert.Equal(50 * 72 / 25.4, first.StartBaseLine.X, 0);
             Assert.Equal(20, first.PointSize);
+            Assert.Equal("Courier", first.FontName);
             Assert.Equal(new[] { 1.0, 0, 0 }, new[] { first.Color.ToRGBValues().r, first.Color.ToRGBValues().g, first.Color.ToRGBValues().b });
         }
     }
