@@ -64,15 +64,36 @@ public class WinDemoTests : IDisposable
         }
     }
 
-    [Theory]
-    [InlineData("a.rtf", @"{\rtf1\ansi{\fonttbl{\f0 Times New Roman;}}\f0\fs24 Hello from RTF.\par}")]
-    [InlineData("a.txt", "Hello from text.")]
-    [InlineData("a.html", "<html><body><p>Hello from HTML.</p></body></html>")]
-    public void BatchConvertsToPdfAndCloses(string name, string content)
+    static string PdfText(string pdf)
     {
-        string input = Write(name, content), pdf = Path.ChangeExtension(input, ".pdf");
+        using (var p = Process.Start(new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
+            return p.StandardOutput.ReadToEnd();
+    }
+
+    // content null: the input is one of tests/data/docx.
+    [Theory]
+    [InlineData("a.rtf", @"{\rtf1\ansi{\fonttbl{\f0 Times New Roman;}}\f0\fs24 Hello from RTF.\par}", "Hello from RTF.")]
+    [InlineData("a.txt", "Hello from text.", "Hello from text.")]
+    [InlineData("a.html", "<html><body><p>Hello from HTML.</p></body></html>", "Hello from HTML.")]
+    [InlineData("sample.docx", null, "Quarterly Report")]
+    [InlineData("sample.doc", null, "First paragraph of the Word document.")]
+    public void BatchConvertsToPdfAndCloses(string name, string content, string text)
+    {
+        string input = content != null ? Write(name, content) : Path.Combine(dir, name), pdf = Path.ChangeExtension(input, ".pdf");
+        if (content == null) File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "docx", name), input);
         RunProgram("/infile:" + input, "/outfile:" + pdf, "/batch", "/noshellopen");
-        Assert.Equal("%PDF", File.ReadAllText(pdf).Substring(0, 4));
+        Assert.Contains(text, PdfText(pdf));
+    }
+
+    [Fact]
+    public void SettingsReachThePdf()
+    {
+        string input = Write("s.rtf", @"{\rtf1\ansi\f0\fs24 Styled.\par}"), pdf = Path.Combine(dir, "s.pdf");
+        RunProgram("/infile:" + input, "/outfile:" + pdf, "/batch", "/noshellopen", "/pagesize:1",
+            "/noautofontcolor:1", "/fontcolor:#FF0000", "/noautofontsize:1", "/fontsize:30");
+        string raw = File.ReadAllText(pdf);
+        Assert.Contains("/MediaBox [0 0 842 1190.7]", raw);
+        Assert.Matches(@"1\.000 \.000 \.000 rg\s*/F\d+ 30\.00 Tf", raw);
     }
 
     [Fact]
