@@ -42,6 +42,15 @@ public class RtfTests : IDisposable
     }
 
     [Fact]
+    public void BoldTextInTheDefaultFontStaysTimes()
+    {
+        // No \f in the body: the text takes the engine's Times entry, whose name a later font must not overwrite.
+        var pdf = Pdf((c, i, o) => c.RtfToPdfConvertFile(i, o), Write("in.rtf", @"{\rtf1\ansi{\fonttbl{\f0 Arial;}}Plain {\b bold}\par}"));
+        Assert.Contains("/BaseFont /Times-Bold", pdf);
+        Assert.DoesNotContain("Helvetica-Bold", pdf);
+    }
+
+    [Fact]
     public void ConvertFileTakesRtfByItsExtension()
     {
         Assert.Contains("(Second) Tj", Pdf((c, i, o) => c.ConvertFile(i, o), Write("1.rtf", TwoPages)));

@@ -23,7 +23,9 @@ namespace sautinsoft
             fsBold = b;
             fsItalic = i;
             nrtf = n;
-            fnameRtf = name;
+            // A copy: callers clear and refill the ByteClass they pass for the next font.
+            fnameRtf = new ByteClass(200);
+            fnameRtf.Add(name);
             // CorrectFont replaces this default straight away.
             fnamePdf = new ByteClass(200);
             fnamePdf.Add("Helvetica");
