@@ -1,5 +1,5 @@
 // Stand-in for the string-hiding helpers that the library's files call (q.am, q.ami, am.bs,
-// StringDecoder.Decode). The real helpers are not part of the first commit. These decode nothing:
+// StringDecoder.Decode, StringDecoder.cz). The real helpers are not part of the first commit. These decode nothing:
 // each returns what it is given (q.ami: the bytes of its argument, one byte per char), so a hidden
 // literal stays in its hidden form wherever the code compares, writes or looks it up.
 
@@ -30,6 +30,11 @@ public class am
 public class StringDecoder
 {
 	public static string Decode(string s)
+	{
+		return s;
+	}
+
+	public static string cz(string s)
 	{
 		return s;
 	}
