@@ -524,7 +524,7 @@ internal sealed class ManifestEntry
 	{
 		// Names must be unique within the owner, ignoring case under the invariant culture. A null
 		// name and an entry without an owner skip the check.
-		if (name != null && GetOwner() != null && ((IEnumerable<ManifestEntry>)GetOwner()).Any(entry => entry != this && entry.GetName().Equals(name, StringComparison.InvariantCultureIgnoreCase)))
+		if (name != null && GetOwner() != null && ((IEnumerable<ManifestEntry>)GetOwner()).Any(entry => entry != this && string.Equals(entry.GetName(), name, StringComparison.InvariantCultureIgnoreCase)))
 		{
 			throw new ArgumentException(ResourceStringDecoder.GetString(508089091));
 		}
