@@ -26,7 +26,7 @@ internal sealed class AfmFont : FontDescriptor2
         return widths;
     }
 
-    public override string GetFamilyName() { return cachedFont.StyleName(); }
+    public override string GetFamilyName() { return cachedFont.FamilyName(); }
 
     public override string GetFaceName() { return cachedFont.StyleName(); }
 
