@@ -84,5 +84,14 @@ internal sealed class AnnotationCollection : Collection<ManifestEntry>
 		base.RemoveItem(index);
 	}
 
+	protected override void ClearItems()
+	{
+		foreach (ManifestEntry entry in base.Items)
+		{
+			entry.SetOwner(null);
+		}
+		base.ClearItems();
+	}
+
 	private readonly DocumentModel owner;
 }
