@@ -660,7 +660,7 @@ internal abstract class AppearanceSet
     {
         Document2 document = ((ChangeTracker)GetOwner().HqFgZ()).EnsureWritable();
 
-        if (object.ReferenceEquals(document.PendingEdits(), this))
+        if (!object.ReferenceEquals(document, null) && object.ReferenceEquals(document.PendingEdits(), this))
         {
             document.SetPendingEdits(null);
         }
