@@ -598,7 +598,7 @@ internal sealed class BodyResult : CacheKey
     {
         if (this.options.GetPool() == null)
         {
-            this.options.Scale = new double?(value);
+            this.options.Scale = new double?(Math.Max(0.0, Math.Min(1638.0, value)));
         }
         else
         {
@@ -890,7 +890,7 @@ internal sealed class BodyResult : CacheKey
     {
         if (this.options.GetPool() == null)
         {
-            this.options.Timeout = new double?(value);
+            this.options.Timeout = new double?(Math.Max(1.0, value));
         }
         else
         {
@@ -1210,8 +1210,9 @@ internal sealed class BodyResult : CacheKey
         {
             // Without a context, the current reference is released and replaced by a clone that
             // this element alone holds.
-            this.options.Release();
+            CacheEntry2 previous = this.options;
             this.options = this.options.Clone();
+            previous.Release();
         }
     }
 
