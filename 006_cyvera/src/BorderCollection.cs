@@ -53,14 +53,14 @@ internal sealed class BorderCollection : IEnumerable
 		// A side's bit is 1 << (int)borderType. Sides outside the mask report null.
 		if (sides.HasFlag((BorderSides)(1 << (int)borderType)))
 		{
-			return values[(int)borderType];
+			return values[Array.IndexOf(sideTypes, borderType)];
 		}
 		return null;
 	}
 
 	internal void SetOwnValue(PrivovanSoft.Document.SingleBorderType borderType, Dimension value)
 	{
-		values[(int)borderType] = new Dimension?(value);
+		values[Array.IndexOf(sideTypes, borderType)] = new Dimension?(value);
 	}
 
 	internal Dimension? GetValue(PrivovanSoft.Document.SingleBorderType borderType)
