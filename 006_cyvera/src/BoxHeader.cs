@@ -9,7 +9,7 @@ internal sealed class BoxHeader : Box2
     public int Position;
 
     protected internal BoxHeader(int type, byte[] data, int offset, int length)
-        : base(type, data, offset, offset + 8)
+        : base(type, data, offset, length)
     {
         Size = ByteReader.ReadInt32(data, offset);
         TypeCode = ByteReader.ReadInt32(data, offset + 4);
