@@ -29,10 +29,10 @@ internal abstract class ByteBuffer : BufferBase {
     /// data.Length.
     /// </summary>
     public virtual string DescribeElements() {
-        global::System.Text.StringBuilder builder = new global::System.Text.StringBuilder(ResourceStringDecoder.GetString(508291815) + BufferBase.LineBreak);
-        builder.Append(ResourceStringDecoder.GetString(508291834) + fillValue.ToString() + BufferBase.LineBreak);
+        global::System.Text.StringBuilder builder = new global::System.Text.StringBuilder(ResourceStringDecoder.GetString(508291815) + BufferBase.NewLine);
+        builder.Append(ResourceStringDecoder.GetString(508291834) + fillValue.ToString() + BufferBase.NewLine);
         for (int i = 0; i < Count; i++) {
-            builder.Append(ResourceStringDecoder.GetString(508291691) + i.ToString() + ResourceStringDecoder.GetString(508291789) + data[i].ToString() + BufferBase.LineBreak);
+            builder.Append(ResourceStringDecoder.GetString(508291691) + i.ToString() + ResourceStringDecoder.GetString(508291789) + data[i].ToString() + BufferBase.NewLine);
         }
         return builder.Append(']').ToString();
     }
