@@ -63,7 +63,7 @@ internal sealed class ByteBuffer2
 		// Locks on the instance, but only Append takes the lock; reads and SetBuffer do not.
 		lock (this)
 		{
-			if (count < 0 || offset < 0 || count + offset > buffer.Length)
+			if (count < 0 || offset < 0 || count + offset > data.Length)
 			{
 				throw new ArgumentException();
 			}
