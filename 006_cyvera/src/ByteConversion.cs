@@ -52,7 +52,7 @@ internal sealed class ByteConversion {
 		// Takes one byte per two hex digits from BitConverter's output, rebuilding it high byte
 		// first; on a little-endian machine "0102" parses to 258, bytes [2,1,…], giving 2 then
 		// 513.
-		for (int count = (hex.Length + 1) / 2, i = 0; i < count; i++) {
+		for (int count = Math.Min((hex.Length + 1) / 2, bytes.Length), i = 0; i < count; i++) {
 			result = (result << 8) + bytes[i];
 		}
 		return result;
