@@ -235,7 +235,7 @@ internal sealed class CacheEntry
           var random = new Random();
           // The tag is six random uppercase letters, a plus sign and the name from y(). A new tag
           // is drawn on every dirty write.
-          baseFont = string.Concat(string.Join(string.Empty, Enumerable.Range(0, 6).Select(_ => ((char)random.Next(65, 90)).ToString())), "+", this.SourceFont().GetSource().y());
+          baseFont = string.Concat(string.Join(string.Empty, Enumerable.Range(0, 6).Select(_ => ((char)random.Next(65, 91)).ToString())), "+", this.SourceFont().GetSource().y());
         }
         else
         {
