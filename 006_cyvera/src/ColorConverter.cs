@@ -152,7 +152,7 @@ internal sealed class ColorConverter
             this.converter = new ColorConverter.ConvertMethod(this.NullConvert);
             return;
           default:
-            image.ReportError(ErrorCode.InvalidOutputComponents);
+            image.ReportError(ErrorCode.ConversionNotSupported);
             return;
         }
       case ImageFormat3.Cmyk:
