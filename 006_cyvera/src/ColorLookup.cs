@@ -47,7 +47,14 @@ internal sealed class ColorLookup : NumericValue {
         // sized to the stream length.
         using (Stream B = ((XmlBinaryContent)lookup).Open(default(OpenAccess), default(OpenShare))) {
             byte[] Y = new byte[B.Length];
-            B.Read(Y, 0, Y.Length);
+            int filled = 0;
+            while (filled < Y.Length) {
+                int count = B.Read(Y, filled, Y.Length - filled);
+                if (count <= 0) {
+                    break;
+                }
+                filled += count;
+            }
             return Y;
         }
     }
