@@ -308,7 +308,7 @@ internal sealed class ColorSpace : ShapeElement2, IList<DestinationObject>, ICol
 		}
 
 		var item = this[fromIndex];
-		this.InsertItem(toIndex, item);
+		this.InsertItem(toIndex > fromIndex ? toIndex + 1 : toIndex, item);
 		this.Remove(item);
 	}
 
