@@ -182,9 +182,10 @@ internal sealed class ColorSpaceWriter : IColorSpaceHandler, IEnumerable<PathDat
                     // work on final coordinates, and the result is drawn with a new AffineMatrix2
                     // instead of matrix.
                     var points = matrix.Transform(BezierArc.Flatten(figure));
+                    matrix.Scale(1.0 / scaleX, 1.0 / scaleY);
                     if (points.Length == 0)
                     {
-                        return;
+                        continue;
                     }
 
                     // A trim stays 0 unless CreateArrow returns an arrow, so the line is only
@@ -227,10 +228,10 @@ internal sealed class ColorSpaceWriter : IColorSpaceHandler, IEnumerable<PathDat
                         points = BezierArc.TrimEnd(points, endTrim);
                     }
 
-                    // Trimming can consume a short line entirely, and Build then stops here.
+                    // Trimming can consume a short line entirely, and the figure is then skipped.
                     if (points.Length == 0)
                     {
-                        return;
+                        continue;
                     }
 
                     // A trailing EmptyPk segment in the figure becomes the flag of the rebuilt
