@@ -65,7 +65,7 @@ internal sealed class CompositeSelector : Fy, IPrefix, ExpressionBase, INamed
                 // itself.
                 if (item.Value == value)
                 {
-                    array[0] = item.Value.GetLabel();
+                    array[0] = item.Key;
                     break;
                 }
             }
