@@ -78,6 +78,11 @@ internal sealed class ConfigCollection : NameValueCollection
             char firstChar = styles[index][0];
             string styleToCheck = styles[index++];
             builder.Length = 0;
+            // skip empty entries that follow the option
+            while (index < styles.Length && styles[index].Length <= 0)
+            {
+                index++;
+            }
 
 
             // An option that is last, or followed by another option, is a flag. Its value is the
