@@ -1015,7 +1015,7 @@ internal sealed class DataSource : SourceModel {
 	}
 
 	public override Z6 Curve() {
-		return this.leftCurve;
+		return this.rightCurve;
 	}
 
 	protected internal override SourceModel Subdivide(Z6 horizontal, Z6 vertical) {
