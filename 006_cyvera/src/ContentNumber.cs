@@ -38,7 +38,7 @@ sealed class ContentNumber
             if ((x == 0 && y == 1) && z == 0)
                 return Keywords2.UnitY;
             if ((x == 0 && y == 0) && z == 1)
-                return Keywords2.UnitY;
+                return Keywords2.UnitZ;
 
             return Keywords2.Arbitrary;
         }
