@@ -1,6 +1,6 @@
 /*
  * Holds a lazy sequence that splits an integer code into three byte values. The values are the
- * code shifted right by 6, by 3 and by 0, each masked with 55. GetEnumerator copies codeArgument
+ * code shifted right by 6, by 3 and by 0, each masked with 7. GetEnumerator copies codeArgument
  * into code, so every enumeration starts from the stored argument.
  */
 using System;
@@ -42,19 +42,19 @@ internal class ContentWriter
 			{
 			case 0:
 				this.state = -1;
-				// Example: code 100 gives 100>>6 = 1 and 1 & 55 = 1, then 100>>3 = 12 and 12 & 55
-				// = 4, then 100 & 55 = 36. The sequence is therefore 1, 4, 36.
-				this.current = (byte)(this.code >> 6 & 55);
+				// Example: code 100 gives 100>>6 = 1 and 1 & 7 = 1, then 100>>3 = 12 and 12 & 7
+				// = 4, then 100 & 7 = 4. The sequence is therefore 1, 4, 4.
+				this.current = (byte)(this.code >> 6 & 7);
 				this.state = 1;
 				return true;
 			case 1:
 				this.state = -1;
-				this.current = (byte)(this.code >> 3 & 55);
+				this.current = (byte)(this.code >> 3 & 7);
 				this.state = 2;
 				return true;
 			case 2:
 				this.state = -1;
-				this.current = (byte)(this.code & 55);
+				this.current = (byte)(this.code & 7);
 				this.state = 3;
 				return true;
 			case 3:
