@@ -55,7 +55,7 @@ internal static class CoreExtensions
     {
         foreach (T item in source)
         {
-            if ((object)item != (object)excluded)
+            if (!EqualityComparer<T>.Default.Equals(item, excluded))
             {
                 yield return item;
             }
