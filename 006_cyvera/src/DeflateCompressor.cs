@@ -105,6 +105,12 @@ internal sealed class DeflateCompressor : UJ {
                         // Resetting to 2 makes the next search accept any match of 3 or more
                         // bytes.
                         this.matchLength = 2;
+                        if (this.huffman.IsFull()) {
+                            bool lastBlock = finish && this.lookahead == 0;
+                            this.huffman.FlushBlock(this.window, blockStart, this.stringStart - blockStart, lastBlock);
+                            blockStart = this.stringStart;
+                            return !lastBlock;
+                        }
                         continue;
                     }
                 }
