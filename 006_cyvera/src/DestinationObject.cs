@@ -254,6 +254,7 @@ internal sealed class DestinationObject : ShapeElement2
 				{
 					stream.Seek(0L, SeekOrigin.Begin);
 					stream.CopyTo(memoryStream);
+					memoryStream.WriteByte((byte)'\n');
 				}
 				finally
 				{
