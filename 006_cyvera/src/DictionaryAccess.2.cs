@@ -5,7 +5,7 @@
 using System;
 using System.Collections.Generic;
 
-internal static class DictionaryAccess
+internal static partial class DictionaryAccess
 {
 	public static IEnumerable<PdfDictionary> EnumerateChain(PdfDictionary start, bool includeSelf, Func<PdfDictionary, PdfDictionary> walker)
 	{
