@@ -22,6 +22,8 @@ internal sealed partial class DisposableScope : System.IDisposable
 
     private bool disposed;
 
+    private readonly System.Collections.Generic.List<SkiaSharp.SKShader> filteredShaders = new System.Collections.Generic.List<SkiaSharp.SKShader>();
+
     public DisposableScope()
     {
         typefaces = new System.Collections.Generic.Dictionary<FontFile2, SkiaSharp.SKTypeface>();
@@ -32,10 +34,9 @@ internal sealed partial class DisposableScope : System.IDisposable
     }
 
     /// <summary>
-    /// Releases the native objects in the typeface dictionary and the three shader dictionaries,
+    /// Releases the native objects in the typeface dictionary and the four shader dictionaries,
     /// then clears them. The disposed flag makes a second call do nothing. Shaders made by
-    /// WithColorFilter in GetPaintShader are stored in none of these dictionaries, so this method
-    /// does not release them.
+    /// WithColorFilter in GetPaintShader are kept in a list and released here as well.
     /// </summary>
     private void Dispose(bool disposing)
     {
@@ -67,6 +68,18 @@ internal sealed partial class DisposableScope : System.IDisposable
                 }
 
                 shaders.Clear();
+                foreach (SkiaSharp.SKShader shader in pictureCache.Values)
+                {
+                    ((SkiaSharp.SKNativeObject)shader).Dispose();
+                }
+
+                pictureCache.Clear();
+                foreach (SkiaSharp.SKShader shader in filteredShaders)
+                {
+                    ((SkiaSharp.SKNativeObject)shader).Dispose();
+                }
+
+                filteredShaders.Clear();
             }
 
             disposed = true;
@@ -93,7 +106,12 @@ internal sealed partial class DisposableScope : System.IDisposable
                 // With SrcIn, the colour filter keeps the pattern's alpha coverage but replaces
                 // its colour with the entry's colour at the given alpha. Locked patterns keep
                 // their own colours.
-                shader = shader.WithColorFilter(SkiaSharp.SKColorFilter.CreateBlendMode(SkiaConversions.ToSkiaColorWithAlpha(color.Z(), color.juk(), alpha), SkiaSharp.SKBlendMode.SrcIn));
+                using (SkiaSharp.SKColorFilter filter = SkiaSharp.SKColorFilter.CreateBlendMode(SkiaConversions.ToSkiaColorWithAlpha(color.Z(), color.juk(), alpha), SkiaSharp.SKBlendMode.SrcIn))
+                {
+                    shader = shader.WithColorFilter(filter);
+                }
+
+                filteredShaders.Add(shader);
             }
 
             return shader;
@@ -106,7 +124,12 @@ internal sealed partial class DisposableScope : System.IDisposable
             // with ColorDefaults.C at that alpha and gives a new shader.
             if (alpha != 1.0)
             {
-                shader = shader.WithColorFilter(SkiaSharp.SKColorFilter.CreateBlendMode(SkiaConversions.ToSkiaColorAlpha(ColorDefaults.C, alpha), SkiaSharp.SKBlendMode.Modulate));
+                using (SkiaSharp.SKColorFilter filter = SkiaSharp.SKColorFilter.CreateBlendMode(SkiaConversions.ToSkiaColorAlpha(ColorDefaults.C, alpha), SkiaSharp.SKBlendMode.Modulate))
+                {
+                    shader = shader.WithColorFilter(filter);
+                }
+
+                filteredShaders.Add(shader);
             }
 
             return shader;
@@ -204,11 +227,7 @@ internal sealed partial class DisposableScope : System.IDisposable
                     {
                         // RestoreToCount(-1) pops every saved canvas state before each draw, so
                         // transforms left by one draw do not affect the next. Each cell draws the
-                        // pattern content three times, with offsets (x,-y), (-x,y) and (x,y).
-                        canvas.RestoreToCount(-1);
-                        pattern.GetContext().rOFgZ((LayoutVisitor)matcher, Matrix.hqh(x, 0.0 - y));
-                        canvas.RestoreToCount(-1);
-                        pattern.GetContext().rOFgZ((LayoutVisitor)matcher, Matrix.hqh(0.0 - x, y));
+                        // pattern content once, with offset (x,y).
                         canvas.RestoreToCount(-1);
                         pattern.GetContext().rOFgZ((LayoutVisitor)matcher, Matrix.hqh(x, y));
                     }
