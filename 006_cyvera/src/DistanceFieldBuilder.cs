@@ -19,16 +19,19 @@ internal sealed class DistanceFieldBuilder : TM
 
 	private bool hasCoverage;
 
+	private bool[] planeCoverage;
+
 	public DistanceFieldBuilder(gM[] shapes, int planeCount, LayerBase layer)
 		: base(shapes, planeCount)
 	{
 		this.distances = new int[planeCount][];
+		this.planeCoverage = new bool[planeCount];
 		this.layer = layer;
 	}
 
 	/// <summary>
 	/// Each plane's grid is computed at most once, guarded by base.C[plane]. The method returns
-	/// false when the latest computation found no covered cell.
+	/// false when that plane's computation found no covered cell.
 	/// </summary>
 	public override bool TryComputeRow(ImageRegion region, SourceModel source, int level, int plane)
 	{
@@ -41,9 +44,10 @@ internal sealed class DistanceFieldBuilder : TM
 		if (!base.C[plane])
 		{
 			ComputeDistances(source, level, plane);
+			this.planeCoverage[plane] = this.hasCoverage;
 			base.C[plane] = true;
 		}
-		if (!this.hasCoverage)
+		if (!this.planeCoverage[plane])
 		{
 			return false;
 		}
