@@ -33,7 +33,7 @@ internal abstract class DocumentBase : BaseRequest, IEntryData
     public string Key
     {
         get { return PropertyAccessor.u(this, CharsetKeywords.e); }
-        set { this.GetAttribute(CharsetKeywords.e, value); }
+        set { PropertyAccessor.Z(this, CharsetKeywords.e, value, false); }
     }
 
     public string Label
