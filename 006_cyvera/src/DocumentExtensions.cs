@@ -37,9 +37,11 @@ internal static class DocumentExtensions
                     TaskHandleBase handle = loader.Load(font);
                     // Cancelling the token cancels the handle, and its task then ends however the
                     // loader ends it.
-                    cancellationToken.Register(((ICancelable)handle).Cancel);
+                    CancellationTokenRegistration registration = cancellationToken.Register(((ICancelable)handle).Cancel);
 
-                    tasks.Add(handle.GetTask());
+                    Task loadTask = handle.GetTask();
+                    loadTask.ContinueWith(_ => registration.Dispose(), CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
+                    tasks.Add(loadTask);
                 }
             }
         }
