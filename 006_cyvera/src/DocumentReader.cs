@@ -160,7 +160,8 @@ internal sealed class DocumentReader
                     {
                         string sMarker = Zmarkers[Zmarkers.Length - 1].Substring(ZFirstChar[Zi3], ZStreamPos[Zi3]);
 
-                        this.Sections.Add(ZobjNumbers[Zi3], TemplateNode.Create(this, ZobjNumbers[Zi3], sMarker));
+                        if (!this.Sections.ContainsKey(ZobjNumbers[Zi3]))
+                            this.Sections.Add(ZobjNumbers[Zi3], TemplateNode.Create(this, ZobjNumbers[Zi3], sMarker));
                     }
                 }
             }
@@ -370,12 +371,12 @@ internal sealed class DocumentReader
             }
             else if (ZfirstMatchCh > -1)
             {
-                stream.Position = ZfirstMatchCh + 1;
+                stream.Position = ZfirstMatchCh;
                 ZmatchIdx = 1;
                 ZfirstMatchCh = -1;
             }
             else
-                ZmatchIdx = 0;
+                ZmatchIdx = (ushort)ZcurCh == ZmatchCh[0] ? 1 : 0;
         }
 
         if (pos == -1)
