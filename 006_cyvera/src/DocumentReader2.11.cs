@@ -253,7 +253,10 @@ internal sealed partial class DocumentReader2: IStreamReader
 			if (!string.IsNullOrWhiteSpace(str2))
 			{
 				num = 1d;
-				double.TryParse(str2, NumberStyles.Any, CultureInfo.InvariantCulture, out num);
+				if (!double.TryParse(str2, NumberStyles.Any, CultureInfo.InvariantCulture, out num))
+				{
+					num = 1d;
+				}
 				if (num >= 0 && num <= 1 && fill is SolidFillStyle)
 				{
 					ArgbColor color1 = ((SolidFillStyle)fill).GetColor();
