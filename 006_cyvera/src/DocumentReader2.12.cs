@@ -287,8 +287,8 @@ internal sealed partial class DocumentReader2 : IStreamReader
                                             double radiusY = (bottom - top) / 2;
                                             double centerX = left + radiusX;
                                             double centerY = top + radiusY;
-                                            Point2D startVector = new Point2D(args[i + 4] - centerX, args[i + 5] - centerY);
-                                            Point2D endVector = new Point2D(args[i + 6] - centerX, args[i + 7] - centerY);
+                                            Point2D startVector = new Point2D(args[i + 4] - this.origin.Z() - centerX, args[i + 5] - this.origin.u() - centerY);
+                                            Point2D endVector = new Point2D(args[i + 6] - this.origin.Z() - centerX, args[i + 7] - this.origin.u() - centerY);
                                             // Math.Atan2 returns radians in (-π, π], so after
                                             // conversion each angle lies in (-180, 180]. It gives
                                             // the direction from the centre to the given point.
@@ -335,8 +335,8 @@ internal sealed partial class DocumentReader2 : IStreamReader
                                             double radiusY = (bottom - top) / 2;
                                             double centerX = left + radiusX;
                                             double centerY = top + radiusY;
-                                            Point2D startVector = new Point2D(args[i + 4] - centerX, args[i + 5] - centerY);
-                                            Point2D endVector = new Point2D(args[i + 6] - centerX, args[i + 7] - centerY);
+                                            Point2D startVector = new Point2D(args[i + 4] - this.origin.Z() - centerX, args[i + 5] - this.origin.u() - centerY);
+                                            Point2D endVector = new Point2D(args[i + 6] - this.origin.Z() - centerX, args[i + 7] - this.origin.u() - centerY);
                                             double startAngle = (Math.Atan2(startVector.u(), startVector.Z()) * 180.0 / Math.PI);
                                             double endAngle = (Math.Atan2(endVector.u(), endVector.Z()) * 180.0 / Math.PI);
                                             Point2D[] points = BezierArc.Z(radiusX, radiusY, startAngle, endAngle - startAngle - 360);
@@ -384,8 +384,8 @@ internal sealed partial class DocumentReader2 : IStreamReader
                                             double radiusY = (bottom - top) / 2;
                                             double centerX = left + radiusX;
                                             double centerY = top + radiusY;
-                                            Point2D startVector = new Point2D(args[i + 4] - centerX, args[i + 5] - centerY);
-                                            Point2D endVector = new Point2D(args[i + 6] - centerX, args[i + 7] - centerY);
+                                            Point2D startVector = new Point2D(args[i + 4] - this.origin.Z() - centerX, args[i + 5] - this.origin.u() - centerY);
+                                            Point2D endVector = new Point2D(args[i + 6] - this.origin.Z() - centerX, args[i + 7] - this.origin.u() - centerY);
                                             double startAngle = (Math.Atan2(startVector.u(), startVector.Z()) * 180.0 / Math.PI);
                                             double endAngle = (Math.Atan2(endVector.u(), endVector.Z()) * 180.0 / Math.PI);
                                             // The sweep is end minus start with no offset, so 0 to
@@ -426,8 +426,8 @@ internal sealed partial class DocumentReader2 : IStreamReader
                                             double radiusY = (bottom - top) / 2;
                                             double centerX = left + radiusX;
                                             double centerY = top + radiusY;
-                                            Point2D startVector = new Point2D(args[i + 4] - centerX, args[i + 5] - centerY);
-                                            Point2D endVector = new Point2D(args[i + 6] - centerX, args[i + 7] - centerY);
+                                            Point2D startVector = new Point2D(args[i + 4] - this.origin.Z() - centerX, args[i + 5] - this.origin.u() - centerY);
+                                            Point2D endVector = new Point2D(args[i + 6] - this.origin.Z() - centerX, args[i + 7] - this.origin.u() - centerY);
                                             double startAngle = (Math.Atan2(startVector.u(), startVector.Z()) * 180.0 / Math.PI);
                                             double endAngle = (Math.Atan2(endVector.u(), endVector.Z()) * 180.0 / Math.PI);
                                             Point2D[] points = BezierArc.Z(radiusX, radiusY, startAngle, endAngle - startAngle);
