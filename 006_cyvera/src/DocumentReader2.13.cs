@@ -63,8 +63,8 @@ internal sealed partial class DocumentReader2 : IStreamReader {
              if (!string.IsNullOrWhiteSpace(pointsText))
              {
                 // Spaces and commas both separate, so "1,2 3,4" and "1 2 3 4" give the same pairs.
-                // Adjacent separators leave empty entries, which shift the pairing.
-                string[] parts = pointsText.Split(new char[2] { ' ', ',' });
+                // Adjacent separators leave empty entries, which are dropped so the pairing holds.
+                string[] parts = pointsText.Split(new char[2] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length > 1)
                 {
                    List<Point2D> pointList = new List<Point2D>();
