@@ -197,7 +197,7 @@ internal sealed partial class DocumentReader2 : IStreamReader
                 {
                     if (Position.Value == VerticalTextPosition.Superscript)
                         Properties.SetSuperscript(true);
-                    else
+                    else if (Position.Value == VerticalTextPosition.Subscript)
                         Properties.SetSubscript(true);
                 }
             }
