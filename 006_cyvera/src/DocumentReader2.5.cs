@@ -366,7 +366,9 @@ internal sealed partial class DocumentReader2 : IStreamReader {
                 switch (rel.TargetMode)
                 {
                     case TargetMode.Internal:
-                        using (System.IO.Stream stream = this.ResolvePart(rel.TargetUri).GetStream())
+                        PackagePart part = this.ResolvePart(rel.TargetUri);
+                        if (part != null)
+                        using (System.IO.Stream stream = part.GetStream())
                             try { image = DocumentModel.Load(stream, options); }
                             catch (Exception) { }
                         break;
