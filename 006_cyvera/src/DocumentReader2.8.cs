@@ -101,7 +101,8 @@ internal sealed partial class DocumentReader2 : IStreamReader
                     // A value such as "150%" has its percent sign stripped and is parsed as 150.
                     percent = percent.TrimEnd(new Char[] {'%'});
                     zoom = 100;
-                    Int32.TryParse(percent, out zoom);
+                    if (!Int32.TryParse(percent, out zoom))
+                        zoom = 100;
                     this.document.GetNumberingDefinitions().SetZoomPercent(zoom);
                 }
 
@@ -524,10 +525,10 @@ internal sealed partial class DocumentReader2 : IStreamReader
             this.containerStack.Push(range.GetBlocks());
             var reader = new ElementReader(this, entry);
             this.ReadBlockContent(reader);
-            // Only the first paragraph's id is recorded. The returned map is how
+            // Only the last paragraph's id is recorded. The returned map is how
             // LinkRelatedSections matches entries back to ranges.
-            var paragraph = XmlExtensions.FirstElementByLocalName(entry
-                , XName.Get(ResourceStringDecoder.GetString(508180334), XmlNamespaces.WordMain.NamespaceName));
+            var paragraph = System.Linq.Enumerable.LastOrDefault(XmlExtensions.ElementsByLocalName(entry
+                , XName.Get(ResourceStringDecoder.GetString(508180334), XmlNamespaces.WordMain.NamespaceName)));
             if (paragraph != null)
             {
                 var paragraphId = XmlValueReader.ReadAttribute<String>(paragraph, XmlNamespaces.Word2010
