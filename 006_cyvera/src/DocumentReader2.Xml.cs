@@ -640,7 +640,7 @@ internal sealed partial class DocumentReader2 : IStreamReader
 
                     break;
                 }
-                case "dcterms:created":
+                case "created":
                 {
                     string value10 = item.Value;
                     if (!string.IsNullOrEmpty(value10))
@@ -650,7 +650,7 @@ internal sealed partial class DocumentReader2 : IStreamReader
 
                     break;
                 }
-                case "dcterms:modified":
+                case "modified":
                 {
                     string value2 = item.Value;
                     if (!string.IsNullOrEmpty(value2))
