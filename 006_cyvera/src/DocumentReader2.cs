@@ -481,7 +481,7 @@ internal sealed partial class DocumentReader2 : IStreamReader
 							{
 								//получаем дискриптор рисунка
 								var id = XmlValueReader.U<string>(link, XmlNamespaces.k, ResourceStringDecoder.GetString(508172874));
-								if (id != null)
+								if (id != null && SourcePart != null && SourcePart.RelationshipExists(id))
 								{
 									var relationship = SourcePart.GetRelationship(id);
 									picture.Z(relationship.TargetUri);
