@@ -4,6 +4,6 @@
 #pragma warning disable CS1591
 #pragma warning disable CS0108, CS0114
 
-internal sealed class DocumentView : ObjectBase
+internal sealed partial class DocumentView : ObjectBase
 {
 }
