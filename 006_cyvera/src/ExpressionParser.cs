@@ -4,7 +4,8 @@
 /// ParseExpression is the only entry point, and it rewinds the source on failure so another parser
 /// can try the same text. Each operator level (sum, difference, product, quotient, primary) takes
 /// its left operand from the next level down. When the current character is its operator, the level
-/// advances past it and calls itself for the right operand. Whitespace is skipped only after a
+/// advances past it and parses the right operand, calling itself for '+' and '*' and looping left to
+/// right over the next level down for '-' and '/'. Whitespace is skipped only after a
 /// number token.
 /// </summary>
 internal static class ExpressionParser
@@ -57,7 +58,7 @@ internal static class ExpressionParser
     private static INamed ParseSum(this StringSource source)
     {
         INamed left = ParseDifference(source);
-        if (source.CurrentChar() == '+')
+        if (left != null && source.CurrentChar() == '+')
         {
             CharLookup.Advance(source);
             // Recursing into ParseSum rather than ParseDifference lets a chain continue to the
@@ -77,22 +78,22 @@ internal static class ExpressionParser
     }
 
     /// <summary>
-    /// Same shape as ParseSum one level down: '-' yields a SubtractExpression whose right side
-    /// comes from ParseDifference again.
+    /// Like ParseSum one level down: '-' yields a SubtractExpression whose right side comes from
+    /// ParseProduct, chained left to right.
     /// </summary>
     private static INamed ParseDifference(this StringSource source)
     {
         INamed left = ParseProduct(source);
-        if (source.CurrentChar() == '-')
+        while (left != null && source.CurrentChar() == '-')
         {
             CharLookup.Advance(source);
-            INamed right = ParseDifference(source);
+            INamed right = ParseProduct(source);
             if (right == null)
             {
                 return null;
             }
 
-            return new SubtractExpression(left, right);
+            left = new SubtractExpression(left, right);
         }
 
         return left;
@@ -105,7 +106,7 @@ internal static class ExpressionParser
     private static INamed ParseProduct(this StringSource source)
     {
         INamed left = ParseQuotient(source);
-        if (source.CurrentChar() == '*')
+        if (left != null && source.CurrentChar() == '*')
         {
             CharLookup.Advance(source);
             INamed right = ParseProduct(source);
@@ -121,21 +122,22 @@ internal static class ExpressionParser
     }
 
     /// <summary>
-    /// Lowest binary level: '/' yields a DivideExpression whose left operand is a primary.
+    /// Lowest binary level: '/' yields a DivideExpression whose right operand is a primary,
+    /// chained left to right.
     /// </summary>
     private static INamed ParseQuotient(this StringSource source)
     {
         INamed left = ParsePrimary(source);
-        if (source.CurrentChar() == '/')
+        while (left != null && source.CurrentChar() == '/')
         {
             CharLookup.Advance(source);
-            INamed right = ParseQuotient(source);
+            INamed right = ParsePrimary(source);
             if (right == null)
             {
                 return null;
             }
 
-            return new DivideExpression(left, right);
+            left = new DivideExpression(left, right);
         }
 
         return left;
