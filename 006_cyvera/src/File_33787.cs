@@ -365,7 +365,8 @@ using System.Runtime.InteropServices;
                         if (index == 0) {
                             this.bxg.Remove(parmsKey);
                         }
-                    } else {
+                    } else
+                    if (parms is PdfArray) {
                         parmsArray = (PdfArray) parms;
                         if (index < parmsArray.Count) {
                             parmsArray.RemoveAt(index);
