@@ -27,9 +27,9 @@ internal sealed class FillStyleAccessor {
 	public void SetBoolFlag(bool flag) {
 		this.GetElement().Traverse(new Action<ContentElement, GraphicsStateValues>((target, state) => {
 			state.IsVisible = BooleanObject.FromBool(flag);
-			// GeometryShape targets also get their paint switched, so it stays in step with
-			// IsVisible.
-			if (target is GeometryShape) {
+			// GeometryShape and LayoutNode2 targets also get their paint switched, so it stays in
+			// step with IsVisible.
+			if (target is GeometryShape || target is LayoutNode2) {
 				target.GetShapeInfo().GetPaint().SetActive(flag);
 			}
 		}), true);
