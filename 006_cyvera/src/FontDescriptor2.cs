@@ -56,7 +56,7 @@ internal class FontDescriptor2
         if (!string.IsNullOrEmpty(this.GetSource().GetTypographicFamilyName()))
             return this.GetSource().GetTypographicFamilyName();
         if (this.cachedFont != null)
-            return this.cachedFont.StyleName();
+            return this.cachedFont.FamilyName();
         return string.Empty;
     }
 
@@ -237,7 +237,7 @@ internal class FontDescriptor2
             cFEFZ[PdfName.FontName] = PdfName.FromText(this.GetTypographicFamily());
             cFEFZ[PdfName.FontFamily] = PdfString.FromText(this.GetFaceName());
             int num = 0;
-            if (this.IsSymbolicFont())
+            if (this.IsMonospace())
                 num |= 1;
             if (this.HasSymbolPanose())
                 num |= 2;
