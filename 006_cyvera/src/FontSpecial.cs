@@ -224,9 +224,9 @@ internal abstract partial class FontSpecial : FontFace
             this.LoadEncoding((PdfName)obj);
         }
 
-        // An embedded FontFile3 program, when present on this dictionary, can replace entry text
+        // An embedded FontFile3 program, when present on the font descriptor, can replace entry text
         // from its charset; the stream is disposed when this block ends.
-        if (DictionaryAccess.GetIndirectValue(NodeExtensions.ToKa(this), PdfName.FontFile3, true, ObjectKind.Stream) is XmlBinaryContent m2)
+        if (DictionaryAccess.GetIndirectValue(NodeExtensions.ToKa(this), PdfName.FontDescriptor, true, ObjectKind.Dictionary) is PdfDictionary fdDict && DictionaryAccess.GetIndirectValue(fdDict, PdfName.FontFile3, true, ObjectKind.Stream) is XmlBinaryContent m2)
         {
             using Stream m3 = m2.Open(OpenAccess.Read, OpenShare.None);
             StreamReader2 cff = new(m3);
