@@ -94,6 +94,10 @@ internal static partial class FontXmlParser
             if (code == ResourceStringDecoder.GetString(508189138))
             {
                 code = FindCode(document);
+                if (code == ResourceStringDecoder.GetString(508189138))
+                {
+                    return null;
+                }
             }
             else if ((kind == FontKind.Primary && !primaryCodes.ContainsKey(code)) || (kind == FontKind.Secondary && !secondaryCodes.ContainsKey(code)))
             {
@@ -172,11 +176,14 @@ internal static partial class FontXmlParser
     private static FontRecord ReadRecord(XmlDocument document)
     {
         // Every root attribute is registered as a prefix under its local name, so the fixed XPath
-        // queries can use the document's own prefixes.
+        // queries can use the document's own prefixes. A default namespace declaration is skipped.
         XmlNamespaceManager namespaces = new XmlNamespaceManager(document.NameTable);
         foreach (XmlAttribute attribute in document.DocumentElement.Attributes)
         {
-            namespaces.AddNamespace(attribute.LocalName, attribute.Value);
+            if (attribute.LocalName != "xmlns")
+            {
+                namespaces.AddNamespace(attribute.LocalName, attribute.Value);
+            }
         }
 
         XmlNode node = document.SelectSingleNode(ResourceStringDecoder.GetString(508459568), namespaces);
@@ -212,7 +219,10 @@ internal static partial class FontXmlParser
         XmlNamespaceManager namespaces = new XmlNamespaceManager(document.NameTable);
         foreach (XmlAttribute attribute in document.DocumentElement.Attributes)
         {
-            namespaces.AddNamespace(attribute.LocalName, attribute.Value);
+            if (attribute.LocalName != "xmlns")
+            {
+                namespaces.AddNamespace(attribute.LocalName, attribute.Value);
+            }
         }
 
         XmlNode node = document.SelectSingleNode(ResourceStringDecoder.GetString(508454362), namespaces);
@@ -228,7 +238,10 @@ internal static partial class FontXmlParser
         XmlNamespaceManager namespaces = new XmlNamespaceManager(document.NameTable);
         foreach (XmlAttribute attribute in document.DocumentElement.Attributes)
         {
-            namespaces.AddNamespace(attribute.LocalName, attribute.Value);
+            if (attribute.LocalName != "xmlns")
+            {
+                namespaces.AddNamespace(attribute.LocalName, attribute.Value);
+            }
         }
 
         XmlNode node = document.SelectSingleNode(ResourceStringDecoder.GetString(508453990), namespaces);
