@@ -102,6 +102,22 @@ sealed class GraphicsStateValues : IEquatable<GraphicsStateValues>
     }
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        int hash = Hash(Placement);
+        hash = hash * 31 + Hash(MinValue);
+        hash = hash * 31 + Hash(MaxValue);
+        hash = hash * 31 + Hash(IsVisible);
+        hash = hash * 31 + Hash(IsEnabled);
+        hash = hash * 31 + Hash(IsFocusable);
+        hash = hash * 31 + Hash(IsHitTestable);
+        hash = hash * 31 + Hash(Fill);
+        hash = hash * 31 + Hash(Stroke);
+        hash = hash * 31 + Hash(Scale);
+        hash = hash * 31 + Hash(Shadow);
+        hash = hash * 31 + Hash(Mode);
+        return hash * 31 + Hash(Outline);
+    }
+    private static int Hash(object value)
+    {
+        return value == null ? 0 : value.GetHashCode();
     }
 }
