@@ -16,7 +16,7 @@ internal sealed class GroupList
     }
     public override string ToString()
     {
-        // Max throws InvalidOperationException when there are no buckets.
-        return string.Format(ResourceStringDecoder.GetString(508157881), (object)this.Items().Count, (object)this.Items().Select(bucket => bucket.Z().Count).Max());
+        // With no buckets the largest bucket size is reported as zero.
+        return string.Format(ResourceStringDecoder.GetString(508157881), (object)this.Items().Count, (object)this.Items().Select(bucket => bucket.Z().Count).DefaultIfEmpty(0).Max());
     }
 }
