@@ -283,9 +283,9 @@ internal sealed class HtmlDocumentWriter : HtmlExportBase, IDocumentExporter, ID
         }
         else
         {
-            // The key is recomputed only when a different font instance arrives; with the same
-            // instance the stored key is reused.
-            int key = !ReferenceEquals(font, fontKey) ? ComputeStyleKey(shape, font) : styleKey;
+            // The key is recomputed for every call, since the shape style can change while the
+            // font instance stays the same.
+            int key = ComputeStyleKey(shape, font);
             // A run continues only while the style key and baseline offset match and the glyph
             // lands within half a unit of where the run is expected to go on. Example: sbOffsetX
             // 100, x 103, scale 1.2, offset 2 gives |3 / 1.2 - 2| = 0.5, so the run is flushed and
