@@ -520,7 +520,7 @@ internal sealed class HtmlPagedWriter : HtmlExportBase, IDocumentWriter
 		}
 		if (item.jze() != null)
 		{
-			styleBuffer.Z(ResourceStringDecoder.GetString(508120547) + item.jze() + ResourceStringDecoder.GetString(508120346));
+			styleBuffer.Z(ResourceStringDecoder.GetString(508120547) + WebUtility.HtmlEncode(item.jze()) + ResourceStringDecoder.GetString(508120346));
 		}
 		styleBuffer.Z(ResourceStringDecoder.GetString(508120559));
 		if (flag)
@@ -573,14 +573,6 @@ internal sealed class HtmlPagedWriter : HtmlExportBase, IDocumentWriter
 		bool flag = false;
 		// When style.K is set (or else style.T), every span is wrapped in an extra opening and
 		// closing text. Each path that closes a span must close that wrapper too.
-		if (style.K.Value)
-		{
-			styleBuffer.Z(ResourceStringDecoder.GetString(508120532));
-		}
-		else if (style.T.Value)
-		{
-			styleBuffer.Z(ResourceStringDecoder.GetString(508120480));
-		}
 		for (int i = 0; i < text.Z(); i++)
 		{
 			char c = array[i];
@@ -641,6 +633,14 @@ internal sealed class HtmlPagedWriter : HtmlExportBase, IDocumentWriter
 			}
 			if (!flag)
 			{
+				if (style.K.Value)
+				{
+					styleBuffer.Z(ResourceStringDecoder.GetString(508120532));
+				}
+				else if (style.T.Value)
+				{
+					styleBuffer.Z(ResourceStringDecoder.GetString(508120480));
+				}
 				OpenSpan(style);
 				flag = true;
 			}
@@ -714,6 +714,7 @@ internal sealed class HtmlPagedWriter : HtmlExportBase, IDocumentWriter
 					// which can change the class GetParagraphClass returns.
 					if ((GetSettings().GetAlignment() & uZ.ColumnBreak) == uZ.ColumnBreak && paragraphFormat != null && tableDepth == 0 && splitEnabled)
 					{
+						FlushText(pending, currentStyle);
 						CloseParagraph(level);
 						PageChunk page = CurrentPage();
 						page.Flags |= uZ.ColumnBreak;
@@ -727,6 +728,7 @@ internal sealed class HtmlPagedWriter : HtmlExportBase, IDocumentWriter
 					// Same rules as for column breaks, checked against the page-break flag.
 					if ((GetSettings().GetAlignment() & uZ.PageBreak) == uZ.PageBreak && paragraphFormat != null && tableDepth == 0 && splitEnabled)
 					{
+						FlushText(pending, currentStyle);
 						CloseParagraph(level);
 						PageChunk page2 = CurrentPage();
 						page2.Flags |= uZ.PageBreak;
@@ -756,6 +758,7 @@ internal sealed class HtmlPagedWriter : HtmlExportBase, IDocumentWriter
 			}
 			else if (item is BookmarkStart)
 			{
+				FlushText(pending, currentStyle);
 				BookmarkStart bookmark = (BookmarkStart)item;
 				styleBuffer.Z(ResourceStringDecoder.GetString(508120467) + WebUtility.HtmlEncode(bookmark.Z()) + ResourceStringDecoder.GetString(508120163) + WebUtility.HtmlEncode(bookmark.Z()) + ResourceStringDecoder.GetString(508123292));
 			}
