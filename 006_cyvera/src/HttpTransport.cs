@@ -61,12 +61,14 @@ internal sealed class HttpTransport : RequestHandlerBase
     {
         // This token fires after the timeout or when the caller cancels, since the caller's token
         // is forwarded to it below.
-        CancellationTokenSource tokenSource = new CancellationTokenSource(this.timeout);
-        RequestExecutor executor = new RequestExecutor(model, this.headers, this.configureRequest);
-        using (cancellationToken.Register(tokenSource.Cancel))
+        using (CancellationTokenSource tokenSource = new CancellationTokenSource(this.timeout))
         {
-            ElementStyle result = await executor.ExecuteAsync(tokenSource.Token).ConfigureAwait(continueOnCapturedContext: false);
-            return result;
+            RequestExecutor executor = new RequestExecutor(model, this.headers, this.configureRequest);
+            using (cancellationToken.Register(tokenSource.Cancel))
+            {
+                ElementStyle result = await executor.ExecuteAsync(tokenSource.Token).ConfigureAwait(continueOnCapturedContext: false);
+                return result;
+            }
         }
     }
     private static void ApplyBufferLimit(HttpWebRequest request)
@@ -123,8 +125,10 @@ internal sealed class HttpTransport : RequestHandlerBase
             // stream.
             if (this.model.Z() == HttpMethod.Post || this.model.Z() == HttpMethod.Put)
             {
-                Stream stream = await Task.Factory.FromAsync(this.request.BeginGetRequestStream, this.request.EndGetRequestStream, null).ConfigureAwait(continueOnCapturedContext: false);
-                this.WriteBody(stream);
+                using (Stream stream = await Task.Factory.FromAsync(this.request.BeginGetRequestStream, this.request.EndGetRequestStream, null).ConfigureAwait(continueOnCapturedContext: false))
+                {
+                    this.WriteBody(stream);
+                }
             }
             WebResponse webResponse;
             try
@@ -305,18 +309,20 @@ internal sealed class HttpTransport : RequestHandlerBase
         private void SetProperty(string name, object value)
         {
             PropertyInfo val;
-            if (!HttpTransport.propertyCache.TryGetValue(name, out val))
+            lock (HttpTransport.propertyCache)
             {
-                lock (HttpTransport.propertyCache)
+                if (!HttpTransport.propertyCache.TryGetValue(name, out val))
                 {
-                    if (!HttpTransport.propertyCache.TryGetValue(name, out val))
-                    {
-                        val = this.request.GetType().GetProperty(name);
-                        HttpTransport.propertyCache.Add(name, val);
-                    }
+                    val = this.request.GetType().GetProperty(name);
+                    HttpTransport.propertyCache.Add(name, val);
                 }
             }
-            if (HttpTransport.failedProperties.Contains(name) || !(val != null) || !val.CanWrite)
+            bool failed;
+            lock (HttpTransport.failedProperties)
+            {
+                failed = HttpTransport.failedProperties.Contains(name);
+            }
+            if (failed || !(val != null) || !val.CanWrite)
             {
                 return;
             }
