@@ -254,7 +254,7 @@ internal abstract class IStyleItem : Element3
 	/// </summary>
 	private protected bool HasFlag(int flag)
 	{
-		object flagsValue = DictionaryAccess.EnumerateChain(gmg, true).Select((PdfDictionary entry) => DictionaryAccess.GetIndirectValue(entry, PdfName.kT, true, ObjectKind.Number)).OfType<LiteralParser>().FirstOrDefault();
+		object flagsValue = DictionaryAccess.EnumerateChain(gmg, true).Select((PdfDictionary entry) => DictionaryAccess.GetIndirectValue(entry, PdfName.kT, true, ObjectKind.Number)).OfType<PdfNumber>().FirstOrDefault();
 		PdfNumber flags = flagsValue as PdfNumber;
 		return flags != null && (flags.Z() & flag) != 0;
 	}
@@ -387,7 +387,7 @@ internal abstract class IStyleItem : Element3
 				}
 				// Same name and same HB: the two fields are merged as widgets of one shared parent
 				// node instead of being rejected.
-				if (item.ReadPrimaryValue() != ReadPrimaryValue())
+				if (!object.Equals(item.ReadPrimaryValue(), ReadPrimaryValue()))
 				{
 					return 1;
 				}
@@ -478,7 +478,7 @@ internal abstract class IStyleItem : Element3
 			for (; index < array.Length - 1; index++)
 			{
 				PdfDictionary node = PdfDictionary.kbu();
-				node.CopyWithFlag(true);
+				node.ResolveData();
 				node[PdfName.pw] = PdfString.FromText(array[index]);
 				fields.AttachItem(node, parentNode);
 				parentNode = node;
