@@ -15,8 +15,9 @@ using SkiaSharp;
 static class ImageExport
 {
     /// <summary>
-    /// Returns a new bitmap that the caller owns and must dispose; only the canvas is disposed
-    /// here. ExportImage picks colorType and alphaType for each output format.
+    /// Returns a new bitmap that the caller owns and must dispose; the canvas is disposed here,
+    /// and the bitmap too if rendering throws. ExportImage picks colorType and alphaType for each
+    /// output format.
     /// </summary>
     static SKBitmap RenderPage(DestinationObject page, DisposableScope scope, SaveOptions2 options, SKColorType colorType, SKAlphaType alphaType, double resolutionInPixelsPerInchWidth, double resolutionInPixelsPerInchHeight)
     {
@@ -158,6 +159,11 @@ static class ImageExport
                     skCanvas.DrawText(watermarkText, point, paint);
                 }
             }
+        }
+        catch
+        {
+            bitmap.Dispose();
+            throw;
         }
         finally
         {
