@@ -84,7 +84,7 @@ internal sealed class InflateBinaryReader : BinaryReader
 
     public override int Read()
     {
-        if (this.ReadDecoded(this.SingleByte, 0, 1) == -1)
+        if (this.ReadDecoded(this.SingleByte, 0, 1) <= 0)
         {
             return -1;
         }
@@ -165,7 +165,7 @@ internal sealed class InflateBinaryReader : BinaryReader
         }
 
         byte[] scratch = new byte[size];
-        return StreamHelper.Read(BaseStream, scratch, 0, scratch.Length);
+        return this.ReadDecoded(scratch, 0, scratch.Length);
     }
 
     public override void Close()
