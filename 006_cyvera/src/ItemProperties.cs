@@ -492,7 +492,7 @@ internal sealed class ItemProperties : SelectableText, ColumnContext, LayoutRect
             }
             else if (IntConverter.Z(fieldType, ValueKinds.LocalizedText22))
             {
-                page.rUFgZ();
+                await page.rUFgZ().ConfigureAwait(false);
             }
         }
     }
