@@ -58,6 +58,16 @@ internal sealed class Jp2Writer
         }
         catch (Exception ee)
         {
+            if (this.file != null)
+            {
+                try
+                {
+                    this.file.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }
             throw new Exception(ResourceStringDecoder.GetString(508063666) + ee.Message + ResourceStringDecoder.GetString(508198635) + ee.StackTrace);
         }
         if (this.hasMixedDepths)
