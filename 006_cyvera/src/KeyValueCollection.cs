@@ -115,9 +115,9 @@ internal abstract partial class KeyValueCollection<T0, T1> : ListBase<KeyValuePa
             throw new ArgumentNullException(ResourceStringDecoder.GetString(508450433));
         }
         KeyValuePair<T0, T1> keyValuePair = AqFgt().FirstOrDefault((KeyValuePair<T0, T1> pair) => pair.Key.Equals(key));
-        // A found pair is told apart from FirstOrDefault's fallback by comparing it against
-        // default(KeyValuePair).
-        if (!keyValuePair.Equals(default(KeyValuePair<T0, T1>)))
+        // A found pair is told apart from FirstOrDefault's fallback by checking that some pair
+        // has the key.
+        if (AqFgt().Any((KeyValuePair<T0, T1> pair) => pair.Key.Equals(key)))
         {
             value = keyValuePair.Value;
             return true;
