@@ -174,6 +174,7 @@ internal sealed class LinkedItemCollection : yC, IEnumerable<ChildNode2>, IEnume
                 {
                     XmlAttribute previous = attributes[i];
                     attributes[i] = attribute;
+                    previous.Parent(null);
                     NotifyChanged(attribute, attribute.Value(), previous.Value());
                     return previous;
                 }
@@ -203,6 +204,7 @@ internal sealed class LinkedItemCollection : yC, IEnumerable<ChildNode2>, IEnume
                 {
                     XmlAttribute previous = attributes[i];
                     attributes[i] = attribute;
+                    previous.Parent(null);
                     if (!suppressEvent)
                     {
                         NotifyChanged(attribute, attribute.Value(), previous.Value());
