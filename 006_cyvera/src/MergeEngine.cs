@@ -433,7 +433,7 @@ internal sealed partial class MergeEngine {
 
 		if (fieldMerging != null)
 		{
-			var args = new FieldMergingEventArgs(document, field, name, t, true, regionName, recordIndex, v);
+			var args = new FieldMergingEventArgs(document, field, name, t, d, regionName, recordIndex, v);
 			fieldMerging(document, args);
 			if (args.Cancel && !d)
 				t.Clear();
@@ -571,13 +571,15 @@ internal sealed partial class MergeEngine {
 
 			// Consecutive text and break elements are joined before tokenizing. The --i undoes the
 			// extra step, because the for loop increments again.
+			int start = i;
 			while (i < cs.Count && (cs[i] is TextElement2 || cs[i] is BreakElement))
 			{
 				if (cs[i] is TextElement2)
 					text.Append(((TextElement2)cs[i]).GetText().ToString());
 				++i;
 			}
-			--i;
+			if (i > start)
+				--i;
 
 			// double.TryParse uses the current culture, so the decimal separator of literal
 			// numbers follows it.
@@ -1391,7 +1393,7 @@ internal sealed partial class MergeEngine {
 			{
 				return row.Row.Table == null 
 				       	 ? null 
-				       	 : new DataTableSource(row.Row.Table, row.Row.GetChildRows(name).GetEnumerator());
+				       	 : new DataTableSource(row.Row.Table.ChildRelations[name].ChildTable, row.Row.GetChildRows(name).GetEnumerator());
 			}
 			catch
 			{
@@ -1999,7 +2001,7 @@ internal sealed partial class MergeEngine {
 			{
 				return row.Table == null 
 				       	 ? null 
-				       	 : new DataTableSource(row.Table, row.GetChildRows(name).GetEnumerator());
+				       	 : new DataTableSource(row.Table.ChildRelations[name].ChildTable, row.GetChildRows(name).GetEnumerator());
 			}
 			catch
 			{
