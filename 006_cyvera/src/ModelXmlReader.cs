@@ -28,7 +28,8 @@ internal sealed class ModelXmlReader
 	private readonly Dictionary<string, List<object[]>> ГруппыGuid;
 
 	/// <summary>
-	/// Memoized operand values keyed only by token text. Load is the only place that clears it.
+	/// Memoized operand values keyed by formula index and token text. Load and each figure in
+	/// ReadFigures clear it.
 	/// </summary>
 	private readonly Dictionary<string, double> КэшФормул;
 
@@ -95,12 +96,13 @@ internal sealed class ModelXmlReader
 		for (int i = 0; i < Math.Min(3, array.Length - 1); i++)
 		{
 			string text = array[i + 1];
-			if (!КэшФормул.TryGetValue(text, out var value))
+			string key = index + " " + text;
+			if (!КэшФормул.TryGetValue(key, out var value))
 			{
 				value = ResolveOperand(index, text);
-				// The value is cached by token alone, so a later formula using the same token
-				// reuses it without re-evaluating.
-				КэшФормул[text] = value;
+				// The value is cached by index and token, so a later formula with the same index
+				// using the same token reuses it without re-evaluating.
+				КэшФормул[key] = value;
 			}
 			array2[i] = value;
 		}
@@ -522,9 +524,8 @@ internal sealed class ModelXmlReader
 		IEnumerable<XElement> source = from point in element.Elements()
 			where point.Name.LocalName == ResourceStringDecoder.GetString(508193664)
 			select point;
-		// The array is sized from every matching child. A child missing a coordinate leaves a
-		// default Point2D slot at the end, but Length still counts it, and callers test that
-		// Length.
+		// The array is sized from every matching child. A child missing a coordinate is skipped
+		// and the array is trimmed to the points read, since callers test its Length.
 		int num = source.Count();
 		if (num == 0)
 		{
@@ -542,6 +543,10 @@ internal sealed class ModelXmlReader
 				double num4 = UnitConverter.Z(ResolveOperand(int.MaxValue, text2), LengthUnit.Emu);
 				array[num2++] = new Point2D(num3, num4);
 			}
+		}
+		if (num2 < num)
+		{
+			Array.Resize(ref array, num2);
 		}
 		return array;
 	}
@@ -646,6 +651,7 @@ internal sealed class ModelXmlReader
 				width = ResolveOperand(int.MaxValue, text);
 				height = ResolveOperand(int.MaxValue, text2);
 			}
+			КэшФормул.Clear();
 			PathData figure = writer.CreateFigure(new ColorRange(UnitConverter.Z(width, LengthUnit.Emu), UnitConverter.Z(height, LengthUnit.Emu)));
 			// The attribute is looked up without a namespace first, then under
 			// XmlNamespaces.KeyNamespace. It defaults to true when both are absent.
@@ -669,8 +675,9 @@ internal sealed class ModelXmlReader
 	public void Load(XElement element)
 	{
 		// Clearing the cache keeps values from an earlier Load, computed with other sizes, from
-		// being reused.
+		// being reused, and clearing the entries keeps an earlier document's names out.
 		КэшФормул.Clear();
+		ГруппыGuid.Clear();
 		XElement xElement = element.Elements().FirstOrDefault((XElement child) => child.Name.LocalName == ResourceStringDecoder.GetString(508088892));
 		if (xElement != null)
 		{
