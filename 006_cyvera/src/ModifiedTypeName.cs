@@ -76,7 +76,7 @@ internal sealed class ModifiedTypeName : wn, ICssNode
                 ComparisonKind current = enumerator.Current;
                 // Features are compared by both axFgZ() and axFgu() through IntConverter.Z, so [a,
                 // b] equals [b, a].
-                if (!System.Linq.Enumerable.Any(Features, n0 => IntConverter.Z(n0.axFgZ(), current.axFgZ()) && IntConverter.Z(n0.axFgu(), current.axFgu()))) {
+                if (System.Linq.Enumerable.Count(Features, n0 => IntConverter.Z(n0.axFgZ(), current.axFgZ()) && IntConverter.Z(n0.axFgu(), current.axFgu())) != System.Linq.Enumerable.Count(other.Features, n0 => IntConverter.Z(n0.axFgZ(), current.axFgZ()) && IntConverter.Z(n0.axFgu(), current.axFgu()))) {
                     result = false;
                     break;
                 }
@@ -88,7 +88,7 @@ internal sealed class ModifiedTypeName : wn, ICssNode
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return (isInverse ? 1 : 0) ^ (isExclusive ? 2 : 0) ^ (features.Count << 2);
     }
 
     /// <summary>
