@@ -105,7 +105,7 @@ internal static class NameIndex
                 return -1;
             }
 
-            return (num <= num2) ? (-1) : 1;
+            return num.CompareTo(num2);
         });
         for (int i = 0; i < buckets.Length; i++)
         {
