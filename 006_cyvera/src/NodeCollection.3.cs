@@ -33,8 +33,8 @@ internal abstract class NodeCollection : System.Collections.ICollection, System.
 		get {
 			return GetInnerList()[index];
 		}
-		// Replacing by index detaches the old node but does not relink siblings or set the new
-		// node's collection, unlike InsertNode.
+		// Replacing by index detaches the old node and hands its sibling links and this collection
+		// to the new node.
 		set {
 			TreeNode node = (TreeNode)value;
 			// The kind check runs before anything is detached, so a rejected node leaves the list
@@ -44,9 +44,27 @@ internal abstract class NodeCollection : System.Collections.ICollection, System.
 			}
 
 			TreeNode previous = this[index];
+			TreeNode before = null;
+			TreeNode after = null;
 			if (previous != null) {
+				before = previous.acxg();
+				after = previous.jxt();
 				previous.jxs((NodeCollection)null);
+				previous.jxs((TreeNode)null);
+				previous.jxr((TreeNode)null);
 			}
+
+			node.jxs(before);
+			node.jxr(after);
+			if (before != null) {
+				before.jxr(node);
+			}
+
+			if (after != null) {
+				after.jxs(node);
+			}
+
+			node.jxs(this);
 
 			GetInnerList()[index] = node;
 		}
