@@ -199,6 +199,7 @@ internal partial struct NumberValue: System.IEquatable<NumberValue>, System.ICom
 
   public override int GetHashCode()
   {
-    return (int)value;
+    double radians = ToRadians();
+    return radians == 0d ? 0 : radians.GetHashCode();
   }
 }
