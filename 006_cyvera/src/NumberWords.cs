@@ -134,7 +134,7 @@ internal static class NumberWords
         else if (number < 20) { words += Teens[number - 10]; }
         else if (number < 100) { words += AppendWords(number % 10, Tens[number / 10 - 2], 0); }
         else if (number < 1000) { words += AppendWords(number % 100, Units[number / 100] + (ResourceStringDecoder.GetString(508110484)), 0); }
-        else { words += AppendWords(number % 1000, AppendWords(number / 1000, string.Empty, scale + 1), 0); }
+        else { return words + AppendWords(number % 1000, AppendWords(number / 1000, string.Empty, scale + 1), scale); }
         return words + Scales[scale];
     }
 
@@ -159,7 +159,7 @@ internal static class NumberWords
 
     public static string ToOrdinalWords(int number)
     {
-        if (System.Math.Abs(number) < OrdinalWords.Length)
+        if (number >= 0 && number < OrdinalWords.Length)
         {
             return OrdinalWords[number];
         }
