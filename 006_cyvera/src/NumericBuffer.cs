@@ -23,7 +23,7 @@ internal abstract class NumericBuffer : BufferBase
     {
         StringBuilder builder = new StringBuilder(ResourceStringDecoder.GetString(508292045));
         builder.Append(ResourceStringDecoder.GetString(508292003) + this.Columns.ToString());
-        builder.Append(ResourceStringDecoder.GetString(508292015) + this.Columns.ToString());
+        builder.Append(ResourceStringDecoder.GetString(508292015) + this.Length.ToString());
         builder.Append(']');
         return builder.ToString();
     }
