@@ -28,11 +28,11 @@ internal sealed class ObservableSetting : IDataRecord, IEntryData {
 		}
 
 		/// <summary>
-		/// Returns IntConverter.Z applied to the old and new values, the same helper most setters
-		/// use to compare input.
+		/// Returns the negation of IntConverter.Z applied to the old and new values, the same helper
+		/// most setters use to compare input.
 		/// </summary>
 		public bool IsDifferent() {
-			return IntConverter.Z(this.OldValue(), this.NewValue());
+			return !IntConverter.Z(this.OldValue(), this.NewValue());
 		}
 
 		public bool IsRemove() {
