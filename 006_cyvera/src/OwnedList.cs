@@ -63,6 +63,7 @@ internal sealed class OwnedList : IList<TV>, ICollection<TV>, IEnumerable<TV>, I
 			((Element2)this.GetOwner()).QOFgZ();
 			this.items[index].Z((OwnedList)null);
 			this.items[index] = value;
+			value.Z(this);
 		}
 	}
 
@@ -82,9 +83,9 @@ internal sealed class OwnedList : IList<TV>, ICollection<TV>, IEnumerable<TV>, I
 			throw ExceptionFactory.InvalidOperationFormattedA(new object[] { ResourceStringDecoder.GetString(508157890), ResourceStringDecoder.GetString(508157907) });
 		}
 		((Element2)this.GetOwner()).QOFgZ();
-		// Ownership is recorded before the item is inserted.
-		item.Z(this);
+		// Ownership is recorded after the item is inserted.
 		this.items.Insert(index, item);
+		item.Z(this);
 	}
 
 	public void RemoveAt(int index)
