@@ -78,7 +78,7 @@ internal sealed partial class PageParser : ElementParserBase
                     if (values.Length > 1)
                     {
                         List<Span> spans = new List<Span>();
-                        for (int index = 0; index < values.Length; index = index + 2)
+                        for (int index = 0; index + 1 < values.Length; index = index + 2)
                         {
                             double first = AttributeHelper.rvl(values[index]);
                             double second = AttributeHelper.rvl(values[index + 1]);
