@@ -96,7 +96,7 @@ internal sealed class PageRangeLoader
                     int end = int.Parse(s.Split(new char[1] { '-' })[1]);
                     if (start > end)
                     {
-                        return new int[1];
+                        throw new FormatException(s);
                     }
 
                     while (start <= end)
@@ -126,13 +126,19 @@ internal sealed class PageRangeLoader
     {
         this.FilePath = fileName;
         FileStream stream = File.OpenRead(fileName);
-        DocumentReader reader = new DocumentReader(stream);
-        reader.AddHandler(new ProgressHandler(this.RaiseProgress));
-        // RaiseProgress is attached before Load, so handlers added earlier hear its progress.
-        // PageCount is read only after Load returns.
-        reader.Load();
-        this.PageCount = reader.CountItems();
-        stream.Close();
+        try
+        {
+            DocumentReader reader = new DocumentReader(stream);
+            reader.AddHandler(new ProgressHandler(this.RaiseProgress));
+            // RaiseProgress is attached before Load, so handlers added earlier hear its progress.
+            // PageCount is read only after Load returns.
+            reader.Load();
+            this.PageCount = reader.CountItems();
+        }
+        finally
+        {
+            stream.Close();
+        }
     }
     public void LoadFromBytes(byte[] data)
     {
