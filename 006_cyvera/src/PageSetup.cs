@@ -51,7 +51,7 @@ internal sealed class PageSetup : xk
 		PageSetup.paperSizes.Add(PaperKind.Tabloid, new ColorRange(279.0, 432.0, LengthUnit.Millimeter));
 		PageSetup.paperSizes.Add(PaperKind.Legal, new ColorRange(216.0, 356.0, LengthUnit.Millimeter));
 		PageSetup.paperSizes.Add(PaperKind.Letter, new ColorRange(216.0, 279.0, LengthUnit.Millimeter));
-		PageSetup.paperSizes.Add(PaperKind.Ledger, new ColorRange(11.0, 17.0, LengthUnit.Millimeter));
+		PageSetup.paperSizes.Add(PaperKind.Ledger, new ColorRange(279.0, 432.0, LengthUnit.Millimeter));
 	}
 
 	internal Section2 GetOwner()
