@@ -71,7 +71,7 @@ internal sealed class PaletteImage
 			// space.
 			this.bitsPerComponent = DictionaryAccess.GetValueOrDefault<PdfNumber>(NodeExtensions.ToKa(image), PdfName.xh, PdfNumber.Z(8)).Z();
 			this.colorSpace = image.GetColorSpace();
-			this.componentCount = this.colorSpace.ChannelCount;
+			this.componentCount = ((this.colorSpace != null) ? this.colorSpace.ChannelCount : 0);
 			this.decodeRange = (image.GetMinRange() ?? ((this.colorSpace != null) ? this.colorSpace.GetDefaultDecode() : new double[]
 			{
 				0.0,
