@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Holds the paragraph formatting read from one element by u(IElement). One instance is reused
@@ -1158,6 +1159,8 @@ internal sealed class ParagraphProperties
         Z((string)null);
         U((ArgbColor?)null);
         u((string)null);
+        U((double?)null);
+        U((string)null);
         b((ArgbColor?)null);
         Z((Ex?)null);
         C((string)null);
@@ -1174,8 +1177,10 @@ internal sealed class ParagraphProperties
         Z((PrivovanSoft.Document.ListTemplateType?)null);
         Z((U0?)null);
         e(null);
+        Z(false);
         m(null);
         k(null);
+        u(false);
         p(null);
         O(null);
         spacingLineRef = 0;
@@ -1189,6 +1194,7 @@ internal sealed class ParagraphProperties
         E(null);
         v(null);
         Z((Z2?)null);
+        Z((u2?)null);
         D((ArgbColor?)null);
         Z((y2?)null);
         N(null);
@@ -1536,10 +1542,10 @@ internal sealed class ParagraphProperties
             {
                 this.M(FW.Z(entry, out tabStopRef));
                 // When the converted tab stop is exactly 0, the raw text is tried as a plain
-                // number. For example, "36" gives 36. double.TryParse uses the current thread
-                // culture, so the decimal separator depends on it. Text with a unit suffix fails
+                // number. For example, "36" gives 36. double.TryParse uses the invariant
+                // culture, so the decimal separator is a dot. Text with a unit suffix fails
                 // to parse and leaves 0.
-                if (this.M() == 0 && double.TryParse(entry.anFgu(), out double parsedTab))
+                if (this.M() == 0 && double.TryParse(entry.anFgu(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double parsedTab))
                     this.M(parsedTab);
             }
             else if (itemIndex > 1 && IntConverter.Z(entry.anFgZ(), ResourceStringDecoder.GetString(508191095)))
