@@ -21,6 +21,8 @@ internal sealed class PdfDocumentLoader : PdfReader
 
     private LoadState loadState;
 
+    private readonly HashSet<long> xrefStreamOffsets = new HashSet<long>();
+
     private PdfDocumentLoader(Stream stream, PdfDocumentLoader owner)
         : base(stream)
     {
@@ -160,6 +162,7 @@ internal sealed class PdfDocumentLoader : PdfReader
             this.C = null;
             try
             {
+                xrefStreamOffsets.Clear();
                 if (ReadXrefStream(startXref))
                 {
                     loadState = LoadState.CrossReferenceStream;
@@ -175,6 +178,7 @@ internal sealed class PdfDocumentLoader : PdfReader
             long current = startXref;
             this.C = ReadXrefTable(current);
             PdfDictionary trailer = this.C;
+            HashSet<long> visitedTables = new HashSet<long> { current };
             while (true)
             {
                 int previous = DictionaryAccess.Z<PdfNumber>(trailer, PdfName.Fy, PdfNumber.Z(-1)).Z();
@@ -182,7 +186,7 @@ internal sealed class PdfDocumentLoader : PdfReader
                 {
                     return;
                 }
-                if (previous == current)
+                if (!visitedTables.Add(previous))
                 {
                     throw new IOException(ResourceStringDecoder.GetString(508138648));
                 }
@@ -303,6 +307,7 @@ internal sealed class PdfDocumentLoader : PdfReader
         entries.EnsureCapacity(size);
         if (DictionaryAccess.C(trailer, PdfName.gd, true, new ObjectKind[] { ObjectKind.Number }) is PdfNumber streamOffset)
         {
+            xrefStreamOffsets.Clear();
             ReadXrefStream(streamOffset.Z());
         }
         return trailer;
@@ -449,6 +454,11 @@ internal sealed class PdfDocumentLoader : PdfReader
         if (previous == -1)
         {
             return true;
+        }
+        xrefStreamOffsets.Add(offset);
+        if (!xrefStreamOffsets.Add(previous))
+        {
+            throw new IOException(ResourceStringDecoder.GetString(508138648));
         }
         return ReadXrefStream(previous);
     }
@@ -754,6 +764,10 @@ internal sealed class PdfDocumentLoader : PdfReader
                             ContentStream replacement = new ContentStream(document, currentReference, new Func<ContentStream, PdfObject>(LoadIndirect));
                             entry.Payload = replacement;
                             return replacement;
+                        }
+                        if (reference.jnh().Z() == currentReference.Z())
+                        {
+                            return reference;
                         }
                     }
                     else if (reference.jnh().Z() == currentReference.Z())
