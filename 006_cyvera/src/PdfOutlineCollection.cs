@@ -34,15 +34,15 @@ internal sealed partial class PdfOutlineCollection : ListBase3<HeaderField>, ILi
                 throw ExceptionFactory.InvalidOperation();
 
             // Only string or array elements are requested. An array element becomes a two-argument
-            // HeaderField built from element 1 and then element 0, each an empty string when
+            // HeaderField built from element 0 and then element 1, each an empty string when
             // absent. Anything else is cast to PdfString.
             PdfObject pdfObject = pdfArray.Get(index, ObjectKind.String, ObjectKind.Array);
 
             if(pdfObject is PdfArray _pdfArr)
             {
                 yield return new HeaderField(
-                    _pdfArr.Get<PdfString>(1, PdfString.EmptyString).ToString(),
-                    _pdfArr.Get<PdfString>(0, PdfString.EmptyString).ToString()
+                    _pdfArr.Get<PdfString>(0, PdfString.EmptyString).ToString(),
+                    _pdfArr.Get<PdfString>(1, PdfString.EmptyString).ToString()
                 );
                 continue;
             }
@@ -64,8 +64,8 @@ internal sealed partial class PdfOutlineCollection : ListBase3<HeaderField>, ILi
 
         if(pdfData is PdfArray _pdfArr)
             return new HeaderField(
-                _pdfArr.Get<PdfString>(1, PdfString.EmptyString).ToString(),
-                _pdfArr.Get<PdfString>(0, PdfString.EmptyString).ToString()
+                _pdfArr.Get<PdfString>(0, PdfString.EmptyString).ToString(),
+                _pdfArr.Get<PdfString>(1, PdfString.EmptyString).ToString()
             );
 
         return new HeaderField(((PdfString) pdfData).ToString());
