@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-internal sealed class PdfSignature : ObjectBase
+internal sealed partial class PdfSignature : ObjectBase
 {
     private sealed class ItemList : ListBase<ICertificateInfo>
     {
