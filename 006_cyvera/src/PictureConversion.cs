@@ -23,11 +23,14 @@ internal static class PictureConversion
         // a transparent background.
         if (image.Z() == PictureFormat.Svg)
         {
-            SKSvg svg = SKSvg.CreateFromStream(image.hmt());
-            MemoryStream svgStream = new MemoryStream();
-            svg.Save(svgStream, SKColors.Empty, SKEncodedImageFormat.Png, 100, 1f, 1f);
-            svgStream.Seek(0L, SeekOrigin.Begin);
-            return Image2.Z(svgStream);
+            using (MemoryStream svgSource = image.hmt())
+            using (SKSvg svg = SKSvg.CreateFromStream(svgSource))
+            {
+                MemoryStream svgStream = new MemoryStream();
+                svg.Save(svgStream, SKColors.Empty, SKEncodedImageFormat.Png, 100, 1f, 1f);
+                svgStream.Seek(0L, SeekOrigin.Begin);
+                return Image2.Z(svgStream);
+            }
         }
         holder.Bitmap = null;
         try
