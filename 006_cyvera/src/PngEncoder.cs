@@ -20,7 +20,10 @@ internal sealed class PngEncoder
         try
         {
             MemoryStream output = new MemoryStream();
-            Image.FromStream(source).Save(output, ImageFormat.Png);
+            using (Image image = Image.FromStream(source))
+            {
+                image.Save(output, ImageFormat.Png);
+            }
             return output.ToArray();
         }
         catch
