@@ -337,7 +337,7 @@ internal sealed class PointSymbolizer : MapItemBase
     {
         ColorValue font;
         if (Paint().GetStyleSet().TryGetFont(HorizontalAlignment(), VerticalAlignment(), value, out font))
-            strokeStyle = new StrokeStyle(font, StrokeWidth());
+            ApplyStroke(new StrokeStyle(font, StrokeWidth()), StrokeUnit());
         depthAlignment = value;
     }
 
@@ -350,7 +350,7 @@ internal sealed class PointSymbolizer : MapItemBase
     {
         ColorValue font;
         if (Paint().GetStyleSet().TryGetFont(value, VerticalAlignment(), DepthAlignment(), out font))
-            strokeStyle = new StrokeStyle(font, StrokeWidth());
+            ApplyStroke(new StrokeStyle(font, StrokeWidth()), StrokeUnit());
         horizontalAlignment = value;
     }
 
@@ -363,7 +363,7 @@ internal sealed class PointSymbolizer : MapItemBase
     {
         ColorValue font;
         if (Paint().GetStyleSet().TryGetFont(HorizontalAlignment(), value, DepthAlignment(), out font))
-            strokeStyle = new StrokeStyle(font, StrokeWidth());
+            ApplyStroke(new StrokeStyle(font, StrokeWidth()), StrokeUnit());
         verticalAlignment = value;
     }
 
