@@ -219,6 +219,11 @@ internal sealed class PolylineShape : ILayoutItem
         {
             return false;
         }
+        if (side1 == 0 && side2 == 0)
+        {
+            return System.Math.Max(System.Math.Min(firstStart.Z(), firstEnd.Z()), System.Math.Min(secondStart.Z(), secondEnd.Z())) <= System.Math.Min(System.Math.Max(firstStart.Z(), firstEnd.Z()), System.Math.Max(secondStart.Z(), secondEnd.Z()))
+                && System.Math.Max(System.Math.Min(firstStart.u(), firstEnd.u()), System.Math.Min(secondStart.u(), secondEnd.u())) <= System.Math.Min(System.Math.Max(firstStart.u(), firstEnd.u()), System.Math.Max(secondStart.u(), secondEnd.u()));
+        }
         return true;
     }
     public bool IntersectsWith(PolylineShape other, double tolerance)
