@@ -56,15 +56,20 @@ internal sealed class PpmReader : ImageDecoderBase {
     /// </summary>
     private PpmReader(FileStream stream) {
         this.stream = stream;
-        CheckMagic();
-        SkipWhitespace();
-        base.Width = ReadInteger();
-        SkipWhitespace();
-        base.Height = ReadInteger();
-        SkipWhitespace();
-        // ReadInteger also consumes the single whitespace byte that ends the number, so afterwards
-        // position points at the pixel data.
-        ReadInteger();
+        try {
+            CheckMagic();
+            SkipWhitespace();
+            base.Width = ReadInteger();
+            SkipWhitespace();
+            base.Height = ReadInteger();
+            SkipWhitespace();
+            // ReadInteger also consumes the single whitespace byte that ends the number, so afterwards
+            // position points at the pixel data.
+            ReadInteger();
+        } catch {
+            stream.Dispose();
+            throw;
+        }
         base.Depth = 3;
         this.bitDepth = 8;
     }
@@ -187,7 +192,9 @@ internal sealed class PpmReader : ImageDecoderBase {
                     }
                 }
             } catch (IOException e) {
+                this.cachedRegion.Offset = 0;
                 ErrorReporter.Report(e);
+                throw;
             }
 
             this.channels[0] = red;
@@ -205,7 +212,7 @@ internal sealed class PpmReader : ImageDecoderBase {
             // the cache at column 0, row 0 and 8 wide, a block at column 3, row 2 gets (2-0)*8 + 3
             // - 0 = 19.
             block.Stride = (block.Rows - this.cachedRegion.Rows) * this.cachedRegion.Columns + block.Index - this.cachedRegion.Index;
-            block.Length = this.cachedRegion.Length;
+            block.Length = this.cachedRegion.Columns;
         }
 
         block.IsEnabled = false;
@@ -250,11 +257,16 @@ internal sealed class PpmReader : ImageDecoderBase {
 
     /// <summary>
     /// Every header byte goes through here, so position stays equal to the number of bytes
-    /// consumed. ReadByte's -1 at end of stream turns into 255 in the cast.
+    /// consumed. ReadByte's -1 at end of stream throws EndOfStreamException.
     /// </summary>
     private byte NextByte() {
         this.position++;
-        return (byte)stream.ReadByte();
+        int value = stream.ReadByte();
+        if (value < 0) {
+            throw new EndOfStreamException();
+        }
+
+        return (byte)value;
     }
 
     /// <summary>
