@@ -154,7 +154,7 @@ internal sealed class PpmWriter : GridWalker {
 					dataIndex = this.region.Stride + width - 1;
 					bufferIndex = 3 * width - 1 + component - 2;
 					while (bufferIndex >= 0) {
-						value = BitHelpers.ShiftRightUnsigned(this.region.Data[dataIndex], shift) + levelShift;
+						value = (this.region.Data[dataIndex] >> shift) + levelShift;
 						this.lineBuffer[bufferIndex] = (byte)((value < 0) ? 0 : ((value > maxValue) ? maxValue : value));
 						bufferIndex -= 3;
 						dataIndex--;
