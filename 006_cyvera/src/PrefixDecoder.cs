@@ -24,7 +24,7 @@ internal sealed partial class PrefixDecoder : FontFace
 					raw += data[position] & 255;
 					position++;
 				}
-				yield return (start, raw, maxCodeLength, raw);
+				yield return (start, raw, position - start, raw);
 			}
 			yield break;
 		}
