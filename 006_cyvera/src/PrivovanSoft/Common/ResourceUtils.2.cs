@@ -87,13 +87,13 @@ namespace PrivovanSoft.Common {
                                     // offset 4.
                                     if (value.Length > 4) {
                                         // Skip the 4-byte header
-                                        var streamSource = new MemoryStream (value, 4, value.Length - 4);
+                                        var streamSource = new Func<Stream> (() => new MemoryStream (value, 4, value.Length - 4));
                                         var uri = new Uri (ResourceStringDecoder.GetString (508046157) + asmName + ResourceStringDecoder.GetString (508046123) + key, UriKind.Absolute);
 
-                                        // Every call to Open returns this same MemoryStream. A
-                                        // second call sees the position left by the first, and
-                                        // disposing it affects every later use.
-                                        yield return (() => streamSource, uri);
+                                        // Every call to Open returns a new MemoryStream over the
+                                        // same bytes, so each starts at position 0 and disposing
+                                        // one does not affect later calls.
+                                        yield return (streamSource, uri);
                                     }
                                 }
                             }
