@@ -23,6 +23,8 @@ if (!((System.IO.File.Exists(file.FullName)) || System.IO.Directory.Exists(file.
 throw new System.ArgumentException(ResourceStringDecoder.GetString(508039614) + file.Name + ResourceStringDecoder.GetString(508039566));
 }
 this.stream = BitHelpers.FileOpener.Z(file, ResourceStringDecoder.GetString(508039493));
+try
+{
 string headerLine;
 try
 {
@@ -100,6 +102,12 @@ throw new System.IO.IOException(file.Name + ResourceStringDecoder.GetString(5080
 catch (System.ArgumentOutOfRangeException)
 {
 throw new System.IO.IOException(file.Name + ResourceStringDecoder.GetString(508039268));
+}
+}
+catch
+{
+this.stream.Dispose();
+throw;
 }
 base.Depth = 1;
 // Storage width per sample: depths 1..8 use 1 byte, 9..16 use 2 bytes and 17..31 use 4 bytes. For
