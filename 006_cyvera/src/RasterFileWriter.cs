@@ -67,6 +67,7 @@ internal sealed class RasterFileWriter : GridWalker
     // bits gives 4.
     if (this.bitDepth <= 0 || this.bitDepth > 31)
     {
+      this.stream.Dispose();
       throw new IOException(ResourceStringDecoder.GetString(508039401));
     }
     if (this.bitDepth <= 8)
