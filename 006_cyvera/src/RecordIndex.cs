@@ -49,7 +49,7 @@ internal sealed class RecordIndex:System.Collections.Hashtable
 	public static RecordIndex Load(byte[] data){return new RecordIndex(data);}
 	public void Save(System.IO.FileStream stream){
 	            Box2 box;
-	            int dataPosition,entryPosition,total=records.Count;
+	            int dataPosition,entryPosition,total=Count;
 	            int countPosition=Ho.q/* Count */;int firstEntry=countPosition+4 /* FirstEntriesOffset */;
 	            // Data follows the directory. For example, with 3 records the data starts 4 + 36
 	            // bytes past the count.
@@ -58,16 +58,16 @@ internal sealed class RecordIndex:System.Collections.Hashtable
 	            // The writers are not disposed, because disposing a BinaryWriter closes the
 	            // underlying stream.
 	            new BinaryWriter(stream).Write(total);
-	            entryPosition=firstEntry;dataPosition=dataStart;IEnumerator enumerator=records.GetEnumerator();
+	            entryPosition=firstEntry;dataPosition=dataStart;IEnumerator enumerator=Values.GetEnumerator();
 	            while(enumerator.MoveNext()){
-	            IndexRecord record=(IndexRecord)enumerator.Current;box=(Box2)this[record.Id];
+	            box=(Box2)enumerator.Current;
 	            stream.Seek(entryPosition,System.IO.SeekOrigin.Begin);new BinaryWriter(stream).Write(box.Type);
 	            new BinaryWriter(stream).Write(dataPosition);
 	            new BinaryWriter(stream).Write(box.Length);
 	            entryPosition+=IndexRecord.EntrySize;
 	            stream.Seek(dataPosition,SeekOrigin.Begin);
 	            stream.Write(box.Payload,box.Start,box.Length);
-	            // Boxes are written back to back in record order, so offsets are recomputed rather
+	            // Boxes are written back to back, one per type, so offsets are recomputed rather
 	            // than copied.
 	            dataPosition+=box.Length;}}
 	private sealed class IndexRecord
