@@ -130,7 +130,7 @@ internal sealed class TagFilterReader : SizeCalculator, IComponentSpec {
                     tileTypes[comp] = tileFilters[0][0].GetFilterType();
                 }
                 bool tileMismatch = false;
-                for (cj = 1; cj < this.componentCount; cj++) {
+                for (cj = 1; cj < 3; cj++) {
                     if (tileTypes[cj] != tileTypes[0]) {
                         tileMismatch = true;
                     }
@@ -227,7 +227,7 @@ internal sealed class TagFilterReader : SizeCalculator, IComponentSpec {
                         specTypes[k] = specFilters[0][0].GetFilterType();
                     }
                     bool specMismatch = false;
-                    for (ck = 1; ck < this.componentCount; ck++) {
+                    for (ck = 1; ck < 3; ck++) {
                         if (specTypes[ck] != specTypes[0]) {
                             specMismatch = true;
                         }
