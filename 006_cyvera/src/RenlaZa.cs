@@ -51,6 +51,7 @@ internal sealed class StyleProperties : CacheKey, IDocumentContext
 		xz.D = this.Columns();
 		xz.t = Margin();
 		xz.M = Justification();
+		xz.e = Underline();
 		return xz;
 	}
 
