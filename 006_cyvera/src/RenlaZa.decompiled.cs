@@ -2196,14 +2196,15 @@ internal abstract class PdfName : ValueBase, IEquatable<PdfName>
 
 	/// <summary>
 	/// Returns false for null. Otherwise the two names are compared through GetHashCode, whose
-	/// value covers both the byte sequence and the bare/slashed seed. A bare and a slashed name
+	/// value covers both the byte sequence and the bare/slashed seed, and then by kind and by
+	/// their byte content. A bare and a slashed name
 	/// with identical bytes therefore start from different seeds, 1 and 0.
 	/// </summary>
 	public bool Equals(PdfName other)
 	{
 		if (other != null)
 		{
-			return GetHashCode() == other.GetHashCode();
+			return GetHashCode() == other.GetHashCode() && IsBare() == other.IsBare() && bytes.SequenceEqual(other.bytes);
 		}
 		return false;
 	}
