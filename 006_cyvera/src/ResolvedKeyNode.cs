@@ -106,7 +106,7 @@ internal abstract class ResolvedKeyNode : IStyleItem
             PdfNumber inherited = DictionaryAccess.EnumerateChain(target, true).Select(dictionary => (PdfNumber)DictionaryAccess.GetIndirectValue(dictionary, PdfName.OR, true, new ObjectKind[]
             {
                 ObjectKind.Number
-            })).OfType<LiteralParser>().FirstOrDefault() as PdfNumber;
+            })).OfType<PdfNumber>().FirstOrDefault();
             if (inherited != null)
             {
                 if (number.Z() == inherited.Z())
