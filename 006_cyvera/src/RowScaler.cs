@@ -235,10 +235,10 @@ internal sealed partial class RowScaler : ConverterBase
             int row = this.rowOffset + sourceIndex;
             byte[] sourceRow = input[row];
             byte[] targetRow = target[i];
-            for (int j = 0; j < this.header.H; j++)
+            int outIndex = 0;
+            for (int j = 0; outIndex < this.header.H; j++)
             {
                 byte value = sourceRow[j];
-                int outIndex = 0;
                 for (int k = horizontalFactor; k > 0; k--)
                 {
                     targetRow[outIndex++] = value;
