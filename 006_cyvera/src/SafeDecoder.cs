@@ -10,7 +10,7 @@ internal sealed class SafeDecoder : SampleBuffer
     {
         // The first and last samples land on the first and last entries. With 5 entries and count
         // 3, step is 2 and the positions are 0, 2 and 4. With count 9, step is 0.5.
-        double step = (double)(info.Count - 1) / (double)(count - 1);
+        double step = count > 1 ? (double)(info.Count - 1) / (double)(count - 1) : 0.0;
         for (int i = 0; i < count; i++)
         {
             double position = (double)i * step;
