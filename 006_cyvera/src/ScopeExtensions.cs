@@ -36,7 +36,7 @@ internal static class ScopeExtensions
 	{
 		// Values without an owner are kept as they are. Margins are rebound only when present.
 		NumericValue values = ((ObjectBase)entry.Values()).Owner() != null ? NumericValue.FromNode((PdfArray)(object)((ChangeTracker)((ObjectBase)entry.Values()).Owner()).ApplyScope(document)) : entry.Values();
-		PageMarginsBase margins = entry.Margins() != null ? PageMarginsBase.Create((PdfDictionary)(object)((ChangeTracker)((ObjectBase)entry.Margins()).Owner()).ApplyScope(document)) : null;
+		PageMarginsBase margins = entry.Margins() != null && ((ObjectBase)entry.Margins()).Owner() != null ? PageMarginsBase.Create((PdfDictionary)(object)((ChangeTracker)((ObjectBase)entry.Margins()).Owner()).ApplyScope(document)) : entry.Margins();
 		return new ColorEntry(values, margins, entry.Label());
 	}
 
