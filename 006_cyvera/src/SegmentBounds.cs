@@ -134,6 +134,6 @@ internal sealed class SegmentBounds
 
     public uint OwnerFlags()
     {
-        return Owner().GetFlags();
+        return Owner() != null ? Owner().GetFlags() : 0u;
     }
 }
