@@ -239,8 +239,8 @@ internal sealed class ShapeNode : ContentElement
     /// </summary>
     public void Save(string path)
     {
-        // The extension is lowercased before it is compared with resource strings: two groups map
-        // to JPEG, one to TIFF, one to GIF, and anything else, including no extension, stays PNG.
+        // The extension is lowercased before it is compared with resource strings: one group maps
+        // to JPEG, one to BMP, one to TIFF, one to GIF, and anything else, including no extension, stays PNG.
         string extension = System.IO.Path.GetExtension(path).ToLower();
 
         var fileFormat = ImageFormat2.Png;
@@ -251,7 +251,7 @@ internal sealed class ShapeNode : ContentElement
         }
         else if (extension == ResourceStringDecoder.GetString(508256118))
         {
-            fileFormat = ImageFormat2.Jpeg;
+            fileFormat = ImageFormat2.Bmp;
         }
         else if (extension == ResourceStringDecoder.GetString(508262432) ||
                  extension == ResourceStringDecoder.GetString(508262468))
