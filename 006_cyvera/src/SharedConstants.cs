@@ -99,7 +99,7 @@ internal static class SharedConstants
                         // / size". A size without a position is never read.
                         if (c == '/' && size == null)
                         {
-                            c = CharLookup.u(source);
+                            c = CharLookup.C(source);
                             size = ValueReader.kzs(source);
                             c = CharLookup.u(source);
                         }
