@@ -144,8 +144,7 @@ internal sealed partial class SourceFile : BaseRequest, rU, nw, IElement, Contai
 	public Task<IHtmlDocument> SubmitAsync()
 	{
 		zP request = this.Build();
-		ClientExtensions.GetScopedContext(base.Z(), this.Tag());
-		return ClientExtensions.SendWithHandlerAsync(base.Z(), request, default(System.Threading.CancellationToken));
+		return ClientExtensions.SendWithHandlerAsync(ClientExtensions.GetScopedContext(base.Z(), this.Tag()), request, default(System.Threading.CancellationToken));
 	}
 
 	public Task<IHtmlDocument> SubmitAsync(nw submitter)
