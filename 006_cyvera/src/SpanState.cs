@@ -31,6 +31,7 @@ internal sealed class SpanState {
         StartCol = startCol;
         RowCount = rowCount;
         ColCount = colCount;
+        Capacity = capacity;
         Spans = new int[capacity];
         Sizes = new int[capacity];
         Totals = new int[capacity];
