@@ -92,7 +92,7 @@ internal sealed class StackLayout : PlacedRect
                     ((ILayoutItem)band).SetTop(((ILayoutItem)(this.GetChildren()[i - 1] as LayoutBand)).GetBottom());
                     ((ILayoutItem)band).SetBottom(((ILayoutItem)band).GetTop() - (top - bottom));
                 }
-                ((ILayoutItem)this).SetBottom(bottom);
+                ((ILayoutItem)this).SetBottom(((ILayoutItem)band).GetBottom());
             }
         }
         else
