@@ -88,6 +88,7 @@ internal sealed class StampAnnotation : IStyleItem
                 break;
             default:
                 NodeExtensions.ToKa(this)[PdfName.Wn] = PdfName.fL;
+                Layer.Attach();
                 break;
             }
         }
@@ -171,7 +172,7 @@ internal sealed class StampAnnotation : IStyleItem
                             captionNode.RenderPath(shaper, new Mode(area.MinX(), y));
                             // The area then starts after the caption's widest line. With MinX 2,
                             // width 96 and a caption 30 wide, it becomes x 32 with width 66.
-                            area = QuadBounds.FromCoordinates(area.MinX() + shaper.GetMaxAdvance(), area.MinY(), area.Width() - shaper.GetMaxAdvance(), area.Height());
+                            area = QuadBounds.FromCoordinates(Math.Min(area.MaxX(), area.MinX() + shaper.GetMaxAdvance()), area.MinY(), Math.Max(0.0, area.Width() - shaper.GetMaxAdvance()), area.Height());
                             break;
                         }
                     case ArrangeKind.CaptionRight:
