@@ -14,6 +14,6 @@ internal static class StateExtensions {
 
     public static bool IsOneOfThree(this NamedContext context, DL first, DL second, DL third) {
         DL current = context.GetContext();
-        return current != first && current != second && current != third;
+        return current == first || current == second || current == third;
     }
 }
