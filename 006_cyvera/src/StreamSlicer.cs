@@ -20,6 +20,11 @@ internal static class StreamSlicer {
     /// </summary>
     private static int activeSplits;
 
+    /// <summary>
+    /// Default format seen by the first active enumeration; restored when the count drops to zero.
+    /// </summary>
+    private static FormatDetector.DocumentFormat savedFormat;
+
     public static IEnumerable<Stream> Split(Stream source, DocumentState state, int start, int count) {
         if (start < 0) {
             throw new ArgumentOutOfRangeException(ResourceStringDecoder.GetString(508153652));
@@ -43,10 +48,11 @@ internal static class StreamSlicer {
             yield break;
         }
 
-        var previousFormat = Document2.GetDefaultFormat();
         try {
-            Interlocked.Increment(ref activeSplits);
             lock (formatLock) {
+                if (activeSplits++ == 0) {
+                    savedFormat = Document2.GetDefaultFormat();
+                }
                 Document2.SetDefaultFormat(FormatDetector.DocumentFormat.Default);
             }
 
@@ -71,10 +77,9 @@ internal static class StreamSlicer {
                 }
             }
         } finally {
-            Interlocked.Decrement(ref activeSplits);
-            if (activeSplits == 0) {
-                lock (formatLock) {
-                    Document2.SetDefaultFormat(previousFormat);
+            lock (formatLock) {
+                if (--activeSplits == 0) {
+                    Document2.SetDefaultFormat(savedFormat);
                 }
             }
         }
