@@ -28,6 +28,6 @@ internal sealed class StringMatchRule : FontName, IFilter
 
     public bool Matches(IElement selection, IElement node)
     {
-        return !string.Equals(selection.G0FgZ(this.GetFullName()), this.value, this.comparison);
+        return string.Equals(selection.G0FgZ(this.GetFullName()), this.value, this.comparison);
     }
 }
