@@ -13,15 +13,16 @@ internal sealed class SvgRenderer {
     internal SvgRenderer(lQ renderer) { this.renderer = renderer; }
 
     internal void Render(Stream stream, Bounds bounds, AffineMatrix2 matrix) {
-        SKSvg svg = SKSvg.CreateFromStream(stream);
-        // Scale factors are bounds.U() and bounds.b() divided by the cull width and height: 200
-        // over a 100-wide cull gives 2. A zero cull size yields an infinite or NaN factor, not an
-        // exception.
-        matrix.u(bounds.U() / svg.Model.CullRect.Width, bounds.b() / svg.Model.CullRect.Height);
-        // Only path commands reach the renderer; every other canvas command is skipped.
-        foreach (ShimSkiaSharp.CanvasCommand command in svg.Model.Commands) {
-            ShimSkiaSharp.DrawPathCanvasCommand drawPath = command as ShimSkiaSharp.DrawPathCanvasCommand;
-            if (drawPath != null) renderer.Z(drawPath.Path, drawPath.Paint, matrix);
+        using (SKSvg svg = SKSvg.CreateFromStream(stream)) {
+            // Scale factors are bounds.U() and bounds.b() divided by the cull width and height: 200
+            // over a 100-wide cull gives 2. A zero cull size yields an infinite or NaN factor, not an
+            // exception.
+            matrix.u(bounds.U() / svg.Model.CullRect.Width, bounds.b() / svg.Model.CullRect.Height);
+            // Only path commands reach the renderer; every other canvas command is skipped.
+            foreach (ShimSkiaSharp.CanvasCommand command in svg.Model.Commands) {
+                ShimSkiaSharp.DrawPathCanvasCommand drawPath = command as ShimSkiaSharp.DrawPathCanvasCommand;
+                if (drawPath != null) renderer.Z(drawPath.Path, drawPath.Paint, matrix);
+            }
         }
     }
 
