@@ -92,7 +92,7 @@ internal static class SymbolFontMaps
 		dictionary['M'] = 'Μ';
 		dictionary['\uf04e'] = 'Ν';
 		dictionary['N'] = 'Ν';
-		dictionary['\uf04f'] = '\u243d';
+		dictionary['\uf04f'] = 'Ο';
 		dictionary['O'] = 'Ο';
 		dictionary['\uf050'] = '\u03a0';
 		dictionary['P'] = '\u03a0';
