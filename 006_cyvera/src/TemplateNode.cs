@@ -311,8 +311,8 @@ internal class TemplateNode
     internal virtual long WriteTo2(Stream stream)
     {
         // The writer is flushed but not disposed, so the caller's stream stays open. The return
-        // value counts chars, which under ASCII is one byte each.
-        StreamWriter streamWriter = new StreamWriter(stream, Encoding.ASCII);
+        // value counts chars, which under Latin-1 is one byte each.
+        StreamWriter streamWriter = new StreamWriter(stream, Encoding.GetEncoding(28591));
         streamWriter.Write(this.Text);
         streamWriter.Flush();
         return (long)this.Text.Length;
