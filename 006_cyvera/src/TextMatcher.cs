@@ -32,6 +32,7 @@ internal sealed partial class TextMatcher: LayoutVisitor
     {
       canvas.SetMatrix(SkiaSharp.SKMatrix.Identity);
       canvas.ClipPath(textClipPath, SkiaSharp.SKClipOperation.Intersect);
+      textClipPath.Dispose();
       textClipPath = null;
     }
   }
@@ -51,6 +52,7 @@ internal sealed partial class TextMatcher: LayoutVisitor
   /// </summary>
   void LayoutVisitor.Visit()
   {
+    ApplyTextClip();
     canvas.Restore();
   }
 
@@ -170,6 +172,7 @@ internal sealed partial class TextMatcher: LayoutVisitor
                   }
                   glyphPath.Transform(skMatrix);
                   textClipPath.AddPath(glyphPath);
+                  glyphPath.Dispose();
                 }
               }
               if (shape.GetState().GetTextState().IsStroke() || shape.GetState().GetTextState().IsFill())
@@ -201,6 +204,7 @@ internal sealed partial class TextMatcher: LayoutVisitor
                       scope.ApplyPaint(paint, shape.GetState().GetStrokeState().GetColor(), shape.GetState().GetStrokeState().GetAlpha());
                       canvas.DrawText(textBlob, 0f, 0f, paint);
                     }
+                    textBlob?.Dispose();
                   }
                 }
               }
@@ -378,7 +382,10 @@ internal sealed partial class TextMatcher: LayoutVisitor
   public void ClipToGeometry(QuadBounds bounds, Matrix matrix)
   {
     canvas.SetMatrix(SkiaConversions.ToSkiaMatrix(matrix));
-    canvas.ClipPath(SkiaConversions.ToSkiaRectPath(bounds), SkiaSharp.SKClipOperation.Intersect);
+    using (SkiaSharp.SKPath path = SkiaConversions.ToSkiaRectPath(bounds))
+    {
+      canvas.ClipPath(path, SkiaSharp.SKClipOperation.Intersect);
+    }
   }
 
   /// <summary>
@@ -390,6 +397,7 @@ internal sealed partial class TextMatcher: LayoutVisitor
     canvas.RestoreToCount(-1);
     canvas.Save();
     canvas.SetMatrix(SkiaSharp.SKMatrix.Identity);
+    textClipPath?.Dispose();
     textClipPath = null;
   }
 }
