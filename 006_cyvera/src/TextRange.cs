@@ -52,9 +52,9 @@ internal sealed partial class TextRange
 		// Only the three IgnoreCase comparisons switch to case-insensitive matching. The ordinal
 		// and culture variants otherwise behave alike.
 		bool ignoreCase = comparisonType == StringComparison.OrdinalIgnoreCase || comparisonType == StringComparison.InvariantCultureIgnoreCase || comparisonType == StringComparison.CurrentCultureIgnoreCase;
-		// The pattern is spliced into the expression unescaped, so regex metacharacters keep their
-		// meaning.
-		return FindMatches(new Regex(ResourceStringDecoder.GetString(508184773) + pattern + ResourceStringDecoder.GetString(508184781), ignoreCase ? RegexOptions.IgnoreCase : RegexOptions.None));
+		// The pattern is escaped before it is spliced into the expression, so it matches
+		// literally.
+		return FindMatches(new Regex(ResourceStringDecoder.GetString(508184773) + Regex.Escape(pattern) + ResourceStringDecoder.GetString(508184781), ignoreCase ? RegexOptions.IgnoreCase : RegexOptions.None));
 	}
 
 	public void Layout()
@@ -196,7 +196,7 @@ internal sealed partial class TextRange
 
 	public TextRange Slice(int offset)
 	{
-		return Slice(offset, length - offset);
+		return Slice(offset, this.offset + length - offset);
 	}
 
 	public TextRange Slice(int offset, int length)
