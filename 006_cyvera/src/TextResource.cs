@@ -41,7 +41,12 @@ internal sealed class TextResource : FieldProvider
 		using (Stream stream = content.Open(OpenAccess.Read, OpenShare.None))
 		{
 			byte[] data = new byte[stream.Length];
-			stream.Read(data, 0, data.Length);
+			int total = 0;
+			int read;
+			while (total < data.Length && (read = stream.Read(data, total, data.Length - total)) > 0)
+			{
+				total += read;
+			}
 			return PdfString.DecodeBytes(data);
 		}
 	}
