@@ -21,7 +21,7 @@ internal sealed partial class TextShaper2 : IDisposable
     }
     private static readonly HashSet<uint> complexScripts = new HashSet<uint>
     {
-        (uint)Script.Arabic, (uint)Script.Hebrew, (uint)Script.Gujarati,
+        (uint)Script.Arabic, (uint)Script.Hebrew, (uint)Script.Kannada,
         (uint)Script.Devanagari, (uint)Script.Gurmukhi, (uint)Script.Gujarati,
         (uint)Script.Oriya, (uint)Script.Bengali, (uint)Script.Tamil,
         (uint)Script.Telugu, (uint)Script.Malayalam, (uint)Script.Sinhala,
