@@ -78,8 +78,8 @@ internal sealed class TileMapper : BaseDecoder, IPointMapper, PlaneView {
             Logger.Instance().Log(1, ResourceStringDecoder.GetString(508061920) + this.tileOriginX.ToString() + ResourceStringDecoder.GetString(508195159) + this.tileOriginY.ToString() + ResourceStringDecoder.GetString(508061919));
         }
         // Rounded up so a partial last tile is counted.
-        tilesAcross = (int)global::System.Math.Ceiling((double)(this.imageX + ((PlaneView)source).FullWidth()) / (double)this.tileWidth);
-        tilesDown = (int)global::System.Math.Ceiling((double)(this.imageY + ((PlaneView)source).FullHeight()) / (double)this.tileHeight);
+        tilesAcross = (int)global::System.Math.Ceiling((double)(this.imageX + ((PlaneView)source).FullWidth() - this.tileOriginX) / (double)this.tileWidth);
+        tilesDown = (int)global::System.Math.Ceiling((double)(this.imageY + ((PlaneView)source).FullHeight() - this.tileOriginY) / (double)this.tileHeight);
     }
 
     public override int CurrentTileWidth {
