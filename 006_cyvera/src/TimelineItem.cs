@@ -42,10 +42,9 @@ internal sealed class TimelineItem : ShapeElement {
 			// edge of 50 with spacings 2 and 3 gives a left of 55.
 			if ((spacing.HasValue != previousSpacing.HasValue || (spacing.HasValue && spacing.GetValueOrDefault() != previousSpacing.GetValueOrDefault())) || previous.HasByteFlagOne() != this.HasByteFlagOne()) {
 				double start = left;
-				dimension = previous.GetOwner2().Spacing.Value;
-				double previousSize = dimension.ComputeSize();
-				dimension = this.GetOwner2().Spacing.Value;
-				left = start + (previousSize + dimension.ComputeSize());
+				double previousSize = previousSpacing.HasValue ? previousSpacing.Value.ComputeSize() : 0.0;
+				double ownSize = spacing.HasValue ? spacing.Value.ComputeSize() : 0.0;
+				left = start + (previousSize + ownSize);
 			}
 		} else {
 			dimension = this.GetOwner2().Spacing.Value;
