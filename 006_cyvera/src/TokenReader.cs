@@ -171,6 +171,10 @@ internal static class TokenReader
                 }
                 CharLookup.C(source);
                 item = ReadValue(source);
+                if (item == null)
+                {
+                    return null;
+                }
                 list.Add(item);
                 c = CharLookup.u(source);
             }
