@@ -109,8 +109,8 @@ internal static class TreeExtensions
     }
 
     /// <summary>
-    /// Adds the matches found under each top-level element to the caller's list. The list is not
-    /// cleared first.
+    /// Adds the matches among each top-level element and its descendants to the caller's list. The
+    /// list is not cleared first.
     /// </summary>
     public static void CollectMatches(this INodeList nodes, IFilter filter, List<IElement> result)
     {
@@ -119,6 +119,11 @@ internal static class TreeExtensions
             if (!(nodes[i] is IElement element))
             {
                 continue;
+            }
+
+            if (SelectorEngine.Matches(filter, element))
+            {
+                result.Add(element);
             }
 
             foreach (IElement descendant in NodeTraversal.Descendants<IElement>(element))
