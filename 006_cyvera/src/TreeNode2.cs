@@ -2,7 +2,7 @@
 /// Plain record of an integer value, a flag, parent and child links, start and end positions and
 /// two payloads, with no behaviour of its own.
 /// </summary>
-internal sealed class TreeNode2 {
+internal partial class TreeNode2 {
     public int Value;
 
     public bool Flagged;
