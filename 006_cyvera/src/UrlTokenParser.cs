@@ -109,6 +109,7 @@ internal static class UrlTokenParser
             }
             else
             {
+                source.C();
                 text.Append(EscapeDecoder.itk(source));
             }
         }
