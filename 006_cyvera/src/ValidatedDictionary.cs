@@ -147,6 +147,10 @@ internal abstract class ValidatedDictionary<TKey, TValue> : IDictionary<TKey, TV
 
 	Boolean ICollection<KeyValuePair<TKey, TValue>>.Remove(KeyValuePair<TKey, TValue> item)
 	{
+		if (!this.isReadOnly && !this.Contains(item))
+		{
+			return false;
+		}
 		return this.Remove(item.Key);
 	}
 
