@@ -91,8 +91,8 @@ internal sealed class XmlAttribute : ChildNode2, System.IEquatable<ChildNode2>
 
     public bool Equals(ChildNode2 other)
     {
-        // Only prefix, namespace and value are compared.
-        return IntConverter.Is(Prefix, other.Prefix) && IntConverter.Is(Namespace, other.Namespace) && IntConverter.Is(Value, other.Value);
+        // Local name, prefix, namespace and value are compared.
+        return IntConverter.Is(LocalName, (other as XmlAttribute)?.LocalName) && IntConverter.Is(Prefix, other.Prefix) && IntConverter.Is(Namespace, other.Namespace) && IntConverter.Is(Value, other.Value);
     }
 
     public override int GetHashCode()
