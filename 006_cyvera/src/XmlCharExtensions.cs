@@ -82,6 +82,10 @@ internal static class XmlCharExtensions
 
             index++;
         }
+        else
+        {
+            return false;
+        }
 
         if (value.Length > index && value[index++].IsNameStartChar())
         {
