@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security;
 using System.Xml;
 
 /// <summary>
@@ -47,11 +48,11 @@ static class XmlExporter
                         {
                             wFunc.Z(ResourceStringDecoder.GetString(508184773));
                             // Strings whose highest character is below 256 are written directly;
-                            // any other string goes through the hasher overload. Max throws on an
-                            // empty string.
-                            if (str.ToCharArray().Max<char>() < 256)
+                            // any other string goes through the hasher overload. An empty string is
+                            // written directly.
+                            if (str.ToCharArray().DefaultIfEmpty().Max<char>() < 256)
                             {
-                                wFunc.Z(str);
+                                wFunc.Z(str.Replace(ResourceStringDecoder.GetString(508451510), ResourceStringDecoder.GetString(508109142)));
                             }
                             else
                             {
@@ -64,7 +65,7 @@ static class XmlExporter
                     else
                     {
                         wFunc.Z(ResourceStringDecoder.GetString(508184773));
-                        if (qwerty.y().ToString().ToCharArray().Max<char>() < 256)
+                        if (qwerty.y().ToString().ToCharArray().DefaultIfEmpty().Max<char>() < 256)
                         {
                             wFunc.Z(qwerty.y().ToString().Replace(ResourceStringDecoder.GetString(508451510), ResourceStringDecoder.GetString(508109142)));
                         }
@@ -94,8 +95,8 @@ static class XmlExporter
 
     public static void WriteXmlExport(Stream _stream, oJ list)
     {
-        // The values are concatenated without escaping, so the result must still be well-formed
-        // XML or LoadXml throws XmlException.
+        // The keys and values are escaped before concatenation, so the result is well-formed
+        // XML for LoadXml.
         string text = string.Empty;
         text += (ResourceStringDecoder.GetString(508454905));
         text += (ResourceStringDecoder.GetString(508454827));
@@ -109,21 +110,21 @@ static class XmlExporter
                 if (str.y() != null)
                 {
                     text += ResourceStringDecoder.GetString(508454526);
-                    text += $"{(object) str.ikx()}";
+                    text += $"{(object) SecurityElement.Escape(str.ikx())}";
                     text += ResourceStringDecoder.GetString(508123292);
                     if (str.y().GetType().Name == ResourceStringDecoder.GetString(508454669))
                     {
                         foreach (var tib in (string[])str.y())
                         {
                             text += ResourceStringDecoder.GetString(508454482);
-                            text += $"{(object) tib}";
+                            text += $"{(object) SecurityElement.Escape(tib)}";
                             text += ResourceStringDecoder.GetString(508454432);
                         }
                     }
                     else
                     {
                         text += ResourceStringDecoder.GetString(508454482);
-                        text += $"{(object) str.y().ToString()}";
+                        text += $"{(object) SecurityElement.Escape(str.y().ToString())}";
                         text += ResourceStringDecoder.GetString(508454432);
                     }
                     text += ResourceStringDecoder.GetString(508454447);
