@@ -100,7 +100,7 @@ internal sealed class YuvToRgbTransform : PlaneFilterBase
       source[plane] = planes[plane].FzFgZ();
       result[plane] = new FloatPlane();
       PlaneFilterBase.Z((ImageBuffer) result[plane], (ImageBuffer) planes[plane]);
-      result[plane].U = planes[plane].U;
+      result[plane].U = 0;
       target[plane] = new float[length];
       result[plane].RzFgZ((object) target[plane]);
     }
@@ -126,7 +126,7 @@ internal sealed class YuvToRgbTransform : PlaneFilterBase
       source[plane] = planes[plane].VzFgZ();
       result[plane] = new ImageRegion();
       PlaneFilterBase.Z((ImageBuffer) result[plane], (ImageBuffer) planes[plane]);
-      result[plane].U = planes[plane].U;
+      result[plane].U = 0;
       target[plane] = new int[length];
       result[plane].RzFgZ((object) target[plane]);
     }
