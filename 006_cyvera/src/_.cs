@@ -369,7 +369,7 @@ internal sealed partial class DocumentModel : ChildElement, ContainerNode2, IDoc
             }
         }
         if ((isRemote == true)) {
-            System.Net.WebClient client = new System.Net.WebClient();
+            using (System.Net.WebClient client = new System.Net.WebClient()) {
             System.IO.Stream stream = client.OpenRead(path);
             DocumentModel document;
             try {
@@ -381,6 +381,7 @@ internal sealed partial class DocumentModel : ChildElement, ContainerNode2, IDoc
                 }
             }
             return document;
+            }
         }
         else {
             // A null or empty path is not remote, so the FileStream constructor throws for it.
@@ -818,10 +819,10 @@ internal sealed class PageLayout2 {
                 return preset;
             }
             PageLayout2 copy = new PageLayout2();
-            copy.SetMarginRight(preset.GetWidth());
-            copy.SetMarginBottom(preset.GetMarginRight());
-            copy.SetMarginTop(preset.GetMarginBottom());
-            copy.SetWidth(preset.GetMarginTop());
+            copy.SetMarginRight(preset.GetMarginRight());
+            copy.SetMarginBottom(preset.GetMarginBottom());
+            copy.SetMarginTop(preset.GetMarginTop());
+            copy.SetWidth(preset.GetWidth());
             copy.SetMarginLeft(preset.GetMarginLeft());
             copy.SetHeight(preset.GetHeight());
             copy.SetGutter(preset.GetGutter());
