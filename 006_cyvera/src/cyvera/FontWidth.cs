@@ -173,7 +173,7 @@ namespace cyvera
                 case (char)204: return 333;
                 case (char)205: return 333;
                 case (char)206: return 333;
-                case (char)207: return 700;
+                case (char)207: return 333;
                 case (char)208: return 722;
                 case (char)209: return 722;
                 case (char)210: return 722;
@@ -205,7 +205,7 @@ namespace cyvera
                 case (char)236: return 278;
                 case (char)237: return 278;
                 case (char)238: return 278;
-                case (char)239: return 600;
+                case (char)239: return 278;
                 case (char)240: return 500;
                 case (char)241: return 500;
                 case (char)242: return 500;
