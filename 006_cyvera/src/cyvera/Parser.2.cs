@@ -349,7 +349,7 @@ namespace cyvera
                     format.shpType = eShp.BkGround;
                     format.shpGrpName = 20;
                 }
-                if (buffer[format.posRtf + 1] == 112 && buffer[format.posRtf + 2] == 105 && buffer[format.posRtf + 3] == 98 && IsNotLetter(buffer[format.posRtf + 10]))
+                if (buffer[format.posRtf + 1] == 112 && buffer[format.posRtf + 2] == 105 && buffer[format.posRtf + 3] == 98 && IsNotLetter(buffer[format.posRtf + 4]))
                 {
                     format.shpType = eShp.Image;
                     format.shpGrpName = 22;
@@ -1290,7 +1290,7 @@ namespace cyvera
             {
                 if (tbl.view12 == 1 && tbl.flag == 1)
                 {
-                    tbl.pad[1] = (ReadInt(BufferRtfParse, 8)) / koef;
+                    tbl.pad[1] = (ReadInt(BufferRtfParse, 7)) / koef;
                 }
                 return Parser.ControlResult.Handled;
             }
@@ -1308,7 +1308,7 @@ namespace cyvera
             {
                 if (tbl.view12 == 1 && tbl.flag == 1)
                 {
-                    tbl.pad[3] = (ReadInt(BufferRtfParse, 8) / koef);
+                    tbl.pad[3] = (ReadInt(BufferRtfParse, 7) / koef);
                 }
                 return Parser.ControlResult.Handled;
             }
@@ -1528,7 +1528,7 @@ namespace cyvera
                 if (tbl.view12 == 1 && tbl.flag == 1)
                 {
                     float bx;
-                    if (BufferRtfParse[6] == 45) bx = (-1) * (float)(ReadInt(BufferRtfParse, 6)) / 20f;
+                    if (BufferRtfParse[6] == 45) bx = (-1) * (float)(ReadInt(BufferRtfParse, 7)) / 20f;
                     else bx = (float)(ReadInt(BufferRtfParse, 6)) / 20f;
                     if (tbl.c == 0)
                     {
@@ -1761,7 +1761,7 @@ namespace cyvera
                 {
                 	return Parser.ControlResult.Handled;
                 }
-                if (((ArrayList)tbl.arTrow[tbl.r]).Count < tbl.c || tbl.c < 0)
+                if (((ArrayList)tbl.arTrow[tbl.r]).Count <= tbl.c || tbl.c < 0)
                 {
                     return Parser.ControlResult.Handled;
                 }
@@ -1946,7 +1946,7 @@ namespace cyvera
                                     format.posRtf = savedPos;
                                 }
                                 int nowPos = format.posRtf - 3;
-                                while (buffer[nowPos] != 92 && buffer[nowPos + 1] != 105 && buffer[nowPos + 2] != 110 && buffer[nowPos + 3] != 116)
+                                while (!(buffer[nowPos] == 92 && buffer[nowPos + 1] == 105 && buffer[nowPos + 2] == 110 && buffer[nowPos + 3] == 116))
                                 {
                                     nowPos--;
                                 }
