@@ -154,7 +154,7 @@ namespace cyvera
                                     // Font size raises the line height only after the enclosing
                                     // shape or shape group has closed. Text inside a shape does
                                     // not stretch the surrounding line.
-                                    if (tf.shpGrpPosClose < tf.posRtf || tf.shpPosClose < tf.posRtf)
+                                    if (tf.shpGrpPosClose < tf.posRtf && tf.shpPosClose < tf.posRtf)
                                     {
                                         if (tf.maxHeigthLine < ((PosStruct)tf.arFs[tf.arFs.Count - 1]).item)
                                         {
@@ -264,7 +264,7 @@ namespace cyvera
         /// </summary>
         private void ParseSpace(XRef xref, byte[] rtfByte, TextFormat format, PageProperties page, ByteClass line, Fonts fonts, Colors colors, byte[] hexBuffer)
         {
-            if (rtfByte[format.posRtf] != 32 || ReadHex(hexBuffer, 2, 2) != 32)
+            if (rtfByte[format.posRtf] != 32 && ReadHex(hexBuffer, 2, 2) != 32)
             {
                 format.spaceWrite = false;
                 format.posEndWordPdf = page.curx;
@@ -428,10 +428,6 @@ namespace cyvera
                 if (line != null)
                 {
                     ReadHex(hexBuffer, 2, 2);
-                    if (tbl.arTrow.Count > 0)
-                    {
-                        tbl.Clear();
-                    }
                     line.Add(am.bs("XAA="));
                     line.Add(Convert.ToString(ReadHex(hexBuffer, 2, 2), 8));
                 }
