@@ -175,18 +175,19 @@ internal static class ColorParser {
 
     /// <summary>
     /// Accepts either a single value closed by ')', which gives full opacity 1.0, or a value, a
-    /// comma, an alpha and ')'. The alpha token is read before the separator is examined, even when
-    /// the first separator is already ')'.
+    /// comma, an alpha and ')'. The alpha token is read only after the first separator is found
+    /// not to be ')'.
     /// </summary>
     private static RgbColor? ReadGray(StringSource source) {
         byte? gray = ReadByteComponent(source);
         char first = CharLookup.jjj(source);
-        double? alpha = ReadAlphaComponent(source);
-        char second = CharLookup.jjj(source);
         if (gray.HasValue) {
             if (first == ')') {
                 return new RgbColor?(RgbColor.Z(gray.Value, 1.0));
             }
+
+            double? alpha = ReadAlphaComponent(source);
+            char second = CharLookup.jjj(source);
 
             // The two constant commas make this check reduce to second == ')' and first == ','.
             if (alpha.HasValue && ColorParser.ClosesAfterCommas(second, first, ',', ',')) {
@@ -701,12 +702,12 @@ internal static class BidiResolver {
         // levels array, which is returned as result.
         byte[] result = BidiResolver.AssignLevelsToRemovedCharacters(paragraphLevel.Value, types, levels);
         int index = 0;
-        for (; index < result.Length && (result[index] & 1) == 0; index++) {
+        for (; index < result.Length && result[index] == 0; index++) {
             result[index] = 0;
         }
 
         index = 0;
-        for (; index < result.Length && (result[index] & 1) == 1; index++) {
+        for (; index < result.Length && result[index] == 1; index++) {
             result[index] = 1;
         }
 
@@ -784,9 +785,9 @@ internal static class BidiResolver {
                 case BidiClass.LRI:
                 case BidiClass.RLI:
                 case BidiClass.FSI: {
-                        // This test runs before FSI is resolved, so only RLI and LRI take the
-                        // enclosing level here.
-                        bool isIsolate = type == BidiClass.RLI || type == BidiClass.LRI;
+                        // This test runs before FSI is resolved, so FSI is named alongside RLI and
+                        // LRI, and all three take the enclosing level here.
+                        bool isIsolate = type == BidiClass.RLI || type == BidiClass.LRI || type == BidiClass.FSI;
                         if (isIsolate) {
                             levels[index] = stack.Peek().Level;
                         }
@@ -808,9 +809,10 @@ internal static class BidiResolver {
                         }
 
                         // A new entry is pushed only while its level is at most 125 and no
-                        // overflow is pending. Otherwise an embedding overflow is counted, unless
-                        // an isolate overflow is pending, so a matching later PDF decrements the
-                        // counter instead of popping a real entry.
+                        // overflow is pending. Otherwise an isolate counts an isolate overflow, and
+                        // an embedding counts an embedding overflow unless an isolate overflow is
+                        // pending, so a matching later PDF or PDI decrements the counter instead
+                        // of popping a real entry.
                         if (newLevel <= 125 && overflowIsolates == 0 && overflowEmbeddings == 0) {
                             if (isIsolate) {
                                 validIsolates++;
@@ -822,6 +824,8 @@ internal static class BidiResolver {
                             status.Override = overrideType;
                             status.IsIsolate = isIsolate;
                             stack.Push(status);
+                        } else if (isIsolate) {
+                            overflowIsolates++;
                         } else if (overflowIsolates == 0) {
                             overflowEmbeddings++;
                         }
@@ -1303,7 +1307,7 @@ internal static class BidiResolver {
         byte lastLevel = levels[lastIndex];
         // When the sequence ends on a PDI or at the end of the text, the paragraph level is
         // compared with the last level to pick EndType.
-        byte nextLevel = (byte)((indices[sequence.Length - 1] + 1 < types.Length && lastType != BidiClass.PDI) ? levels[lastIndex] : paragraphLevel);
+        byte nextLevel = (byte)((indices[sequence.Length - 1] + 1 < types.Length && lastType != BidiClass.PDI) ? levels[lastIndex + 1] : paragraphLevel);
         sequence.EndType = BidiResolver.TypeForLevel(Math.Max(lastLevel, nextLevel));
     }
 
