@@ -97,10 +97,9 @@ namespace sautinsoft
 				return "";
 			}
 
-			// Sized from the buffer length kept in PDF, which can be larger than the returned byte
-			// array.
+			// Sized from the returned byte array, not the buffer length kept in PDF.
 			int prev_len = PDF.len;
-			char [] responseArray = new char [prev_len];
+			char [] responseArray = new char [PDFbyte.Length];
 
 			for ( int i = 0 ; i < PDFbyte.Length ; i++)
 			{
