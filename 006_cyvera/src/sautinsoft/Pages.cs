@@ -286,7 +286,7 @@ namespace sautinsoft
                                     {
                                         // This skips the control word and its parameter digits.
                                         // The bytes that remain are collected as the font name.
-                                        for( ; i + 1 < rtfByte.Length && TestCloseWord( rtfByte[i + 1] ); i++ )
+                                        for( ; i + 1 < rtfByte.Length && ( !TestCloseWord( rtfByte[i + 1] ) || ( rtfByte[i + 1] >= 48 && rtfByte[i + 1] <= 57 ) ); i++ )
                                         { }
                                     }
                                     else
@@ -411,7 +411,7 @@ namespace sautinsoft
 
                 // Helvetica is added only if the document's font table added nothing beyond the
                 // fallback entries.
-                if( f.FontTable.Count < 1 )
+                if( f.FontTable.Count < 3 )
                     f.AddFont( xref, 0, tempBC );
 
                 this.tf.arFont.Add( new PosStruct( 0, rtfByte.Length, ( ( FontOne )f.FontTable[0] ).nrtf ) );
