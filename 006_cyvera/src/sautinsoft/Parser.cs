@@ -613,9 +613,9 @@ namespace sautinsoft
 
 
                 if (rtfByte[tf.posRtf + 1] == '\\' && rtfByte[tf.posRtf + 2] == 'n' && rtfByte[tf.posRtf + 3] == 'e' && rtfByte[tf.posRtf + 4] == 's' && rtfByte[tf.posRtf + 5] == 't' && rtfByte[tf.posRtf + 6] == 't' && rtfByte[tf.posRtf + 7] == 'a' && rtfByte[tf.posRtf + 8] == 'b' &&
-                    rtfByte[tf.posRtf + 6] == 'l' && rtfByte[tf.posRtf + 6] == 'e' &&
-                    rtfByte[tf.posRtf + 6] == 'p' && rtfByte[tf.posRtf + 6] == 'r' &&
-                    rtfByte[tf.posRtf + 6] == 'o' && rtfByte[tf.posRtf + 6] == 'p' && rtfByte[tf.posRtf + 6] == 's' && TestCloseWord(rtfByte[tf.posRtf + 9]))
+                    rtfByte[tf.posRtf + 9] == 'l' && rtfByte[tf.posRtf + 10] == 'e' &&
+                    rtfByte[tf.posRtf + 11] == 'p' && rtfByte[tf.posRtf + 12] == 'r' &&
+                    rtfByte[tf.posRtf + 13] == 'o' && rtfByte[tf.posRtf + 14] == 'p' && rtfByte[tf.posRtf + 15] == 's' && TestCloseWord(rtfByte[tf.posRtf + 16]))
                 {
                     return eRtfKeyWordType.RtfUnknownControlWord;
                 }
@@ -1881,32 +1881,27 @@ namespace sautinsoft
                 _rtfByte.Add("\r");
 
 
-                MemoryStream sourceStream = new MemoryStream(_rtfByte.b);
-                System.Drawing.Image myBitMap = System.Drawing.Image.FromStream(sourceStream);
-
-
-
-                ((ImgStruct)arImg[i]).width = myBitMap.Width;
-                ((ImgStruct)arImg[i]).heigth = myBitMap.Height;
-
-
-
-                MemoryStream myMS = new MemoryStream();
-                myBitMap.Save(myMS, ImageFormat.Jpeg);
-                byte[] tmp;
-
-                tmp = myMS.GetBuffer();
-
-                ((ImgStruct)arImg[i]).image.Clear();
-
-                for (int ik = 0; ik < tmp.Length; ik++)
+                using (MemoryStream sourceStream = new MemoryStream(_rtfByte.b))
+                using (System.Drawing.Image myBitMap = System.Drawing.Image.FromStream(sourceStream))
+                using (MemoryStream myMS = new MemoryStream())
                 {
-                    ((ImgStruct)arImg[i]).image.Add(tmp[ik]);
+                    ((ImgStruct)arImg[i]).width = myBitMap.Width;
+                    ((ImgStruct)arImg[i]).heigth = myBitMap.Height;
+
+
+
+                    myBitMap.Save(myMS, ImageFormat.Jpeg);
+                    byte[] tmp;
+
+                    tmp = myMS.ToArray();
+
+                    ((ImgStruct)arImg[i]).image.Clear();
+
+                    for (int ik = 0; ik < tmp.Length; ik++)
+                    {
+                        ((ImgStruct)arImg[i]).image.Add(tmp[ik]);
+                    }
                 }
-
-
-                sourceStream.Close();
-                myMS.Close();
 
                 ((ImgStruct)arImg[i]).image.Add("\r");
                 return true;
@@ -2850,7 +2845,7 @@ namespace sautinsoft
                                             tf.maxUpAdd = ((PosStruct)tf.arUpDn[tf.arUpDn.Count - 1]).item;
                                         }
 
-                                        if (tf.maxDnAdd > ((PosStruct)tf.arFs[tf.arFs.Count - 1]).item)
+                                        if (tf.maxDnAdd > ((PosStruct)tf.arUpDn[tf.arUpDn.Count - 1]).item)
                                         {
                                             tf.maxDnAdd = ((PosStruct)tf.arUpDn[tf.arUpDn.Count - 1]).item;
                                         }
