@@ -293,9 +293,8 @@ namespace sautinsoft
 			i = 0;
 			for (; i < tf.arColorBk.Count; i++)
 			{
-                // The color value is passed in the shading slot, so copies in this list and in
-                // arColorBk2 get shading equal to color.
-                arColorBk.Add(new ColorBkStruct(((ColorBkStruct)tf.arColorBk[i]).color, ((ColorBkStruct)tf.arColorBk[i]).color, ((ColorBkStruct)tf.arColorBk[i]).bposx, ((ColorBkStruct)tf.arColorBk[i]).dposx, 
+                // The source shading is passed in the shading slot, as in arColorBk2.
+                arColorBk.Add(new ColorBkStruct(((ColorBkStruct)tf.arColorBk[i]).color, ((ColorBkStruct)tf.arColorBk[i]).shading, ((ColorBkStruct)tf.arColorBk[i]).bposx, ((ColorBkStruct)tf.arColorBk[i]).dposx, 
                     ((ColorBkStruct)tf.arColorBk[i]).bposy, ((ColorBkStruct)tf.arColorBk[i]).dposy,((ColorBkStruct)tf.arColorBk[i]).posClose));
 			}
 
@@ -303,7 +302,7 @@ namespace sautinsoft
             i = 0;
             for (; i < tf.arColorBk2.Count; i++)
             {
-                arColorBk2.Add(new ColorBkStruct(((ColorBkStruct)tf.arColorBk2[i]).color, ((ColorBkStruct)tf.arColorBk2[i]).color, ((ColorBkStruct)tf.arColorBk2[i]).bposx, ((ColorBkStruct)tf.arColorBk2[i]).dposx,
+                arColorBk2.Add(new ColorBkStruct(((ColorBkStruct)tf.arColorBk2[i]).color, ((ColorBkStruct)tf.arColorBk2[i]).shading, ((ColorBkStruct)tf.arColorBk2[i]).bposx, ((ColorBkStruct)tf.arColorBk2[i]).dposx,
                     ((ColorBkStruct)tf.arColorBk2[i]).bposy, ((ColorBkStruct)tf.arColorBk2[i]).dposy, ((ColorBkStruct)tf.arColorBk2[i]).posClose));
             }
 
@@ -311,7 +310,7 @@ namespace sautinsoft
             i = 0;
             for (; i < tf.arColorBkWidth.Count; i++)
             {
-                // Only this list keeps the source shading.
+                // This list keeps the source shading too.
                 arColorBkWidth.Add(new ColorBkStruct(((ColorBkStruct)tf.arColorBkWidth[i]).color, ((ColorBkStruct)tf.arColorBkWidth[i]).shading, ((ColorBkStruct)tf.arColorBkWidth[i]).bposx, ((ColorBkStruct)tf.arColorBkWidth[i]).dposx,
                     ((ColorBkStruct)tf.arColorBkWidth[i]).bposy, ((ColorBkStruct)tf.arColorBkWidth[i]).dposy, ((ColorBkStruct)tf.arColorBkWidth[i]).posClose));
             }
