@@ -143,4 +143,15 @@ public class RtfTests : IDisposable
         var x = float.Parse(Regex.Match(pdf, @"15\.00 Tf\r1 0 0 1 ([\d.]+) [\d.]+ Tm\r\(right\)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
         Assert.InRange(x + 5 * 9, 612 - 90 - 5, 612 - 90 + 1);
     }
+
+    [Fact]
+    public void LinesAreMeasuredAndPlacedByTheirText()
+    {
+        // A right-aligned line starts where its width puts it: I with diaeresis is as wide as I.
+        Func<string, string> startOf = text => Regex.Match(Pdf((c, i, o) => c.RtfToPdfConvertFile(i, o), Write("in.rtf", @"{\rtf1\ansi\qr " + text + @"\par}")), @"1 0 0 1 ([\d.]+) [\d.]+ Tm\r\(").Groups[1].Value;
+        Assert.Equal(startOf("IIII"), startOf(@"\'cf\'cf\'cf\'cf"));
+        // Text lowered with \dn pushes the next line down.
+        Func<string, string> nextLine = line => Regex.Match(Pdf((c, i, o) => c.RtfToPdfConvertFile(i, o), Write("in.rtf", @"{\rtf1\ansi " + line + @"\par Next\par}")), @"1 0 0 1 [\d.]+ ([\d.]+) Tm\r\(Next").Groups[1].Value;
+        Assert.True(float.Parse(nextLine(@"A {\dn6 low} line"), System.Globalization.CultureInfo.InvariantCulture) < float.Parse(nextLine("A low line"), System.Globalization.CultureInfo.InvariantCulture));
+    }
 }
