@@ -15,7 +15,7 @@ internal sealed class StreamInfo : Box2
   public int[] Entries;
 
   protected internal StreamInfo(int type, byte[] vtBuf, int offset, int length)
-    : base(type, vtBuf, offset, offset + 8)
+    : base(type, vtBuf, offset, length)
   {
     this.Version = ByteReader.ReadInt32(vtBuf, offset);
     this.Checksum = ByteReader.ReadInt32(vtBuf, offset + 4);
