@@ -1,5 +1,5 @@
 /// <summary>
-/// Reads fixed fields from a byte array at offset and passes offset + 8 to the base; the reads
+/// Reads fixed fields from a byte array at offset and passes length to the base; the reads
 /// overlap, with Length4 and StartRef both at offset + 4, and EndRef and Flags both at offset + 12.
 /// </summary>
 internal sealed class ChunkHeader : Box2
@@ -15,7 +15,7 @@ internal sealed class ChunkHeader : Box2
 	public int Flags;
 
 	protected internal ChunkHeader(int type, byte[] data, int offset, int length)
-		: base(type, data, offset, offset + 8)
+		: base(type, data, offset, length)
 	{
 		Start2 = ByteReader.ReadInt32(data, offset);
 		Length4 = ByteReader.ReadInt32(data, offset + 4);
