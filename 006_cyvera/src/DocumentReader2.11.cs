@@ -87,7 +87,7 @@ internal sealed partial class DocumentReader2: IStreamReader
 			string str4 = XmlValueReader.Attribute<string>(element, ResourceStringDecoder.GetString(508086908));
 			if (!string.IsNullOrWhiteSpace(str4))
 			{
-				string[] strArrays2 = str4.Split(new char[] { ' ', ',' });
+				string[] strArrays2 = str4.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
 				if ((int)strArrays2.Length > 1)
 				{
 					List<Point2D> points = new List<Point2D>();
