@@ -72,7 +72,7 @@ internal sealed partial class PageParser : ElementParserBase
                 {
                     // Point values are read in x,y pairs split on spaces and commas, so "0,0 10,5"
                     // gives four values and the spans (0,0) and (10,5).
-                    string[] values = points.Split(new char[] { ' ', ',' });
+                    string[] values = points.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                     // A single value cannot form a pair; the shape is then still returned, only
                     // without spans, binder or extent.
                     if (values.Length > 1)
