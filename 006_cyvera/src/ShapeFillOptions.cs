@@ -25,11 +25,11 @@ internal sealed class ShapeFillOptions
 
 	public void SetAntialias(bool enabled)
 	{
-		// GeometryShape owners also mirror the antialias flag into ksf().jbh().
+		// GeometryShape and LayoutNode2 owners also mirror the antialias flag into ksf().jbh().
 		this.GetOwner().rOFgZ(new Action<ContentElement, GraphicsStateValues>((element, state) =>
 		{
 			state.p = BooleanObject.Z(enabled);
-			if (element is GeometryShape)
+			if (element is GeometryShape || element is LayoutNode2)
 			{
 				element.ksf().jbh().C(enabled);
 			}
