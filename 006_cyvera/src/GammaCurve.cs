@@ -15,7 +15,7 @@ sealed class GammaCurve : SampleBuffer
         this.gamma = StreamInfo.u(info.ics(0));
         for (int i = 0; i < len; i += 1)
         {
-            this.Samples[i] = (float)Math.Pow((double)(((double)i) / ((double)(len - 1))), this.gamma);
+            this.Samples[i] = (float)Math.Pow((double)(((double)i) / ((double)(len > 1 ? len - 1 : 1))), this.gamma);
         }
     }
 
