@@ -1724,7 +1724,7 @@ namespace cyvera
                                         format.posRtf = savedPos;
                                     }
                                     int nowPos = format.posRtf - 3;
-                                    while (buffer[nowPos] != 92 && buffer[nowPos + 1] != 105 && buffer[nowPos + 2] != 110 && buffer[nowPos + 3] != 116)
+                                    while (!(buffer[nowPos] == 92 && buffer[nowPos + 1] == 105 && buffer[nowPos + 2] == 110 && buffer[nowPos + 3] == 116))
                                     {
                                         nowPos--;
                                     }
