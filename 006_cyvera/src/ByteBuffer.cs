@@ -20,7 +20,7 @@ internal abstract class ByteBuffer : BufferBase {
     public override string ToString() {
         global::System.Text.StringBuilder builder = new global::System.Text.StringBuilder(ResourceStringDecoder.GetString(508291602));
         builder.Append(ResourceStringDecoder.GetString(508292003) + fillValue.ToString());
-        builder.Append(ResourceStringDecoder.GetString(508292015) + fillValue.ToString());
+        builder.Append(ResourceStringDecoder.GetString(508292015) + data.Length.ToString());
         return builder.Append(']').ToString();
     }
 
