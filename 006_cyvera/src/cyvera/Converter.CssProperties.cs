@@ -793,56 +793,56 @@ namespace cyvera
 
     private System.Collections.ArrayList ParseBoxValues(ByteClass source, ref int position)
     {
-      System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
-      ByteClass byteClass1 = new ByteClass();
-      ByteClass byteClass2 = new ByteClass();
-      ByteClass byteClass3 = new ByteClass();
-      ByteClass byteClass4 = new ByteClass();
-      ByteClass bc = new ByteClass();
-      this.ReadLowerNumber(source, ref position, source.len, byteClass1, -1111);
-      if (byteClass1.len != 0)
-        byteClass2.Add(byteClass1);
+      System.Collections.ArrayList values = new System.Collections.ArrayList();
+      ByteClass number = new ByteClass();
+      ByteClass top = new ByteClass();
+      ByteClass right = new ByteClass();
+      ByteClass bottom = new ByteClass();
+      ByteClass left = new ByteClass();
+      this.ReadLowerNumber(source, ref position, source.len, number, -1111);
+      if (number.len != 0)
+        top.Add(number);
       else
-        return arrayList;
-      this.ReadLowerNumber(source, ref position, source.len, byteClass1, -1111);
-      if (byteClass1.len != 0)
-        byteClass3.Add(byteClass1);
+        return values;
+      this.ReadLowerNumber(source, ref position, source.len, number, -1111);
+      if (number.len != 0)
+        right.Add(number);
       else
         return new System.Collections.ArrayList()
         {
-          byteClass2,
-          byteClass2,
-          byteClass2,
-          byteClass2
+          top,
+          top,
+          top,
+          top
         };
-      this.ReadLowerNumber(source, ref position, source.len, byteClass1, -1111);
-      if (byteClass1.len != 0)
-        byteClass4.Add(byteClass1);
+      this.ReadLowerNumber(source, ref position, source.len, number, -1111);
+      if (number.len != 0)
+        bottom.Add(number);
       else
         return new System.Collections.ArrayList()
         {
-          byteClass2,
-          byteClass3,
-          byteClass2,
-          byteClass3
+          top,
+          right,
+          top,
+          right
         };
-      this.ReadLowerNumber(source, ref position, source.len, byteClass1, -1111);
-      if (byteClass1.len != 0)
-        bc.Add(byteClass1);
+      this.ReadLowerNumber(source, ref position, source.len, number, -1111);
+      if (number.len != 0)
+        left.Add(number);
       else
         return new System.Collections.ArrayList()
         {
-          byteClass2,
-          byteClass3,
-          byteClass4,
-          byteClass3
+          top,
+          right,
+          bottom,
+          right
         };
       return new System.Collections.ArrayList()
       {
-        byteClass2,
-        byteClass3,
-        byteClass4,
-        bc
+        top,
+        right,
+        bottom,
+        left
       };
     }
 
