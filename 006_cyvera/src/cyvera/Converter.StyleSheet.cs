@@ -78,7 +78,7 @@ if ( r )
 {
 var j = 0;
 var m = 0;
-var rr_name = "";
+var sidePart = "";
 var z = tag.Styles.Count - 3;
 if ( z < 0 )
 {
@@ -89,23 +89,23 @@ for ( m = 0; m < 3; m++ )
 switch ( m )
 {
 case 0:
-rr_name = q.am("");
+sidePart = q.am("");
 break;
 case 1:
-rr_name = q.am("LQBiAG8AdAB0AG8AbQAtAA==");
+sidePart = q.am("LQBiAG8AdAB0AG8AbQAtAA==");
 break;
 case 2:
-rr_name = q.am("");
+sidePart = q.am("");
 break;
 }
 for ( j = z; j < z + 3; j++ )
 {
-var sss = new Att();
-sss.Copy((Att)tag.Styles[j]);
-sss.nameS = sss.nameS.Replace( q.am("LQB0AG8AcAAtAA=="), rr_name);
-sss.nameBC.Clear();
-sss.nameBC.Add(sss.nameS);
-tag.Styles.Add( sss );
+var sideStyle = new Att();
+sideStyle.Copy((Att)tag.Styles[j]);
+sideStyle.nameS = sideStyle.nameS.Replace( q.am("LQB0AG8AcAAtAA=="), sidePart);
+sideStyle.nameBC.Clear();
+sideStyle.nameBC.Add(sideStyle.nameS);
+tag.Styles.Add( sideStyle );
 }
 }
 }
@@ -211,12 +211,12 @@ return AddValueAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, par
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
-var resu = AddStringAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
-if ((resu) && (value.IndexOfBegin(q.am("")) == 0))
+var result = AddStringAtt(name.ByteToString(), buffer, ref i, value, ref tag, true, parseType);
+if ((result) && (value.IndexOfBegin(q.am("")) == 0))
 {
 tag.tagVisibility = eVisibility.Hidden;
 }
-return resu;
+return result;
 }
 if (name.byteCmpi( q.am("")) == 0)
 {
@@ -445,7 +445,7 @@ private void ParseStyleSheet( CSS_params cssParams, ByteClass css, ArrayList fir
 var i = 0;
 var j = 0;
 var k = 0;
-var l_rr = 0;
+var selectorPos = 0;
 var l_multiselector_number = 0; // if selector like .classname, .classname ...
 var parsePos = 0;
 var selectorName = new ByteClass();
@@ -455,9 +455,9 @@ for ( i = 0; i < css.len; i++ )
 {
 if (( css.b[ i ] == q.ami( q.am("ew=="))[0]) && ( j == 0 )) // {
 {
-l_rr = i;
+selectorPos = i;
 j++;
-l_multiselector_number = FindSelector(css, ref l_rr, selectorName);
+l_multiselector_number = FindSelector(css, ref selectorPos, selectorName);
 }
 if (( css.b[ i ] == q.ami( q.am("fQ=="))[0]) && ( j == 1 )) // }
 {
@@ -475,9 +475,9 @@ l_multiselector_number = 0;
 }
 for ( i = 0; i < cssParams.styles; i++ )
 {
-var ttt = new CSSstyles();
-ResetCssStyle(ttt);
-cssParams.CSS_style.Add(ttt);
+var style = new CSSstyles();
+ResetCssStyle(style);
+cssParams.CSS_style.Add(style);
 }
 i = 0;
 for ( ; i < css.len -1; i++ )
@@ -515,7 +515,7 @@ ParseSelector( css, ref i, cssParams.buf_size, ((CSSstyles)cssParams.CSS_style[ 
 ResolveSelectorTag(((CSSstyles)cssParams.CSS_style[ k ]).name,
 							(CSSstyles)cssParams.CSS_style[ k ] );
 l_multiselector_number--;
-l_rr = i;
+selectorPos = i;
 for ( ; ( css.b[ i ] != q.ami( q.am("ew=="))[0] ) && ( i < cssParams.buf_size ); i++ )
 ;
 }
@@ -542,7 +542,7 @@ for ( ; l_multiselector_number != 0; l_multiselector_number-- )
 if ( k < cssParams.styles - 1 )
 {
 ((CSSstyles)cssParams.CSS_style[ k - 1 ]).CopyCSS_styles((CSSstyles)cssParams.CSS_style[ k ]);
-ParseSelector(css, ref l_rr, cssParams.buf_size, ((CSSstyles)cssParams.CSS_style[k]).name);
+ParseSelector(css, ref selectorPos, cssParams.buf_size, ((CSSstyles)cssParams.CSS_style[k]).name);
 ResolveSelectorTag(((CSSstyles)cssParams.CSS_style[k]).name, (CSSstyles)cssParams.CSS_style[k ]);
 AddInheritedCssTag( (CSSstyles)cssParams.CSS_style[ k ], ref formatter );
 k++;
