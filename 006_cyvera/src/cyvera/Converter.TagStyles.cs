@@ -32,7 +32,7 @@ pureFormat.tagName = tagName;
  
 formatter.textFormatsPure.Add( pureFormat );
 var i = 0;
-var rr = 0;
+var flagIndex = 0;
 var alignValue = new ByteClass(20);
 var inlineStyle = new ByteClass();
 var p = 0;
@@ -104,13 +104,13 @@ break;
 }
 }
 
-int tt;
+int spacePos;
 if ( cssParams.found)
 {
-tt = 0;
-if (( tt = cssParams.style_name.IndexOfBegin(q.am("IAA="))) > 0 ) // " "
+spacePos = 0;
+if (( spacePos = cssParams.style_name.IndexOfBegin(q.am("IAA="))) > 0 ) // " "
 {
-cssParams.style_name.len = tt;
+cssParams.style_name.len = spacePos;
 }
 cssParams.found = false;
 for ( i = 0; i < cssParams.styles; i++ ) // for h1,h2,h3... => style="class = "classname"
@@ -127,23 +127,23 @@ break;
 }
 if ( cssParams.found)
 {
-rr = 0;
-for ( ; rr < TI2hdjqP5x; rr++ )
+flagIndex = 0;
+for ( ; flagIndex < TI2hdjqP5x; flagIndex++ )
 {
-cssParams.ablaze.b[ rr ] = ((CSSstyles)cssParams.CSS_style[ i ]).ablaze.b[ rr ];
+cssParams.ablaze.b[ flagIndex ] = ((CSSstyles)cssParams.CSS_style[ i ]).ablaze.b[ flagIndex ];
 }
 ApplyCssToTextFormat(tf, cssParams.ablaze, (CSSstyles)cssParams.CSS_style[ i ],
 					cssParams, source, offset, output, ref tag );
 }
 }
 
-var rr_sget = new CSSstyles();
-ResetCssStyle( rr_sget );
+var inlineCss = new CSSstyles();
+ResetCssStyle( inlineCss );
 
 if (ParseCssProperties(inlineStyle, ref p, inlineStyle.len,
-				rr_sget, cssParams, firstList, secondList, ref formatter )) // parse "style=..."
+				inlineCss, cssParams, firstList, secondList, ref formatter )) // parse "style=..."
 {
-ApplyCssToTextFormat(tf,rr_sget.ablaze, rr_sget,
+ApplyCssToTextFormat(tf,inlineCss.ablaze, inlineCss,
 					cssParams, source, offset, output, ref tag );
 }
 return cssParams.found;
