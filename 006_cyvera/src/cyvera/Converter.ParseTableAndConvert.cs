@@ -184,8 +184,8 @@ namespace cyvera
 							}
 							line_cn2 = 0;
 
-							int toInsert8 = -1111 ;
-							ParseCellAttributes(html, j , end, ref str_begin2, ref line_cn2, ref strsh2, null, toInsert8, ref toInsert8, null, ref toInsert8, ref toInsert8, ref toInsert8);
+							int ignored = -1111 ;
+							ParseCellAttributes(html, j , end, ref str_begin2, ref line_cn2, ref strsh2, null, ignored, ref ignored, null, ref ignored, ref ignored, ref ignored);
 						
 							if (line_cn2 >1) 
 								strsh1 += line_cn2 -1;
@@ -416,8 +416,8 @@ namespace cyvera
 								};
 								line_cn2 = 0;
 
-								int toInsert8 = -1111 ;
-								ParseCellAttributes(html, j , (int)html.len , ref str_begin2, ref line_cn2, ref strsh2, null, toInsert8, ref toInsert8, null, ref toInsert8, ref toInsert8, ref toInsert8);
+								int ignored = -1111 ;
+								ParseCellAttributes(html, j , (int)html.len , ref str_begin2, ref line_cn2, ref strsh2, null, ignored, ref ignored, null, ref ignored, ref ignored, ref ignored);
 								if (line_cn2 >1) 
 									strsh1 += line_cn2 -1;
 								cols ++ ;
