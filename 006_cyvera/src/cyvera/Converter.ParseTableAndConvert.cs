@@ -270,7 +270,7 @@ namespace cyvera
 			go_to_end_htm_tag(html , ref j) ; 
 			j ++; 
 			
-			for ( ; j < (int)html.len ; j++)
+			for ( ; j < html.len ; j++)
 			{
 				if (html.b[j]=='<' && html.b[j+1]=='/')
 					if (html.b[j+2]=='t' || html.b[j+2]=='T')
@@ -294,7 +294,7 @@ namespace cyvera
 											j+=6;
 											tablesh ++;
 
-											for ( ; tablesh > 1 && j < (int)html.len ; j++)
+											for ( ; tablesh > 1 && j < html.len ; j++)
 											{
 												if (html.b[j]=='<' && html.b[j+1]=='/')
 													if (html.b[j+2]=='t' || html.b[j+2]=='T')
@@ -417,7 +417,7 @@ namespace cyvera
 								line_cn2 = 0;
 
 								int ignored = -1111 ;
-								ParseCellAttributes(html, j , (int)html.len , ref str_begin2, ref line_cn2, ref strsh2, null, ignored, ref ignored, null, ref ignored, ref ignored, ref ignored);
+								ParseCellAttributes(html, j , html.len , ref str_begin2, ref line_cn2, ref strsh2, null, ignored, ref ignored, null, ref ignored, ref ignored, ref ignored);
 								if (line_cn2 >1) 
 									strsh1 += line_cn2 -1;
 								cols ++ ;
