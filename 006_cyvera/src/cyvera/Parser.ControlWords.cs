@@ -1536,7 +1536,7 @@ namespace cyvera
                     }
                     else
                     {
-                        tbl.tmpCell.x2 = (float)tbl.GetCell(tbl.r, 0).x1 - tbl.bx + bx;
+                        tbl.tmpCell.x2 = tbl.GetCell(tbl.r, 0).x1 - tbl.bx + bx;
                     }
                     if (tbl.tmpCell.mrg == 3)
                     {

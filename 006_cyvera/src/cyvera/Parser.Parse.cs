@@ -570,7 +570,7 @@ namespace cyvera
 
                     if (_flag11 != 2 && !newTF.endLinePar)
                     {
-                        tf.spaceWidth = (newPP.pageWidth - newPP.pageMarginRight - newTF.pageRi - newPP.curx + newTF.widthIdle) / (float)newTF.spaceWidth;
+                        tf.spaceWidth = (newPP.pageWidth - newPP.pageMarginRight - newTF.pageRi - newPP.curx + newTF.widthIdle) / newTF.spaceWidth;
                     }
                     if (newTF.endLinePar)
                     {

@@ -605,7 +605,7 @@ namespace cyvera
                 }
                 // th is the horizontal scale in percent: 6 at 90 gives 5.4. The expansion is then
                 // added as a fixed amount.
-                symbolWidth = (float)symbolWidth * format.th / 100;
+                symbolWidth = symbolWidth * format.th / 100;
                 if (((PosStruct)format.arExpnd[format.arExpnd.Count - 1]).item != 0)
                 {
                     symbolWidth = symbolWidth + ((PosStruct)format.arExpnd[format.arExpnd.Count - 1]).item;
@@ -613,7 +613,7 @@ namespace cyvera
                 // Superscript and subscript text is narrower: a width of 6 becomes 6 / 1.6 = 3.75.
                 if (((PosStruct)format.arSuperSub[format.arSuperSub.Count - 1]).item != 1)
                 {
-                    symbolWidth = (float)(symbolWidth / 1.6f);
+                    symbolWidth = symbolWidth / 1.6f;
                 }
             }
             return false;

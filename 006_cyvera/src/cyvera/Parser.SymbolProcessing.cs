@@ -504,7 +504,7 @@ if (!tf.endLine && !tf.symbolHexWrite && !tf.symbolWrite && !tf.symbolUnicodDele
 							break;
 					}
 					if (key != null || fo.HTKeys.Count <= 0) {
-						key = fT.wUVE4hYOu ((int)f.valueUnicod);
+						key = fT.wUVE4hYOu (f.valueUnicod);
 						if (key != null) {
 							fo.currentFontTtf = s;
 							fo.Gkp2iWAkn = fT;
@@ -527,7 +527,7 @@ if (!tf.endLine && !tf.symbolHexWrite && !tf.symbolWrite && !tf.symbolUnicodDele
 							break;
 					}
 					if (key != null || fo.HTKeys.Count <= 0) {
-						key = fT.wUVE4hYOu ((int)f.valueUnicod);
+						key = fT.wUVE4hYOu (f.valueUnicod);
 						if (key != null) {
 							fo.currentFontTtf = s;
 							fo.Gkp2iWAkn = fT;
