@@ -98,7 +98,6 @@ namespace sautinsoft
 			}
 
 			// Sized from the returned byte array, not the buffer length kept in PDF.
-			int prev_len = PDF.len;
 			char [] responseArray = new char [PDFbyte.Length];
 
 			for ( int i = 0 ; i < PDFbyte.Length ; i++)
