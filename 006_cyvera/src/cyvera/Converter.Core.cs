@@ -13,8 +13,8 @@ namespace cyvera
 		private int TI2hdjqP5x = css_members;
 		private int HS9htC99yi = 256;                // fonts a style sheet may add
 		private int G6kh0OAWsL = 256;                // colors a style sheet may add
-		private int fScLw2jAVj = 0;                  // font size limits, points
-		private int GdGhOOSSlN = 200;
+		private int minFontSize = 0;                  // font size limits, points
+		private int maxFontSize = 200;
 		private int WEjHCOIFLj = -1111;
 		private int brEhJsfTXs = 15;                 // twips in a pixel
 		private int yDBhcM45ZX = 9360;               // text width, twips

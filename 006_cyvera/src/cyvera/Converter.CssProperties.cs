@@ -246,7 +246,7 @@ namespace cyvera
             size = 36.0;
           else if (bcCssValue.IndexOfBegin(q.am("JQA=")) != -1)
             size = size * 12.0 / 100.0;
-          if (size > this.fScLw2jAVj && size < this.GdGhOOSSlN)
+          if (size > this.minFontSize && size < this.maxFontSize)
           {
             size = Math.Round(size, 1);
             style.ablaze.b[3] = 1;
@@ -324,7 +324,7 @@ namespace cyvera
             {
               double size = this.rXjd8WghD(bcCssValue);
               size = (int) (size * 0.75);
-              if (size > this.fScLw2jAVj && size < this.GdGhOOSSlN)
+              if (size > this.minFontSize && size < this.maxFontSize)
               {
                 style.ablaze.b[3] = 1;
                 style.font_size = (byte) (size * 2.0);
@@ -333,7 +333,7 @@ namespace cyvera
             if (bcCssValue.IndexOfBegin(q.am("cAB0AA==")) != 0)
             {
               double size = this.rXjd8WghD(bcCssValue);
-              if (size > this.fScLw2jAVj && size < this.GdGhOOSSlN)
+              if (size > this.minFontSize && size < this.maxFontSize)
               {
                 style.ablaze.b[3] = 1;
                 style.font_size = (byte) (size * 2.0);
