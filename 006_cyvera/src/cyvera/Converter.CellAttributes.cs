@@ -819,7 +819,7 @@ namespace cyvera
         }
         private void ResetCssStyle(Converter.CSSstyles style)
         {
-            for (int i = 0; i < TI2hdjqP5x; i++)
+            for (int i = 0; i < cssFlagCount; i++)
             {
                 style.ablaze.b[i] = 0;
             }

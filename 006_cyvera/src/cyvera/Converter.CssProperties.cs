@@ -648,7 +648,7 @@ namespace cyvera
         }
       }
       position = pos;
-      for (int index = 0; index < this.TI2hdjqP5x; ++index)
+      for (int index = 0; index < this.cssFlagCount; ++index)
       {
         if (style.ablaze.b[index] == 1)
         {

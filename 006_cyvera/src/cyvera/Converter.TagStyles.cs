@@ -128,7 +128,7 @@ break;
 if ( cssParams.found)
 {
 flagIndex = 0;
-for ( ; flagIndex < TI2hdjqP5x; flagIndex++ )
+for ( ; flagIndex < cssFlagCount; flagIndex++ )
 {
 cssParams.ablaze.b[ flagIndex ] = ((CSSstyles)cssParams.CSS_style[ i ]).ablaze.b[ flagIndex ];
 }
