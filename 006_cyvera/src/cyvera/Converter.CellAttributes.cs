@@ -75,22 +75,22 @@ namespace cyvera
                     sum = 0;
                     for (int k = 0; k < count - 1; k++)
                     {
-                        widths[k] = yDBhcM45ZX * widths[k] / totalWidth;
+                        widths[k] = textWidthTwips * widths[k] / totalWidth;
                         sum += widths[k];
                         widths[k] = sum;
                     }
-                    widths[count - 1] = yDBhcM45ZX;
+                    widths[count - 1] = textWidthTwips;
                     return;
                 }
                 if (count > 0)
                 {
-                    ch(widths, count, yDBhcM45ZX);
+                    ch(widths, count, textWidthTwips);
                     return;
                 }
             }
             else if (count > 0)
             {
-                ch(widths, count, yDBhcM45ZX);
+                ch(widths, count, textWidthTwips);
             }
         }
         private int ParseCellAttributes(ByteClass html, int start, int end, ref int widthInPercent, ref int colSpan, ref int rowSpan, ArrayList colorNames, int colorCount, ref int backgroundColor, Converter.CSS_params cssParams, ref int verticalAlign, ref int horizontalAlign, ref int border)

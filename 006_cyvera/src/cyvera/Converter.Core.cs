@@ -17,7 +17,7 @@ namespace cyvera
 		private int maxFontSize = 200;
 		private int WEjHCOIFLj = -1111;
 		private int brEhJsfTXs = 15;                 // twips in a pixel
-		private int yDBhcM45ZX = 9360;               // text width, twips
+		private int textWidthTwips = 9360;               // text width, twips
 		private int be = 624;                        // text width, pixels
 		private int iNaHh9Ux3I = 12240;              // page width, twips: portrait
 		private int wO1HsO3NKr = 15840;              //                    landscape
@@ -218,8 +218,8 @@ namespace cyvera
 			{
 				int w = width; width = height; height = w;
 			}
-			yDBhcM45ZX = width - (int)((fPageMarginLeft + fPageMarginRight) * 56.7f);
-			be = yDBhcM45ZX / brEhJsfTXs;
+			textWidthTwips = width - (int)((fPageMarginLeft + fPageMarginRight) * 56.7f);
+			be = textWidthTwips / brEhJsfTXs;
 		}
 
 		private eAlign GetDefaultAlign()
@@ -560,7 +560,7 @@ namespace cyvera
 				table.table_p.cols = 1;
 			table.table = true;
 			table.table_level = st.table == null ? 1 : st.table.table_level + 1;
-			ch(table.td_width, Math.Min(table.table_p.cols, max_columns), yDBhcM45ZX);
+			ch(table.td_width, Math.Min(table.table_p.cols, max_columns), textWidthTwips);
 			if (st.table == null)
 				st.table = table;
 			else

@@ -351,9 +351,9 @@ namespace cyvera
         //--------------------------------------------------------------
         String WriteCellBorderColor(int[,] t_b, int r, int c)
         {
-            if (t_b[r, c + 1] > yDBhcM45ZX)
+            if (t_b[r, c + 1] > textWidthTwips)
             {
-                t_b[r, c + 1] = yDBhcM45ZX;
+                t_b[r, c + 1] = textWidthTwips;
             }
             string str_v = t_b[r, c + 1].ToString();
 
@@ -380,14 +380,14 @@ namespace cyvera
             {
                 if (mode != 0)
                 {
-                    width_min = (width * yDBhcM45ZX) / 100;
+                    width_min = (width * textWidthTwips) / 100;
                 }
                 else
                 {
                     width_min = PxToTw(width);
-                    if (width_min > yDBhcM45ZX)
+                    if (width_min > textWidthTwips)
                     {
-                        width_min = yDBhcM45ZX - 100;
+                        width_min = textWidthTwips - 100;
                     }
                 }
             }
@@ -395,7 +395,7 @@ namespace cyvera
             {
                 if (mode != 0)
                 {
-                    width_min = (width * yDBhcM45ZX) / 100;
+                    width_min = (width * textWidthTwips) / 100;
                 }
                 else
                 {
@@ -410,10 +410,10 @@ namespace cyvera
         {
             int width_min = 0;
 
-            width_min = (width * yDBhcM45ZX) / be;
-            if (width_min > yDBhcM45ZX)
+            width_min = (width * textWidthTwips) / be;
+            if (width_min > textWidthTwips)
             {
-                width_min = yDBhcM45ZX;
+                width_min = textWidthTwips;
             }
 
             return width_min;
@@ -1018,7 +1018,7 @@ namespace cyvera
                 gt = 1;
                 for (; gt < td_width[rt, 0] + 1; gt++)
                 {
-                    if (td_width[rt, gt] >= yDBhcM45ZX && td_width[rt, 0] != 1)
+                    if (td_width[rt, gt] >= textWidthTwips && td_width[rt, 0] != 1)
                     {
                         filled_cells++;
                     }
@@ -1029,12 +1029,12 @@ namespace cyvera
                 }
                 if (filled_cells > 0)
                 {
-                    dop = (yDBhcM45ZX - sum) / filled_cells;
+                    dop = (textWidthTwips - sum) / filled_cells;
                     if (dop <= 0) dop = 1;
                     gt = 1;
                     for (; gt < td_width[rt, 0] + 1; gt++)
                     {
-                        if (td_width[rt, gt] >= yDBhcM45ZX && td_width[rt, 0] != 1)
+                        if (td_width[rt, gt] >= textWidthTwips && td_width[rt, 0] != 1)
                         {
                             td_width[rt, gt] = dop;
                         }
@@ -1072,13 +1072,13 @@ namespace cyvera
 
                 if (filled_cells > 0)
                 {
-                    if (sum < yDBhcM45ZX)
+                    if (sum < textWidthTwips)
                     {
-                        free_width = (yDBhcM45ZX - sum) / filled_cells;
+                        free_width = (textWidthTwips - sum) / filled_cells;
                     }
                     else
                     {
-                        free_width = (sum - yDBhcM45ZX) / filled_cells;
+                        free_width = (sum - textWidthTwips) / filled_cells;
                     }
                     gt = 1;
                     for (; gt < td_width[rt, 0] + 1; gt++)
@@ -1091,7 +1091,7 @@ namespace cyvera
                             {
                                 wd_an = td_per_width[rt, gt] - td_per_width[rt, gt - 1];
                             }
-                            dop = yDBhcM45ZX / t_p.cols;   //(for 100%)
+                            dop = textWidthTwips / t_p.cols;   //(for 100%)
                             dop *= wd_an;
                             //no width but percentage
                             if (temp_cu[rt, gt] == 0 && cu_up[rt, gt] == 0 && td_width[rt, gt] == 0)
@@ -1134,15 +1134,15 @@ namespace cyvera
 
                     if (filled_cells > 0)
                     {
-                        if (sum < yDBhcM45ZX)
+                        if (sum < textWidthTwips)
                         {
-                            free_width = (yDBhcM45ZX - sum) / filled_cells;
-                            dop = (yDBhcM45ZX - sum) / wd_an;
+                            free_width = (textWidthTwips - sum) / filled_cells;
+                            dop = (textWidthTwips - sum) / wd_an;
                         }
                         else
                         {
-                            free_width = (sum - yDBhcM45ZX) / filled_cells;
-                            dop = (sum - yDBhcM45ZX) / wd_an;
+                            free_width = (sum - textWidthTwips) / filled_cells;
+                            dop = (sum - textWidthTwips) / wd_an;
                         }
 
                         gt = 1;
