@@ -780,7 +780,7 @@ namespace cyvera
             value.Clear();
             for (; i < html.len; i++)
             {
-                if (FmFxRY2JY(html.b[i]) || is_digit(html.b[i]))
+                if (IsLetterByte(html.b[i]) || is_digit(html.b[i]))
                 {
                     break;
                 }
@@ -907,7 +907,7 @@ namespace cyvera
             bool inDoubleQuotes = false;
             while (position < html.len)
             {
-                if (FmFxRY2JY(html.b[position]) || is_digit(html.b[position]))
+                if (IsLetterByte(html.b[position]) || is_digit(html.b[position]))
                 {
                     break;
                 }

@@ -39,12 +39,12 @@ namespace cyvera
 			return c == ' ' || c == '\t' || c == 10 || c == 13;
 		}
 
-		private bool FmFxRY2JY(byte c)
+		private bool IsLetterByte(byte c)
 		{
 			return char.IsLetter((char)c);
 		}
 
-		private bool gDgpBVoq8(byte c)
+		private bool IsPunctuationOrSymbolByte(byte c)
 		{
 			return char.IsPunctuation((char)c) || char.IsSymbol((char)c);
 		}
@@ -294,7 +294,7 @@ namespace cyvera
 					i = end < 0 ? html.len : end + 2;
 					continue;
 				}
-				if (c == '<' && i + 1 < html.len && (FmFxRY2JY(html.b[i + 1]) || html.b[i + 1] == '/' || html.b[i + 1] == '!'))
+				if (c == '<' && i + 1 < html.len && (IsLetterByte(html.b[i + 1]) || html.b[i + 1] == '/' || html.b[i + 1] == '!'))
 				{
 					int start = i;
 					i = GetTag(ref formatter, html, i + 1, ref tag);

@@ -273,7 +273,7 @@ var k = 0;
 var o = 1;
 for ( k = i; k > 0; k-- )
 {
-if ( ( IsSpaceByte(rr_selector.b[k])) || ( gDgpBVoq8(rr_selector.b[k])) )
+if ( ( IsSpaceByte(rr_selector.b[k])) || ( IsPunctuationOrSymbolByte(rr_selector.b[k])) )
 {
 continue;
 }
@@ -286,7 +286,7 @@ if ( rr_selector.b[k] == q.ami( q.am("LA=="))[0])
 {
 o++;
 }
-if (( !FmFxRY2JY(rr_selector.b[k])) && ( !gDgpBVoq8(rr_selector.b[k])) && ( !is_digit(rr_selector.b[k])) && ( rr_selector.b[k] != q.ami( q.am("IA=="))[0]) )
+if (( !IsLetterByte(rr_selector.b[k])) && ( !IsPunctuationOrSymbolByte(rr_selector.b[k])) && ( !is_digit(rr_selector.b[k])) && ( rr_selector.b[k] != q.ami( q.am("IA=="))[0]) )
 {
 k++;
 break;
