@@ -293,7 +293,7 @@ namespace cyvera
                                                 if (colorCount != -1111 && colorNames != null)
                                                 {
                                                     colorName.Clear();
-                                                    GpZsem6EDm(html, ref pos, end, colorName);
+                                                    ReadColorValue(html, ref pos, end, colorName);
                                                     index = 0;
                                                     while (index < colorCount)
                                                     {
@@ -339,7 +339,7 @@ namespace cyvera
                                                             if (colorCount != -1111 && colorNames != null)
                                                             {
                                                                 colorName.Clear();
-                                                                GpZsem6EDm(html, ref pos, end, colorName);
+                                                                ReadColorValue(html, ref pos, end, colorName);
                                                                 index = 0;
                                                                 while (index < colorCount)
                                                                 {
@@ -400,7 +400,7 @@ namespace cyvera
                                                                                     if (colorCount != -1111 && colorNames != null)
                                                                                     {
                                                                                         colorName.Clear();
-                                                                                        GpZsem6EDm(html, ref pos, end, colorName);
+                                                                                        ReadColorValue(html, ref pos, end, colorName);
                                                                                         index = 0;
                                                                                         while (index < colorCount)
                                                                                         {

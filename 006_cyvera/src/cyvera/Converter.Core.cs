@@ -164,7 +164,7 @@ namespace cyvera
 			return eBorderType.Unknown;
 		}
 
-		private bool GpZsem6EDm(ByteClass html, ref int pos, int end, ByteClass color)
+		private bool ReadColorValue(ByteClass html, ref int pos, int end, ByteClass color)
 		{
 			ReadValue(html, ref pos, end, color);
 			return color.len > 0;

@@ -182,7 +182,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[1]) == 0)
         {
-          this.GpZsem6EDm(source, ref pos, end, bcCssValue);
+          this.ReadColorValue(source, ref pos, end, bcCssValue);
           pos += bcCssValue.len;
           int index = 0;
           bool found = false;
@@ -273,7 +273,7 @@ namespace cyvera
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[7]) == 0 || bcCssValue.byteCmpi(q.am("YgBhAGMAawBnAHIAbwB1AG4AZAA=")) == 0)
         {
-          if (this.GpZsem6EDm(source, ref pos, end, bcCssValue))
+          if (this.ReadColorValue(source, ref pos, end, bcCssValue))
           {
             pos += bcCssValue.len;
             int index = 0;
@@ -343,7 +343,7 @@ namespace cyvera
             {
               for (; source.b[pos] == 58 || source.b[pos] == 32; ++pos)
                 ;
-              this.GpZsem6EDm(source, ref pos, end, bcCssValue);
+              this.ReadColorValue(source, ref pos, end, bcCssValue);
               pos += bcCssValue.len;
               int index = 0;
               bool found = false;
@@ -694,7 +694,7 @@ namespace cyvera
       att.nameS = name;
       int index = 0;
       ByteClass bcStr = new ByteClass();
-      this.GpZsem6EDm(value, ref index, value.len, bcStr);
+      this.ReadColorValue(value, ref index, value.len, bcStr);
       att.valueBC.Add(bcStr);
       att.valueS = bcStr.ByteToString();
       if (parseType == Converter.eParseType.Css)
