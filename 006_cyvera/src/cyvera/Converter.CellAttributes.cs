@@ -1093,11 +1093,11 @@ namespace cyvera
                 return false;
             }
             hexColor.Clear();
-            Z62f9uO9m(red, hexPart);
+            ToTwoHexDigits(red, hexPart);
             hexColor.Add(hexPart, 2);
-            Z62f9uO9m(green, hexPart);
+            ToTwoHexDigits(green, hexPart);
             hexColor.Add(hexPart, 2);
-            Z62f9uO9m(blue, hexPart);
+            ToTwoHexDigits(blue, hexPart);
             hexColor.Add(hexPart, 2);
             return true;
         }

@@ -137,7 +137,7 @@ namespace cyvera
 			return (float)rXjd8WghD(value);
 		}
 
-		private void Z62f9uO9m(int value, ByteClass hex)
+		private void ToTwoHexDigits(int value, ByteClass hex)
 		{
 			hex.Clear();
 			hex.Add(value.ToString("x2"));
