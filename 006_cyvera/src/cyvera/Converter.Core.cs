@@ -171,7 +171,7 @@ namespace cyvera
 		}
 
 		//the text of a web page, "" if it can't be had
-		private string PBgSaRbOa(string url)
+		private string DownloadPageText(string url)
 		{
 			try
 			{

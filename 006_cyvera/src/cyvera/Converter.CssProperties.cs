@@ -56,7 +56,7 @@ namespace cyvera
       {
         if (isUrl)
         {
-          text = this.PBgSaRbOa(fileName);
+          text = this.DownloadPageText(fileName);
         }
         else
         {

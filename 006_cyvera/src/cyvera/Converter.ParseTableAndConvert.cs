@@ -838,7 +838,7 @@ namespace cyvera
 							if (htmlFile[4] == ':' && htmlFile[5] == '/' && htmlFile[6] == '/')
 							{
 								//sUrl value will be == "" if no HTTP stream was retrieved
-								sUrl   = PBgSaRbOa(htmlFile);
+								sUrl   = DownloadPageText(htmlFile);
 								sHTMLPath = check_url_addr(htmlFile);
 							}
 
@@ -1043,7 +1043,7 @@ namespace cyvera
 								string sUrl;
 
 								//sUrl value will be == "" if no HTTP stream was retrieved
-								sUrl = PBgSaRbOa(htmlFile);
+								sUrl = DownloadPageText(htmlFile);
 								sHTMLPath = check_url_addr(htmlFile);   
 	            
 								if (sUrl.Length > 0)
