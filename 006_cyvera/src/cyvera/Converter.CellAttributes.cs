@@ -1072,19 +1072,19 @@ namespace cyvera
                 if (is_digit(source.b[i]) && found == 0)
                 {
                     ReadLowerNumber(source, ref i, len, number, 5);
-                    red = FYtanRlKh(number);
+                    red = RgbComponent(number);
                     found++;
                 }
                 if (is_digit(source.b[i]) && found == 1)
                 {
                     ReadLowerNumber(source, ref i, len, number, 5);
-                    green = FYtanRlKh(number);
+                    green = RgbComponent(number);
                     found++;
                 }
                 if (is_digit(source.b[i]) && found == 2)
                 {
                     ReadLowerNumber(source, ref i, len, number, 5);
-                    blue = FYtanRlKh(number);
+                    blue = RgbComponent(number);
                     found++;
                 }
             }

@@ -98,7 +98,7 @@ namespace cyvera
 		}
 
 		//the number a CSS or HTML value starts with: "12px" -> 12, "-1.5em" -> -1.5
-		private double rXjd8WghD(ByteClass value)
+		private double LeadingNumber(ByteClass value)
 		{
 			int i = 0;
 			while (i < value.len && !is_digit(value.b[i]) && value.b[i] != '-' && value.b[i] != '.')
@@ -117,24 +117,24 @@ namespace cyvera
 		}
 
 		//a component of rgb(r, g, b): "128" or "50%"
-		private int FYtanRlKh(ByteClass number)
+		private int RgbComponent(ByteClass number)
 		{
-			double v = rXjd8WghD(number);
+			double v = LeadingNumber(number);
 			if (number.len > 0 && number.b[number.len - 1] == '%')
 				v = v * 255 / 100;
 			return (int)Math.Max(0, Math.Min(255, v));
 		}
 
 		//a length in twips
-		private double SWMyRyTEt(ByteClass value)
+		private double LengthInTwips(ByteClass value)
 		{
-			return rXjd8WghD(value) * brEhJsfTXs;
+			return LeadingNumber(value) * brEhJsfTXs;
 		}
 
 		//a length in pixels
-		private float tomkgsfiX(ByteClass value)
+		private float LengthInPixels(ByteClass value)
 		{
-			return (float)rXjd8WghD(value);
+			return (float)LeadingNumber(value);
 		}
 
 		private void ToTwoHexDigits(int value, ByteClass hex)

@@ -225,7 +225,7 @@ namespace cyvera
         else if (bcCssValue.byteCmpi((string) cssParams.names[3]) == 0)
         {
           this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
-          double size = this.rXjd8WghD(bcCssValue);
+          double size = this.LeadingNumber(bcCssValue);
           if (bcCssValue.IndexOfBegin(q.am("cAB4AA==")) != -1)
             size /= 1.29;
           else if (bcCssValue.IndexOfBegin(q.am("ZQBtAA==")) != -1)
@@ -322,7 +322,7 @@ namespace cyvera
             }
             if (bcCssValue.IndexOfBegin(q.am("cAB4AA==")) != 0)
             {
-              double size = this.rXjd8WghD(bcCssValue);
+              double size = this.LeadingNumber(bcCssValue);
               size = (int) (size * 0.75);
               if (size > this.minFontSize && size < this.maxFontSize)
               {
@@ -332,7 +332,7 @@ namespace cyvera
             }
             if (bcCssValue.IndexOfBegin(q.am("cAB0AA==")) != 0)
             {
-              double size = this.rXjd8WghD(bcCssValue);
+              double size = this.LeadingNumber(bcCssValue);
               if (size > this.minFontSize && size < this.maxFontSize)
               {
                 style.ablaze.b[3] = 1;
@@ -374,7 +374,7 @@ namespace cyvera
         else if (bcCssValue.byteCmpi((string) cssParams.names[9]) == 0)
         {
           this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
-          double number = (int) this.rXjd8WghD(bcCssValue);
+          double number = (int) this.LeadingNumber(bcCssValue);
           if (number > 0.0)
           {
             style.ablaze.b[9] = 1;
@@ -384,7 +384,7 @@ namespace cyvera
         else if (bcCssValue.byteCmpi((string) cssParams.names[10]) == 0)
         {
           this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
-          double number = (int) this.rXjd8WghD(bcCssValue);
+          double number = (int) this.LeadingNumber(bcCssValue);
           if (number > 0.0)
           {
             style.ablaze.b[10] = 1;
@@ -394,7 +394,7 @@ namespace cyvera
         else if (bcCssValue.byteCmpi((string) cssParams.names[11]) == 0)
         {
           this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
-          double number = (int) this.rXjd8WghD(bcCssValue);
+          double number = (int) this.LeadingNumber(bcCssValue);
           if (number > 0.0)
           {
             style.ablaze.b[11] = 1;
@@ -524,12 +524,12 @@ namespace cyvera
           this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
           if (bcCssValue.len != 0)
           {
-            marginTop = (int) this.SWMyRyTEt(bcCssValue);
+            marginTop = (int) this.LengthInTwips(bcCssValue);
             ++pos;
             this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
             if (bcCssValue.len != 0)
             {
-              marginRight = (int) this.SWMyRyTEt(bcCssValue);
+              marginRight = (int) this.LengthInTwips(bcCssValue);
             }
             else
             {
@@ -546,7 +546,7 @@ namespace cyvera
             this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
             if (bcCssValue.len != 0)
             {
-              marginBottom = (int) this.SWMyRyTEt(bcCssValue);
+              marginBottom = (int) this.LengthInTwips(bcCssValue);
             }
             else
             {
@@ -563,7 +563,7 @@ namespace cyvera
             this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
             if (bcCssValue.len != 0)
             {
-              marginLeft = (int) this.SWMyRyTEt(bcCssValue);
+              marginLeft = (int) this.LengthInTwips(bcCssValue);
             }
             else
             {
@@ -590,28 +590,28 @@ namespace cyvera
         else if (bcCssValue.byteCmpi((string) cssParams.names[6]) == 0)
         {
           this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
-          int number = (int) this.SWMyRyTEt(bcCssValue);
+          int number = (int) this.LengthInTwips(bcCssValue);
           style.ablaze.b[6] = 1;
           style.margin_top = number;
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[17]) == 0)
         {
           this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
-          int number = (int) this.SWMyRyTEt(bcCssValue);
+          int number = (int) this.LengthInTwips(bcCssValue);
           style.ablaze.b[17] = 1;
           style.margin_bottom = number;
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[19]) == 0)
         {
           this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
-          int number = (int) this.SWMyRyTEt(bcCssValue);
+          int number = (int) this.LengthInTwips(bcCssValue);
           style.ablaze.b[19] = 1;
           style.margin_left = number;
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[20]) == 0)
         {
           this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
-          int number = (int) this.SWMyRyTEt(bcCssValue);
+          int number = (int) this.LengthInTwips(bcCssValue);
           style.ablaze.b[20] = 1;
           style.margin_right = number;
         }
@@ -625,7 +625,7 @@ namespace cyvera
           }
           else
           {
-            double number = this.rXjd8WghD(bcCssValue);
+            double number = this.LeadingNumber(bcCssValue);
             if (number > 0.0)
             {
               style.ablaze.b[18] = 1;
@@ -636,7 +636,7 @@ namespace cyvera
         else if (bcCssValue.byteCmpi((string) cssParams.names[21]) == 0)
         {
           this.ReadLowerNumber(source, ref pos, end, bcCssValue, -1111);
-          int number = (int) this.SWMyRyTEt(bcCssValue);
+          int number = (int) this.LengthInTwips(bcCssValue);
           style.ablaze.b[21] = 1;
           style.text_indent = number;
         }
@@ -666,7 +666,7 @@ namespace cyvera
       att.nameS = name;
       att.valueBC.Add(value);
       att.valueS = value.ByteToString();
-      float number = (int) this.rXjd8WghD(value);
+      float number = (int) this.LeadingNumber(value);
       if (number > 0f)
       {
         att.valueFloat = number;
@@ -676,7 +676,7 @@ namespace cyvera
         }
         else
         {
-          att.valueFloat = this.tomkgsfiX(value);
+          att.valueFloat = this.LengthInPixels(value);
           att.valueMeasure = Converter.eMeasurement.Pixel;
         }
       }
