@@ -11,8 +11,8 @@ namespace cyvera
 		private const int css_members = 22;          // flags in CSSstyles.ablaze
 		private const int max_columns = 256;
 		private int cssFlagCount = css_members;
-		private int HS9htC99yi = 256;                // fonts a style sheet may add
-		private int G6kh0OAWsL = 256;                // colors a style sheet may add
+		private int maxStyleSheetFonts = 256;                // fonts a style sheet may add
+		private int maxStyleSheetColors = 256;                // colors a style sheet may add
 		private int minFontSize = 0;                  // font size limits, points
 		private int maxFontSize = 200;
 		private int WEjHCOIFLj = -1111;

@@ -159,7 +159,7 @@ namespace cyvera
           this.ReadToken(source, ref pos, end, bcCssValue, -1111, true);
           int index = 0;
           bool found = false;
-          for (; index < cssParams.font_list_num && index < this.HS9htC99yi; ++index)
+          for (; index < cssParams.font_list_num && index < this.maxStyleSheetFonts; ++index)
           {
             if (bcCssValue.byteCmpi((string) fontList[index]) == 0)
             {
@@ -186,7 +186,7 @@ namespace cyvera
           pos += bcCssValue.len;
           int index = 0;
           bool found = false;
-          for (; index < cssParams.color_list_num && index < this.G6kh0OAWsL; ++index)
+          for (; index < cssParams.color_list_num && index < this.maxStyleSheetColors; ++index)
           {
             if (bcCssValue.byteCmpi(colorList[index].ToString()) == 0)
             {
@@ -278,7 +278,7 @@ namespace cyvera
             pos += bcCssValue.len;
             int index = 0;
             bool found = false;
-            for (; index < cssParams.color_list_num && index < this.G6kh0OAWsL; ++index)
+            for (; index < cssParams.color_list_num && index < this.maxStyleSheetColors; ++index)
             {
               if (bcCssValue.byteCmpi(colorList[index].ToString()) == 0)
               {
@@ -347,7 +347,7 @@ namespace cyvera
               pos += bcCssValue.len;
               int index = 0;
               bool found = false;
-              for (; index < cssParams.color_list_num && index < this.G6kh0OAWsL; ++index)
+              for (; index < cssParams.color_list_num && index < this.maxStyleSheetColors; ++index)
               {
                 if (bcCssValue.byteCmpi(colorList[index].ToString()) == 0)
                 {

@@ -594,7 +594,7 @@ tf.pageBreakAfter = true;
 if ((flags.b[0/*css_font_family_member*/] == 1) && bPreserveFontFace)
 {
 fontIndex = style.font_family;
-if ( ( fontIndex >= 0 ) && ( fontIndex < HS9htC99yi) )
+if ( ( fontIndex >= 0 ) && ( fontIndex < maxStyleSheetFonts) )
 {
 tf.fontFamily = fontIndex + 2;
 }
