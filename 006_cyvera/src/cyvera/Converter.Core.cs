@@ -16,7 +16,7 @@ namespace cyvera
 		private int minFontSize = 0;                  // font size limits, points
 		private int maxFontSize = 200;
 		private int WEjHCOIFLj = -1111;
-		private int brEhJsfTXs = 15;                 // twips in a pixel
+		private int twipsPerPixel = 15;                 // twips in a pixel
 		private int textWidthTwips = 9360;               // text width, twips
 		private int be = 624;                        // text width, pixels
 		private int iNaHh9Ux3I = 12240;              // page width, twips: portrait
@@ -94,7 +94,7 @@ namespace cyvera
 
 		private int PxToTw(int px)
 		{
-			return px * brEhJsfTXs;
+			return px * twipsPerPixel;
 		}
 
 		//the number a CSS or HTML value starts with: "12px" -> 12, "-1.5em" -> -1.5
@@ -128,7 +128,7 @@ namespace cyvera
 		//a length in twips
 		private double LengthInTwips(ByteClass value)
 		{
-			return LeadingNumber(value) * brEhJsfTXs;
+			return LeadingNumber(value) * twipsPerPixel;
 		}
 
 		//a length in pixels
@@ -219,7 +219,7 @@ namespace cyvera
 				int w = width; width = height; height = w;
 			}
 			textWidthTwips = width - (int)((fPageMarginLeft + fPageMarginRight) * 56.7f);
-			be = textWidthTwips / brEhJsfTXs;
+			be = textWidthTwips / twipsPerPixel;
 		}
 
 		private eAlign GetDefaultAlign()

@@ -558,8 +558,8 @@ var fontIndex = 0;
 var i = 0;
 if ( (cssParams.pos.open == false) && ( flags.b[ 9/*css_absolute_pos_member*/] == 1 ) && (flags.b[10/*css_top_pos_member*/] == 1) && (flags.b[11/*css_left_pos_member*/] == 1) )
 {
-cssParams.pos.x = style.left *brEhJsfTXs;
-cssParams.pos.y = style.top *brEhJsfTXs;
+cssParams.pos.x = style.left *twipsPerPixel;
+cssParams.pos.y = style.top *twipsPerPixel;
 if ( iPageOrientation == ePageOrientation.Portrait)
 {
 cssParams.pos.w = iNaHh9Ux3I;
@@ -569,7 +569,7 @@ else
 cssParams.pos.w = wO1HsO3NKr;
 }
 cssParams.pos.w -= cssParams.pos.x;
-cssParams.pos.h = 10*brEhJsfTXs;
+cssParams.pos.h = 10*twipsPerPixel;
 cssParams.pos.pos_open_str = q.am("ewBcAHAAYQByAGQAXABwAGwAYQBpAG4AXABwAG8AcwB4AA==")
 				+ cssParams.pos.x+ q.am("") + cssParams.pos.w + q.am("XABhAGIAcwBoAA==") + cssParams.pos.h + q.am("IAA=");
 cssParams.pos.pos_close_str = (q.am("XABwAGEAcgB9AA==")); // \par}
