@@ -19,8 +19,8 @@ namespace cyvera
 		private int twipsPerPixel = 15;                 // twips in a pixel
 		private int textWidthTwips = 9360;               // text width, twips
 		private int be = 624;                        // text width, pixels
-		private int iNaHh9Ux3I = 12240;              // page width, twips: portrait
-		private int wO1HsO3NKr = 15840;              //                    landscape
+		private int portraitPageWidth = 12240;              // page width, twips: portrait
+		private int landscapePageWidth = 15840;              //                    landscape
 		private int DxyhaSJU0Y = 0;                  // cell vertical alignment: top, center, bottom
 		private int hs4h50HG3S = 1;
 		private int bb = 2;
@@ -212,8 +212,8 @@ namespace cyvera
 			}
 			if (fPageSizeWidth > 0) width = (int)(fPageSizeWidth * 56.7f);
 			if (fPageSizeHeight > 0) height = (int)(fPageSizeHeight * 56.7f);
-			iNaHh9Ux3I = Math.Min(width, height);
-			wO1HsO3NKr = Math.Max(width, height);
+			portraitPageWidth = Math.Min(width, height);
+			landscapePageWidth = Math.Max(width, height);
 			if (iPageOrientation == ePageOrientation.Landscape)
 			{
 				int w = width; width = height; height = w;

@@ -562,11 +562,11 @@ cssParams.pos.x = style.left *twipsPerPixel;
 cssParams.pos.y = style.top *twipsPerPixel;
 if ( iPageOrientation == ePageOrientation.Portrait)
 {
-cssParams.pos.w = iNaHh9Ux3I;
+cssParams.pos.w = portraitPageWidth;
 }
 else
 {
-cssParams.pos.w = wO1HsO3NKr;
+cssParams.pos.w = landscapePageWidth;
 }
 cssParams.pos.w -= cssParams.pos.x;
 cssParams.pos.h = 10*twipsPerPixel;
