@@ -156,7 +156,7 @@ namespace cyvera
 			return v;
 		}
 
-		private eBorderType N0ohwiiUtN(string name)
+		private eBorderType ParseBorderType(string name)
 		{
 			foreach (eBorderType t in Enum.GetValues(typeof(eBorderType)))
 				if (string.Compare(t.ToString(), name, true) == 0)

@@ -871,7 +871,7 @@ namespace cyvera
         return Converter.eValueType.String;
       if (value.b[0] >= 48 && value.b[0] <= 57)
         return Converter.eValueType.Numeric;
-      return this.N0ohwiiUtN(value.ByteToString().ToLower()) != Converter.eBorderType.Unknown ? Converter.eValueType.BorderType : Converter.eValueType.Color;
+      return this.ParseBorderType(value.ByteToString().ToLower()) != Converter.eBorderType.Unknown ? Converter.eValueType.BorderType : Converter.eValueType.Color;
     }
 
     private bool AddColorAtt(string name, ByteClass source, ref int position, ByteClass value, ref Converter.Tag tag, bool readNext, Converter.eParseType parseType)
