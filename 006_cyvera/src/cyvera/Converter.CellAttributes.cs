@@ -112,7 +112,7 @@ namespace cyvera
             ByteClass alignValue = new ByteClass(31);
             if (verticalAlign != -1111)
             {
-                verticalAlign = DxyhaSJU0Y;
+                verticalAlign = cellVAlignTop;
             }
             pos = start;
             while (html.b[pos] != 62 && pos < end)
@@ -491,19 +491,19 @@ namespace cyvera
                                             {
                                                 if (alignValue.byteCmp(q.am("")) == 0)
                                                 {
-                                                    verticalAlign = hs4h50HG3S;
+                                                    verticalAlign = cellVAlignCenter;
                                                 }
                                                 else if (alignValue.byteCmp(q.am("")) == 0)
                                                 {
-                                                    verticalAlign = hs4h50HG3S;
+                                                    verticalAlign = cellVAlignCenter;
                                                 }
                                                 else if (alignValue.byteCmp(q.am("")) == 0)
                                                 {
-                                                    verticalAlign = bb;
+                                                    verticalAlign = cellVAlignBottom;
                                                 }
                                                 else
                                                 {
-                                                    verticalAlign = DxyhaSJU0Y;
+                                                    verticalAlign = cellVAlignTop;
                                                 }
                                             }
                                             continue;
@@ -533,11 +533,11 @@ namespace cyvera
                                         {
                                             if (alignValue.byteCmp(q.am("")) == 0)
                                             {
-                                                horizontalAlign = jR3hGs2Aov;
+                                                horizontalAlign = cellHAlignCenter;
                                             }
                                             else if (alignValue.byteCmp(q.am("")) == 0)
                                             {
-                                                horizontalAlign = bd;
+                                                horizontalAlign = cellHAlignRight;
                                             }
                                         }
                                         continue;

@@ -21,11 +21,11 @@ namespace cyvera
 		private int be = 624;                        // text width, pixels
 		private int portraitPageWidth = 12240;              // page width, twips: portrait
 		private int landscapePageWidth = 15840;              //                    landscape
-		private int DxyhaSJU0Y = 0;                  // cell vertical alignment: top, center, bottom
-		private int hs4h50HG3S = 1;
-		private int bb = 2;
-		private int jR3hGs2Aov = 1;                  // cell horizontal alignment: center, right
-		private int bd = 2;
+		private int cellVAlignTop = 0;                  // cell vertical alignment: top, center, bottom
+		private int cellVAlignCenter = 1;
+		private int cellVAlignBottom = 2;
+		private int cellHAlignCenter = 1;                  // cell horizontal alignment: center, right
+		private int cellHAlignRight = 2;
 		// hidden literals whose text is not in the first commit
 		private string _0GzfA2lsRg = "";
 		private string _5GuC3zb7Ma = "";
