@@ -44,7 +44,7 @@ namespace cyvera
                     }
                     else
                     {
-                        totalWidth = be;
+                        totalWidth = textWidthPixels;
                     }
                 }
                 for (int i = 0; i < count; i++)

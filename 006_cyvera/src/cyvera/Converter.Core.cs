@@ -18,7 +18,7 @@ namespace cyvera
 		private int WEjHCOIFLj = -1111;
 		private int twipsPerPixel = 15;                 // twips in a pixel
 		private int textWidthTwips = 9360;               // text width, twips
-		private int be = 624;                        // text width, pixels
+		private int textWidthPixels = 624;                      // text width, pixels
 		private int portraitPageWidth = 12240;              // page width, twips: portrait
 		private int landscapePageWidth = 15840;              //                    landscape
 		private int cellVAlignTop = 0;                  // cell vertical alignment: top, center, bottom
@@ -219,7 +219,7 @@ namespace cyvera
 				int w = width; width = height; height = w;
 			}
 			textWidthTwips = width - (int)((fPageMarginLeft + fPageMarginRight) * 56.7f);
-			be = textWidthTwips / twipsPerPixel;
+			textWidthPixels = textWidthTwips / twipsPerPixel;
 		}
 
 		private eAlign GetDefaultAlign()

@@ -372,7 +372,7 @@ namespace cyvera
                 }
                 else
                 {
-                    t_p.table_width = be;
+                    t_p.table_width = textWidthPixels;
                 }
             }
 
@@ -410,7 +410,7 @@ namespace cyvera
         {
             int width_min = 0;
 
-            width_min = (width * textWidthTwips) / be;
+            width_min = (width * textWidthTwips) / textWidthPixels;
             if (width_min > textWidthTwips)
             {
                 width_min = textWidthTwips;
