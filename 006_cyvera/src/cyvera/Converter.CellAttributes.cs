@@ -84,13 +84,13 @@ namespace cyvera
                 }
                 if (count > 0)
                 {
-                    ch(widths, count, textWidthTwips);
+                    EvenColumnEdges(widths, count, textWidthTwips);
                     return;
                 }
             }
             else if (count > 0)
             {
-                ch(widths, count, textWidthTwips);
+                EvenColumnEdges(widths, count, textWidthTwips);
             }
         }
         private int ParseCellAttributes(ByteClass html, int start, int end, ref int widthInPercent, ref int colSpan, ref int rowSpan, ArrayList colorNames, int colorCount, ref int backgroundColor, Converter.CSS_params cssParams, ref int verticalAlign, ref int horizontalAlign, ref int border)

@@ -86,7 +86,7 @@ namespace cyvera
 		}
 
 		//even column widths, as right edges
-		private void ch(int[] widths, int count, int totalWidth)
+		private void EvenColumnEdges(int[] widths, int count, int totalWidth)
 		{
 			for (int i = 0; i < count; i++)
 				widths[i] = totalWidth * (i + 1) / count;
@@ -560,7 +560,7 @@ namespace cyvera
 				table.table_p.cols = 1;
 			table.table = true;
 			table.table_level = st.table == null ? 1 : st.table.table_level + 1;
-			ch(table.td_width, Math.Min(table.table_p.cols, max_columns), textWidthTwips);
+			EvenColumnEdges(table.td_width, Math.Min(table.table_p.cols, max_columns), textWidthTwips);
 			if (st.table == null)
 				st.table = table;
 			else
