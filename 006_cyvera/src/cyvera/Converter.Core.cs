@@ -234,7 +234,7 @@ namespace cyvera
 		/// The converter's core: HTML (one byte a char, or UTF-8) to an RTF document.
 		/// Images found are added to imageList when it is given.
 		/// </summary>
-		private string de(string htmlString, ArrayList imageList)
+		private string HtmlToRtfDocument(string htmlString, ArrayList imageList)
 		{
 			ByteClass html = new ByteClass(htmlString.Length + 16);
 			StringToBytes(htmlString, html, (iEncoding == eEncoding.UTF_8 || iEncoding == eEncoding.AutoSelect) ? 65001 : 0);

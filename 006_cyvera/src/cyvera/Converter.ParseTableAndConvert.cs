@@ -775,7 +775,7 @@ namespace cyvera
 			
 			try
 			{
-				str = de(htmlString , null);
+				str = HtmlToRtfDocument(htmlString , null);
 
 				return str;
 			}
@@ -802,7 +802,7 @@ namespace cyvera
 
 			try
 			{
-				str = de(htmlString , ImageList);
+				str = HtmlToRtfDocument(htmlString , ImageList);
 
 				return str;
 			}
