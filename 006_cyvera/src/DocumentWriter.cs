@@ -131,7 +131,7 @@ internal sealed partial class DocumentWriter : IDocumentExporter, IDocumentWrite
 				encryption.OwnerPassword(printing.GetLabel());
 			}
 			encryption.Permissions((ColorSpaceFlag)printing.GetStatus());
-			encryption.Method((printing.GetKind() == KeyLength.Bits40) ? new CipherSpec(CipherAlgorithm.RC4, 40) : new CipherSpec(CipherAlgorithm.RC4, 128));
+			encryption.Method((printing.GetKind() == KeyLength.Bits40) ? CipherSpec.AES128 : CipherSpec.AES256);
 		}
 		if (FormatDetector.MapCodeToStatus(DocumentModel.currentName) != LicenseState.Licensed)
 		{
@@ -260,7 +260,7 @@ internal sealed partial class DocumentWriter : IDocumentExporter, IDocumentWrite
 				encryption.OwnerPassword(printing.GetLabel());
 			}
 			encryption.Permissions((ColorSpaceFlag)printing.GetStatus());
-			encryption.Method((printing.GetKind() == KeyLength.Bits40) ? new CipherSpec(CipherAlgorithm.RC4, 40) : new CipherSpec(CipherAlgorithm.RC4, 128));
+			encryption.Method((printing.GetKind() == KeyLength.Bits40) ? CipherSpec.AES128 : CipherSpec.AES256);
 		}
 		if (!string.IsNullOrEmpty(model.GetDocumentProperties().BuiltIn()[PrivovanSoft.Document.BuiltInDocumentProperty.Title]))
 		{
