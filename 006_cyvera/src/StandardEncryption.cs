@@ -240,8 +240,8 @@ internal sealed class StandardEncryption : CryptoHandlerBase
             }
             else if (Method.Equals(CipherSpec.AES256))
             {
-                // New AES-256 documents use revision 5 hashing, so R is written as 5.
-                _security_engine = new Revision6AesEngine(this, false);
+                // New AES-256 documents use revision 6 hashing, so R is written as 6.
+                _security_engine = new Revision6AesEngine(this, true);
             }
             else
             {
