@@ -358,8 +358,7 @@ internal sealed class StandardEncryption : CryptoHandlerBase
                 {
                     _algorithm_policy = new CipherSpec(CipherAlgorithm.RC4, key_length)
                 };
-                // A 40-bit key keeps the revision 2 derivation: one hash pass and no extra rounds.
-                engine._security_engine = key_length == 40 ? new Rc4Engine(engine) : new Revision3Engine(engine);
+                engine._security_engine = new Revision3Engine(engine);
                 break;
             case 4:
             case 5:
@@ -423,7 +422,7 @@ internal sealed class StandardEncryption : CryptoHandlerBase
     }
 
     /// <summary>
-    /// RC4 with a key length above 40 bits (revision 3), or revision 4 with the V2 crypt filter.
+    /// RC4 of revision 3, or revision 4 with the V2 crypt filter.
     /// </summary>
     private class Revision3Engine : Rc4Engine
     {
