@@ -699,9 +699,19 @@ internal sealed class PageWriter : ContentWriter
                     }
                     else
                     {
-                        // The tracked state advances only when something was written.
+                        // The tracked state advances only when something was written. Text-state
+                        // values are written only for text, so the tracked ones are kept.
                         if (this.WriteGraphicsState(state, content))
-                            state = content.GetState();
+                        {
+                            GraphicsStateValues written = content.GetState().Clone();
+                            written.WordSpacing = state.WordSpacing;
+                            written.CharSpacing = state.CharSpacing;
+                            written.HorizontalScaling = state.HorizontalScaling;
+                            written.Leading = state.Leading;
+                            written.RenderMode = state.RenderMode;
+                            written.Rise = state.Rise;
+                            state = written;
+                        }
                         switch (element.GetKind())
                         {
                             case ElementKind.Image:
