@@ -63,7 +63,7 @@ internal static class ColorBlender
 	public static ArgbColor SetHue(ArgbColor color, double value)
 	{
 		HslColor hsl = ToHsl(color);
-		hsl.Lightness(value);
+		hsl.Hue(value);
 		return ToArgb(hsl);
 	}
 
@@ -91,14 +91,14 @@ internal static class ColorBlender
 	public static ArgbColor SetLightness(ArgbColor color, double value)
 	{
 		HslColor hsl = ToHsl(color);
-		hsl.Hue(value);
+		hsl.Lightness(value);
 		return ToArgb(hsl);
 	}
 
 	public static ArgbColor ScaleLightness(ArgbColor color, double factor)
 	{
 		HslColor hsl = ToHsl(color);
-		hsl.Hue(hsl.Hue() * factor);
+		hsl.Lightness(hsl.Lightness() * factor);
 		return ToArgb(hsl);
 	}
 
