@@ -11,7 +11,7 @@ internal sealed class TouchEvent : nS
     public bool AltKey { get; private set; }
     [Tag("metaKey")]
     public bool MetaKey { get; private set; }
-    [Tag("")]
+    [Tag("ctrlKey")]
     public bool CtrlKey { get; private set; }
     [Tag("shiftKey")]
     public bool ShiftKey { get; private set; }
