@@ -182,6 +182,7 @@ public class WinDemoTests : IDisposable
         using (var f = new Form1(new[] { "/restoredefaults", "/nosave", "a.rtf", "b.txt" }))
         {
             Assert.Equal("a.rtf|b.txt", Find<TextBox>(f, "infile").Text);
+            Assert.Equal("a.pdf|b.pdf", Find<TextBox>(f, "outfile").Text);
         }
         using (var f = new Form1(new[] { "/conffile:" + Path.Combine(dir, "Case.XML"), "/nosave" }))
         {

@@ -410,13 +410,13 @@ namespace WinDemoProgram
 				return;
 						try
 			{
-				outfile.Text=Path.ChangeExtension(outfile.Text,"."+GetOutputExtension(false));
+				outfile.Text=string.Join("|",Array.ConvertAll(outfile.Text.Split('|'),f=>Path.ChangeExtension(f,"."+GetOutputExtension(false))));
 			}
 			catch{}
 		}
 		/// <summary>
 		/// The output path comes from the input path with its extension swapped:
-		/// "C:\docs\report.docx" becomes "C:\docs\report.pdf".
+		/// "C:\docs\report.docx" becomes "C:\docs\report.pdf"; "a.rtf|b.txt" becomes "a.pdf|b.pdf".
 		/// </summary>
 		private void MakeOutFilename()
 		{
