@@ -236,21 +236,24 @@ public class FenriToTests : IDisposable
     [Fact]
     public void ProgramPrintsUsageAndExitsWithTheStatus()
     {
-        Func<string, Tuple<int, string>> start = args =>
+        Func<string, Tuple<int, string, string>> start = args =>
         {
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenriTo.exe") + "\" " + args) { UseShellExecute = false, RedirectStandardOutput = true };
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenriTo.exe") + "\" " + args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             using (var process = Process.Start(info))
             {
                 var output = process.StandardOutput.ReadToEnd();
+                var error = process.StandardError.ReadToEnd();
                 process.WaitForExit();
-                return Tuple.Create(process.ExitCode, output);
+                return Tuple.Create(process.ExitCode, output, error);
             }
         };
         var help = start("-h a b");
         Assert.Equal(0, help.Item1);
         Assert.StartsWith("Usage: FenriTo input-file output-filename [options]", help.Item2);
         Assert.Contains("--page-range PAGERANGE, -pr PAGERANGE", help.Item2);
-        Assert.Equal((int)Status.Error_CheckParams_InputFileNotFound & 0xFF, start("\"" + In("none.pdf") + "\" out.txt").Item1);
+        var missing = start("\"" + In("none.pdf") + "\" out.txt");
+        Assert.Equal((int)Status.Error_CheckParams_InputFileNotFound & 0xFF, missing.Item1);
+        Assert.Equal("Input file does not exist. " + In("none.pdf"), missing.Item3.Trim());
     }
 
     [Fact]

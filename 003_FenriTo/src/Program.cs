@@ -18,18 +18,21 @@ namespace FenriTo
             // becomes the exit code, and later steps never run.
             if ((status = mpc.ParseCmdArgs(args, out errorMessage)) != FenriTo.Status.Ok)
             {
+                Console.Error.WriteLine(errorMessage);
                 Environment.ExitCode = (int)status;
                 return;
             }
 
             if ((status = mpc.CheckParams(out errorMessage)) != FenriTo.Status.Ok)
             {
+                Console.Error.WriteLine(errorMessage);
                 Environment.ExitCode = (int)status;
                 return;
             }
 
             if ((status = mpc.Convert(out errorMessage)) != FenriTo.Status.Ok)
             {
+                Console.Error.WriteLine(errorMessage);
                 Environment.ExitCode = (int)status;
                 return;
             }
