@@ -79,6 +79,16 @@ public class RtfTests : IDisposable
     }
 
     [Fact]
+    public void HeaderFooterRtfFileLoadsOrThrows()
+    {
+        var header = new eHeaderFooter(new cyvera.Converter());
+        header.FromRtfFile(Write("head.rtf", @"{\rtf1 Head\par}"));
+        Assert.Equal(@"{\rtf1 Head\par}", header.Get());
+        Assert.Throws<FileNotFoundException>(() => header.FromRtfFile(Path.Combine(dir, "missing.rtf")));
+        Assert.Equal(@"{\rtf1 Head\par}", header.Get());
+    }
+
+    [Fact]
     public void XrefOffsetsSizeAndStreamsAreExact()
     {
         var pdf = Pdf((c, i, o) => c.RtfToPdfConvertFile(i, o), Write("in.rtf", TwoPages));

@@ -41,6 +41,7 @@ public class eHeaderFooter
 
     /// <summary>
     /// It defines the header or footer with RTF content that is read from a file. 
+    /// Throws when the file can't be read; the content then stays as it was.
     /// </summary>
     /// <param name="path">Path of RTF file.</param>
     public void FromRtfFile(string path)
@@ -56,6 +57,7 @@ public class eHeaderFooter
         }
         catch
         {
+            throw;
         }
     }
 
