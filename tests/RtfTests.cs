@@ -86,6 +86,11 @@ public class RtfTests : IDisposable
         Assert.Equal(@"{\rtf1 Head\par}", header.Get());
         Assert.Throws<FileNotFoundException>(() => header.FromRtfFile(Path.Combine(dir, "missing.rtf")));
         Assert.Equal(@"{\rtf1 Head\par}", header.Get());
+        // A file that another program holds open for reading only is still read.
+        var foot = Write("foot.rtf", @"{\rtf1 Foot\par}");
+        using (new FileStream(foot, FileMode.Open, FileAccess.Read, FileShare.Read))
+            header.FromRtfFile(foot);
+        Assert.Equal(@"{\rtf1 Foot\par}", header.Get());
     }
 
     [Fact]

@@ -48,7 +48,7 @@ public class eHeaderFooter
     {
         try
         {
-            FileStream fs = new FileStream(path, FileMode.Open);
+            FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
             ByteClass oFileContentClass = new ByteClass((int)fs.Length);
             oFileContentClass.Clear();
             oFileContentClass.len = fs.Read(oFileContentClass.b, 0, (int)fs.Length);
