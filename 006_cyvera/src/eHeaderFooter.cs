@@ -41,13 +41,14 @@ public class eHeaderFooter
 
     /// <summary>
     /// It defines the header or footer with RTF content that is read from a file. 
+    /// Throws when the file can't be read; the content then stays as it was.
     /// </summary>
     /// <param name="path">Path of RTF file.</param>
     public void FromRtfFile(string path)
     {
         try
         {
-            FileStream fs = new FileStream(path, FileMode.Open);
+            FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
             ByteClass oFileContentClass = new ByteClass((int)fs.Length);
             oFileContentClass.Clear();
             oFileContentClass.len = fs.Read(oFileContentClass.b, 0, (int)fs.Length);
@@ -56,6 +57,7 @@ public class eHeaderFooter
         }
         catch
         {
+            throw;
         }
     }
 
