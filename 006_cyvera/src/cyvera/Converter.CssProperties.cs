@@ -320,7 +320,7 @@ namespace cyvera
               style.ablaze.b[2] = 1;
               style.font_weight = 1;
             }
-            if (bcCssValue.IndexOfBegin(q.am("cAB4AA==")) != 0)
+            if (bcCssValue.IndexOfBegin(q.am("cAB4AA==")) != -1)
             {
               double size = this.LeadingNumber(bcCssValue);
               size = (int) (size * 0.75);
@@ -330,7 +330,7 @@ namespace cyvera
                 style.font_size = (byte) (size * 2.0);
               }
             }
-            if (bcCssValue.IndexOfBegin(q.am("cAB0AA==")) != 0)
+            if (bcCssValue.IndexOfBegin(q.am("cAB0AA==")) != -1)
             {
               double size = this.LeadingNumber(bcCssValue);
               if (size > this.minFontSize && size < this.maxFontSize)
