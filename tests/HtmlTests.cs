@@ -1,5 +1,8 @@
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using cyvera;
 using PrivovanSoft;
 using Xunit;
@@ -79,5 +82,35 @@ public class HtmlTests
     public void MissingHtmlFileGivesNoText()
     {
         Assert.Equal("", new Converter().ConvertFileToString(Path.Combine(Path.GetTempPath(), "no-such-page.html")));
+    }
+
+    [Fact]
+    public void ConvertFileConvertsAWebPage()
+    {
+        // a one-request web server on 127.0.0.1 stands in for the web site
+        var server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        var serve = Task.Run(() =>
+        {
+            using (var client = server.AcceptTcpClient())
+            using (var stream = client.GetStream())
+            {
+                var reader = new StreamReader(stream);
+                while (reader.ReadLine().Length > 0) { }
+                byte[] reply = System.Text.Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Type: text/html\r\n\r\n<p>Web page text</p>");
+                stream.Write(reply, 0, reply.Length);
+            }
+        });
+        string rtf = Path.Combine(Path.GetTempPath(), "htmltests", "web.rtf");
+        Directory.CreateDirectory(Path.GetDirectoryName(rtf));
+        File.Delete(rtf);
+        var c = new Converter();
+        c.BeforeImageDownload += request => request.Proxy = null;
+        int code = c.ConvertFile("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/page.html", rtf);
+        serve.Wait(10000);
+        server.Stop();
+
+        Assert.Equal(0, code);
+        Assert.Contains("Web page text", File.ReadAllText(rtf));
     }
 }

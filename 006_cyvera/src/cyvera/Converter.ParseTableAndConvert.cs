@@ -843,7 +843,10 @@ namespace cyvera
 							}
 
 			if (sUrl.Length > 0)
+			{
 				bCode = true;
+				sCode = sUrl;
+			}
 
 			//check if the htmlFile exists
 			if (!bCode && !File.Exists(htmlFile))
