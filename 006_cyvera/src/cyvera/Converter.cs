@@ -708,7 +708,13 @@ namespace cyvera
 
 			while (html.b[iIndex] != '>' && iIndex < html.len)
 			{
-				if (tcnt >= target.Length) break;
+				if (tcnt >= target.Length)
+				{
+					//a longer name is another tag
+					if (html.b[iIndex] != '/' && !IsSpaceByte(html.b[iIndex]))
+						return false;
+					break;
+				}
 				byte a = (byte)Char.ToLower((char)html.b[iIndex]);
 
 				if (a != (byte)Char.ToLower(target[tcnt]))
@@ -727,6 +733,9 @@ namespace cyvera
 				iIndex++;
 				tcnt++;
 			}
+			//a shorter name is another tag
+			if (tcnt < target.Length && target[tcnt] != '*')
+				return false;
 			if (retval)
 			{
 				SkipEmptyBlock(html, ref iIndex);
