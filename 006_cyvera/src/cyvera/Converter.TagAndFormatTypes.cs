@@ -274,7 +274,7 @@ namespace cyvera
                         stars = true;
                         if (substr.len - 1 == substr_pos)
                         {
-                            substr_pos = line.len;
+                            substr_pos = substr.len;
                             break;
                         }
                     }

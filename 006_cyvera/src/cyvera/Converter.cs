@@ -792,7 +792,7 @@ namespace cyvera
 						flagI = true;
 						if (seq2.len - 1 == j)
 						{
-							j = seq1.len;
+							j = seq2.len;
 							break;
 						}
 					}
