@@ -33,6 +33,8 @@ public class HtmlTests
         Assert.Equal(0, new RenlaZa().HtmlToPdfConvertFile(html, pdf));
         string text = string.Join(" ", PdfText(pdf).Split(new[] { ' ', '\n', '\r', '\f' }, System.StringSplitOptions.RemoveEmptyEntries));
         Assert.Contains("Quarterly Report First paragraph with bold words. Apple item Banana item Cell one Cell two Closing words.", text);
+        using (new FileStream(html, FileMode.Open, FileAccess.Read, FileShare.Read))
+            Assert.Equal(0, new RenlaZa().HtmlToPdfConvertFile(html, pdf));
         Assert.Equal(1, new RenlaZa().HtmlToPdfConvertFile(Path.Combine(dir, "absent.html"), pdf));
     }
 

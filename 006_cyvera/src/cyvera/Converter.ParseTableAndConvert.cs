@@ -1066,7 +1066,7 @@ namespace cyvera
 
 
 			//open the html file
-			FileStream fi = new FileStream(htmlFile , FileMode.Open);
+			FileStream fi = new FileStream(htmlFile , FileMode.Open, FileAccess.Read);
 			ByteClass Code = new ByteClass((int)fi.Length);
 			try
 			{
