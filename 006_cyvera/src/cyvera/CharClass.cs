@@ -181,9 +181,9 @@ namespace cyvera
 			}
 			for (int i = posStart; i < num; i++)
 			{
-				this.b[this.len + i] = newb.b[i];
+				this.b[this.len + i - posStart] = newb.b[i];
 			}
-			this.len += num;
+			this.len += num - posStart;
 		}
 
 		public void AddFrom(CharClass newb, int posStart, int kolChar)
