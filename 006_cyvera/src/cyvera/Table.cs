@@ -97,7 +97,7 @@ namespace cyvera
         else
           if ((rr + 1) < arTrow.Count)
           {
-            if (cc < ((ArrayList)arTrow[rr + 1]).Count)
+            if (cc >= 0 && cc < ((ArrayList)arTrow[rr + 1]).Count)
             {
               if (((Cell)((ArrayList)arTrow[rr + 1])[cc]).y2 == 0)
                 ((Cell)((ArrayList)arTrow[rr + 1])[cc]).y2 = ((Cell)((ArrayList)arTrow[rr + 1])[cc]).y1;
