@@ -237,7 +237,7 @@ namespace cyvera
       for (int i = 0; i < tf.arColorBk.Count; i++)
       {
         arColorBk.Add(new ColorBkStruct(((ColorBkStruct)tf.arColorBk[i]).color,
-          ((ColorBkStruct)tf.arColorBk[i]).color,
+          ((ColorBkStruct)tf.arColorBk[i]).shading,
           ((ColorBkStruct)tf.arColorBk[i]).bposx,
           ((ColorBkStruct)tf.arColorBk[i]).dposx,
           ((ColorBkStruct)tf.arColorBk[i]).bposy,
@@ -248,7 +248,7 @@ namespace cyvera
       for (int i = 0; i < tf.arColorBk2.Count; i++)
       {
         arColorBk2.Add(new ColorBkStruct(((ColorBkStruct)tf.arColorBk2[i]).color,
-          ((ColorBkStruct)tf.arColorBk2[i]).color,
+          ((ColorBkStruct)tf.arColorBk2[i]).shading,
           ((ColorBkStruct)tf.arColorBk2[i]).bposx,
           ((ColorBkStruct)tf.arColorBk2[i]).dposx,
           ((ColorBkStruct)tf.arColorBk2[i]).bposy,
