@@ -12,7 +12,7 @@ namespace cyvera
         public void ReplaseHexToUnicod(XRef xref, Fonts f, Colors c, TextFormat tf, PageProperties pp, CTextStyle ts, byte[] rtfByte, ByteClass newLine, byte[] keyWord)
         {
             int codePage = tf.fCharSet;
-            if (codePage == 134 || codePage == 136 || codePage == 128 || codePage == 129 || codePage == 130 || codePage == 163 || codePage == 178)
+            if (codePage == 134 || codePage == 136 || codePage == 128 || codePage == 129 || codePage == 130)
             {
                 while (rtfByte[tf.posRtf] != '\\' && rtfByte[tf.posRtf + 1] != '\'')
                 {
@@ -150,12 +150,6 @@ namespace cyvera
                             s = ConvertToEncoding(s, Encoding.GetEncoding(950), Encoding.Unicode);
                         }
                         break;
-                    case 163:
-                        s = ConvertToEncoding(s, Encoding.GetEncoding(1258), Encoding.Unicode);
-                        break;
-                    case 178:
-                        s = ConvertToEncoding(s, Encoding.GetEncoding(1256), Encoding.Unicode);
-                        break;
 
                     case 131:
                     case 132:
@@ -177,7 +171,7 @@ namespace cyvera
                 }
                 tf.fontNamePdf = ((FontOne)f.GetFontByNum(xref, tf, ts)).fnamePdf;
             }
-            else if (codePage == 161 || codePage == 177 || codePage == 162 || codePage == 178 || codePage == 179 || codePage == 180 || codePage == 181 || codePage == 204 || codePage == 222 || codePage == 238 || codePage == 0 || codePage == 2 || codePage == 186)
+            else if (codePage == 161 || codePage == 177 || codePage == 162 || codePage == 178 || codePage == 179 || codePage == 180 || codePage == 181 || codePage == 204 || codePage == 222 || codePage == 238 || codePage == 0 || codePage == 2 || codePage == 186 || codePage == 163)
             {
                 int value = ReadHex(rtfByte, tf.posRtf - 1, 2);
                 if (value == -1)
@@ -194,6 +188,9 @@ namespace cyvera
                         break;
                     case 162:
                         s = ConvertToEncoding(s, Encoding.GetEncoding(1254), Encoding.Unicode);
+                        break;
+                    case 163:
+                        s = ConvertToEncoding(s, Encoding.GetEncoding(1258), Encoding.Unicode);
                         break;
                     case 177:
                         s = ConvertToEncoding(s, Encoding.GetEncoding(1255), Encoding.Unicode);

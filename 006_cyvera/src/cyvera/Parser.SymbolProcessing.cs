@@ -449,7 +449,7 @@ if (!tf.endLine && !tf.symbolHexWrite && !tf.symbolWrite && !tf.symbolUnicodDele
 				tf.symbolUnicodDeleteNext = false;
 				if (tf.symbolHexWrite) {
 					if (tf.fCharSet == 128 || tf.fCharSet == 129 || tf.fCharSet == 130 || tf.fCharSet == 136
-						|| tf.fCharSet == 163 || tf.fCharSet == 178 || tf.fCharSet == 134 || tf.fCharSet == 134)
+						|| tf.fCharSet == 134 || tf.fCharSet == 134)
 								tf.posRtf = tf.posRtf + 4;
 
 				}
