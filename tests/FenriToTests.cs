@@ -195,6 +195,8 @@ public class FenriToTests : IDisposable
         Assert.DoesNotContain("Hello", File.ReadAllText(In("two.txt")));
         Assert.Equal(Status.Ok, Run("-pr=0,2-1", "-dpi=10", pdf, In("range.png")));
         Assert.Equal(new[] { "range_p1.png", "range_p2.png" }, Directory.GetFiles(dir, "range*").Select(Path.GetFileName).OrderBy(n => n));
+        Assert.Equal(Status.Ok, Run("-pr=2 2-2", "-dpi=10", pdf, In("spaced.png")));
+        Assert.Equal(new[] { "spaced_p2.png" }, Directory.GetFiles(dir, "spaced*").Select(Path.GetFileName));
     }
 
     [Fact]

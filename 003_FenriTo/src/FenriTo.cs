@@ -480,8 +480,8 @@ namespace FenriTo
             }
 
             // Page ranges are in the form Start[-End] whereas the end could also be empty.
-            // this ranges are seperated by ','.
-            string[] arr = ranges.Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            // this ranges are seperated by ',' or ' '.
+            string[] arr = ranges.Trim().Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var rng in arr)
             {
                 string[] arr2 = rng.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
