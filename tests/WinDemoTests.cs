@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -188,6 +189,38 @@ public class WinDemoTests : IDisposable
         {
             Assert.Equal(Path.Combine(dir, "Case.XML"), Field(f, "ProfileName"));
         }
+    }
+
+    // The save dialog is closed as soon as it shows; its boxes hold the suggested name and folder.
+    [Fact]
+    public void SaveDialogSuggestsTheInputsNameAndFolder()
+    {
+        Func<string, string[]> suggest = input =>
+        {
+            using (var f = new Form1(new[] { "/restoredefaults", "/nosave", "/infile:" + input }))
+            using (var timer = new Timer { Interval = 100 })
+            {
+                string[] shown = null;
+                f.Show();
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form d in Application.OpenForms)
+                        if (d != f && d.Visible)
+                        {
+                            shown = d.Controls.OfType<ComboBox>().Select(c => c.Text).ToArray();
+                            d.Close();
+                            break;
+                        }
+                };
+                timer.Start();
+                Call(f, "button6_Click", null, null);
+                return shown;
+            }
+        };
+        Assert.Contains("report", suggest(@"C:\Docs\report.rtf"));
+        var named = suggest(Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "my.docs")).FullName, "report"));
+        Assert.Contains("report", named);
+        Assert.Contains("my.docs", named);
     }
 
     [Fact]

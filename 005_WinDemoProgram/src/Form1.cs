@@ -466,9 +466,10 @@ namespace WinDemoProgram
 			}
 			else
 			{
-				// Assumes the path has a backslash and a dot after it; otherwise Substring throws.
-				int Level = infile.Text.LastIndexOf("\\");
+				// The folder keeps its closing separator; a name without a dot after it is taken whole.
+				int Level = infile.Text.LastIndexOfAny(new char[]{'\\','/'})+1;
 				int Level2 = infile.Text.LastIndexOf(".");
+				if(Level2<Level)Level2 = infile.Text.Length;
 				string Dir = infile.Text.Substring(0, Level);
 				string File = infile.Text.Substring(Level, Level2 - Level);
 				saveFileDialog1.FileName = File;
