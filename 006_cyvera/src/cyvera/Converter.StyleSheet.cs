@@ -522,6 +522,7 @@ for ( ; ( css.b[ i ] != q.ami( q.am("ew=="))[0] ) && ( i < cssParams.buf_size );
 else
 {
 ResolveSelectorTag(((CSSstyles)cssParams.CSS_style[ k ]).name, (CSSstyles)cssParams.CSS_style[ k ]);
+l_multiselector_number--;
 }
 parsePos = i;
 ParseCssBlock(css, ref parsePos,
@@ -535,7 +536,7 @@ ParseCssProperties( css, ref i,
 						ref formatter );
 k++;
 }
-if ( l_multiselector_number > 1 ) // if selector like ".classname, .classname ..." - copy styles for each selector
+if ( l_multiselector_number > 0 ) // if selector like ".classname, .classname ..." - copy styles for each selector
 {
 for ( ; l_multiselector_number != 0; l_multiselector_number-- )
 {
