@@ -540,7 +540,7 @@ if ( l_multiselector_number > 0 ) // if selector like ".classname, .classname ..
 {
 for ( ; l_multiselector_number != 0; l_multiselector_number-- )
 {
-if ( k < cssParams.styles - 1 )
+if ( k < cssParams.styles )
 {
 ((CSSstyles)cssParams.CSS_style[ k - 1 ]).CopyCSS_styles((CSSstyles)cssParams.CSS_style[ k ]);
 ParseSelector(css, ref selectorPos, cssParams.buf_size, ((CSSstyles)cssParams.CSS_style[k]).name);
