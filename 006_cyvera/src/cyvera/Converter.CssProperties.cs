@@ -378,7 +378,7 @@ namespace cyvera
           if (number > 0.0)
           {
             style.ablaze.b[9] = 1;
-            style.top = (byte) number;
+            style.top = (int) number;
           }
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[10]) == 0)
@@ -388,7 +388,7 @@ namespace cyvera
           if (number > 0.0)
           {
             style.ablaze.b[10] = 1;
-            style.left = (byte) number;
+            style.left = (int) number;
           }
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[11]) == 0)
@@ -398,7 +398,7 @@ namespace cyvera
           if (number > 0.0)
           {
             style.ablaze.b[11] = 1;
-            style.width = (byte) number;
+            style.width = (int) number;
             if (bcCssValue.IndexOf(q.am("JQA=")) != -1)
               style.width_in_percent = true;
             else
