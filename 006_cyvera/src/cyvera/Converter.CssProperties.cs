@@ -250,7 +250,7 @@ namespace cyvera
           {
             size = Math.Round(size, 1);
             style.ablaze.b[3] = 1;
-            style.font_size = (byte) (size * 2.0);
+            style.font_size = (int) (size * 2.0);
           }
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[4]) == 0 || bcCssValue.byteCmpi(q.am("")) == 0)
@@ -327,7 +327,7 @@ namespace cyvera
               if (size > this.minFontSize && size < this.maxFontSize)
               {
                 style.ablaze.b[3] = 1;
-                style.font_size = (byte) (size * 2.0);
+                style.font_size = (int) (size * 2.0);
               }
             }
             if (bcCssValue.IndexOfBegin(q.am("cAB0AA==")) != -1)
@@ -336,7 +336,7 @@ namespace cyvera
               if (size > this.minFontSize && size < this.maxFontSize)
               {
                 style.ablaze.b[3] = 1;
-                style.font_size = (byte) (size * 2.0);
+                style.font_size = (int) (size * 2.0);
               }
             }
             if (bcCssValue.byteCmpi((string) cssParams.names[1]) == 0)
