@@ -50,7 +50,7 @@ namespace cyvera
       string text = "";
       string fileName = cssParams.file_name.ByteToString();
       bool isUrl = false;
-      if (fileName.Length > 6 && (fileName[0] == 'h' || fileName[0] == 'H') && (fileName[1] == 't' || fileName[1] == 'T') && (fileName[2] == 't' || fileName[2] == 'T') && (fileName[3] == 'p' || fileName[3] == 'P') && fileName[4] == ':' && fileName[5] == '/' && fileName[6] == '/')
+      if (fileName.Length > 6 && (fileName[0] == 'h' || fileName[0] == 'H') && (fileName[1] == 't' || fileName[1] == 'T') && (fileName[2] == 't' || fileName[2] == 'T') && (fileName[3] == 'p' || fileName[3] == 'P') && fileName[4] == ':' && fileName[5] == '/' && fileName[6] == '/' || fileName.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
         isUrl = true;
       try
       {
