@@ -50,7 +50,7 @@ namespace cyvera
       string text = "";
       string fileName = cssParams.file_name.ByteToString();
       bool isUrl = false;
-      if (fileName.Length > 6 && (fileName[0] == 'h' || fileName[0] == 'H') && (fileName[1] == 't' || fileName[1] == 'T') && (fileName[2] == 't' || fileName[2] == 'T') && (fileName[3] == 'p' || fileName[3] == 'P') && fileName[4] == ':' && fileName[5] == '/' && fileName[6] == '/')
+      if (fileName.Length > 6 && (fileName[0] == 'h' || fileName[0] == 'H') && (fileName[1] == 't' || fileName[1] == 'T') && (fileName[2] == 't' || fileName[2] == 'T') && (fileName[3] == 'p' || fileName[3] == 'P') && fileName[4] == ':' && fileName[5] == '/' && fileName[6] == '/' || fileName.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
         isUrl = true;
       try
       {
@@ -250,7 +250,7 @@ namespace cyvera
           {
             size = Math.Round(size, 1);
             style.ablaze.b[3] = 1;
-            style.font_size = (byte) (size * 2.0);
+            style.font_size = (int) (size * 2.0);
           }
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[4]) == 0 || bcCssValue.byteCmpi(q.am("")) == 0)
@@ -327,7 +327,7 @@ namespace cyvera
               if (size > this.minFontSize && size < this.maxFontSize)
               {
                 style.ablaze.b[3] = 1;
-                style.font_size = (byte) (size * 2.0);
+                style.font_size = (int) (size * 2.0);
               }
             }
             if (bcCssValue.IndexOfBegin(q.am("cAB0AA==")) != -1)
@@ -336,7 +336,7 @@ namespace cyvera
               if (size > this.minFontSize && size < this.maxFontSize)
               {
                 style.ablaze.b[3] = 1;
-                style.font_size = (byte) (size * 2.0);
+                style.font_size = (int) (size * 2.0);
               }
             }
             if (bcCssValue.byteCmpi((string) cssParams.names[1]) == 0)
@@ -378,7 +378,7 @@ namespace cyvera
           if (number > 0.0)
           {
             style.ablaze.b[9] = 1;
-            style.top = (byte) number;
+            style.top = (int) number;
           }
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[10]) == 0)
@@ -388,7 +388,7 @@ namespace cyvera
           if (number > 0.0)
           {
             style.ablaze.b[10] = 1;
-            style.left = (byte) number;
+            style.left = (int) number;
           }
         }
         else if (bcCssValue.byteCmpi((string) cssParams.names[11]) == 0)
@@ -398,7 +398,7 @@ namespace cyvera
           if (number > 0.0)
           {
             style.ablaze.b[11] = 1;
-            style.width = (byte) number;
+            style.width = (int) number;
             if (bcCssValue.IndexOf(q.am("JQA=")) != -1)
               style.width_in_percent = true;
             else
