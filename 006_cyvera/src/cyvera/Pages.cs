@@ -482,8 +482,8 @@ namespace cyvera
                         break;
                     }
                     fn.Stream.b[posString] = (byte) ('0' + (float) Pos/mult);
+                    Pos = Pos%mult;
                     mult /= 10;
-                    Pos = Pos%10;
                     posString++;
                 }
             }
