@@ -232,7 +232,7 @@ namespace cyvera.HtmlToRtf
                         bAsterisk = true;
                         if (etalon.len - 1 == i)
                         {
-                            i = text.len;
+                            i = etalon.len;
                             break;
                         }
                     }
