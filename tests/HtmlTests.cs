@@ -115,4 +115,24 @@ public class HtmlTests
         Assert.Equal(0, code);
         Assert.Contains("Web page text", File.ReadAllText(rtf));
     }
+
+    [Fact]
+    public void ConvertFileWritesAnOutputNamedWithoutAFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "htmltests", "bare"), was = Directory.GetCurrentDirectory();
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "page.html"), "<p>Bare name text</p>");
+        File.Delete(Path.Combine(dir, "out.rtf"));
+        Directory.SetCurrentDirectory(dir);
+        try
+        {
+            Assert.Equal(0, new Converter().ConvertFile("page.html", "out.rtf"));
+            Assert.Contains("Bare name text", File.ReadAllText("out.rtf"));
+            Assert.Equal(0, new Converter().ConvertFile("page.html", "out.rtf"));
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(was);
+        }
+    }
 }

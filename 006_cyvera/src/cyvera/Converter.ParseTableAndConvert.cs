@@ -902,6 +902,9 @@ namespace cyvera
 				   break;
 				}
 			}
+			//a file name with no folder before it
+			if (ch == 0 && dotReached && !Directory.Exists(outFolder))
+				fileNameInOutputDir = true;
 
 			if (File.Exists(outFolder))
 			{
