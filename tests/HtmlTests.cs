@@ -129,6 +129,8 @@ public class HtmlTests
             Assert.Equal(0, new Converter().ConvertFile("page.html", "out.rtf"));
             Assert.Contains("Bare name text", File.ReadAllText("out.rtf"));
             Assert.Equal(0, new Converter().ConvertFile("page.html", "out.rtf"));
+            File.WriteAllText("out", "");
+            Assert.Equal(0, new Converter().ConvertFile("page.html", "out"));
         }
         finally
         {

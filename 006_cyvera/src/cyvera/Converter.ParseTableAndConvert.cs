@@ -920,7 +920,7 @@ namespace cyvera
 				{
 					if (fileNameInOutputDir == false)
 					{
-						sOutputDir = Path.GetDirectoryName(outFolder);
+						sOutputDir = Path.GetDirectoryName(Path.GetFullPath(outFolder));
 
 						if (sOutputDir[sOutputDir.Length - 1] != '\\'
 							|| sOutputDir[sOutputDir.Length - 1] != '/')
