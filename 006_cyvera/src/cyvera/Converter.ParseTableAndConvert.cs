@@ -902,6 +902,9 @@ namespace cyvera
 				   break;
 				}
 			}
+			//a file name with no folder before it
+			if (ch == 0 && dotReached && !Directory.Exists(outFolder))
+				fileNameInOutputDir = true;
 
 			if (File.Exists(outFolder))
 			{
@@ -917,7 +920,7 @@ namespace cyvera
 				{
 					if (fileNameInOutputDir == false)
 					{
-						sOutputDir = Path.GetDirectoryName(outFolder);
+						sOutputDir = Path.GetDirectoryName(Path.GetFullPath(outFolder));
 
 						if (sOutputDir[sOutputDir.Length - 1] != '\\'
 							|| sOutputDir[sOutputDir.Length - 1] != '/')
