@@ -154,7 +154,7 @@ internal sealed class StandardEncryption : CryptoHandlerBase
     }
 
     /// <summary>
-    /// Bit 1 of the engine result stores the password as the user password, bit 2 as the owner
+    /// Bit 1 of the engine result stores the password as the owner password, bit 2 as the user
     /// password. Zero stores neither.
     /// </summary>
     internal bool TryAuthenticate(string password)
@@ -163,11 +163,11 @@ internal sealed class StandardEncryption : CryptoHandlerBase
 
         if ((result & 1) != 0)
         {
-            _user_password_string = password;
+            _owner_password_string = password;
         }
         if ((result & 2) != 0)
         {
-            _owner_password_string = password;
+            _user_password_string = password;
         }
 
         // A failed attempt clears the flag even after an earlier success.
