@@ -986,11 +986,11 @@ internal sealed class StandardEncryption : CryptoHandlerBase
 
         private static readonly Encoding passwordEncoding = Encoding.GetEncoding(ResourceStringDecoder.GetString(508451268));
         /// <summary>
-        /// These are shared by all engines and carry state between calls, so each use resets or
+        /// Each engine has its own and they carry state between calls, so each use resets or
         /// rekeys them first.
         /// </summary>
-        protected static Rc4Cipher rc4Cipher = new Rc4Cipher();
-        protected static IDigest md5 = DigestUtilities.GetDigest(ResourceStringDecoder.GetString(508146255));
+        protected Rc4Cipher rc4Cipher = new Rc4Cipher();
+        protected IDigest md5 = DigestUtilities.GetDigest(ResourceStringDecoder.GetString(508146255));
         protected static readonly byte[] passwordPadding = new byte[]
         {
             40, 191, 78, 94, 78, 117, 138, 65, 100, 0, 78, 86, 255, 250, 1, 8,
@@ -1020,7 +1020,7 @@ internal sealed class StandardEncryption : CryptoHandlerBase
             return result;
         }
 
-        protected static byte[] ComputeMd5(byte[] message, int offset, int length)
+        protected byte[] ComputeMd5(byte[] message, int offset, int length)
         {
             md5.Reset();
             md5.BlockUpdate(message, offset, length);
