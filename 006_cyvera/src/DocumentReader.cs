@@ -237,6 +237,10 @@ internal sealed class DocumentReader
                     throw new InvalidDataException("Invalid cross-reference field widths.");
             }
 
+            // Only a PNG predictor (10 and up) gives each row a leading tag byte and predicts it
+            // from the row above; without one the rows are stored as they are.
+            bool Zpredicted = Regex.IsMatch(rawData, @"/Predictor\s*1\d");
+
             this.BaseStream.Seek(offset, System.IO.SeekOrigin.Begin);
 
             long Zpos = IndexOfMarker(this.BaseStream, ResourceStringDecoder.GetString(508451552));
@@ -258,7 +262,7 @@ internal sealed class DocumentReader
                 byte[] PreviousLine = new byte[Math.Min(lineLength - 1, result.Length)];
                 byte[] PredictedLine;
 
-                for (var i = 1; lineLength > 1 && (long)i + lineLength - 1 <= result.Length;)
+                for (var i = Zpredicted ? 1 : 0; lineLength > 1 && (long)i + lineLength - 1 <= result.Length;)
                 {
                     PredictedLine = new byte[lineLength - 1];
 
@@ -281,9 +285,10 @@ internal sealed class DocumentReader
                             oCrossRefAddresses.Add(-ai);
                     }
 
-                    PreviousLine = PredictedLine;
+                    if (Zpredicted)
+                        PreviousLine = PredictedLine;
 
-                    i += lineLength;
+                    i += Zpredicted ? lineLength : lineLength - 1;
                 }
             }
         }
