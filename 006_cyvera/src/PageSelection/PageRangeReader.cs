@@ -55,7 +55,7 @@ namespace PageSelection
 			else
 			{
 				// get an array of page range, ex: 1,3,6-9
-				string[] a = PageSpec.Split(new char[]{',',' ', ';'});
+				string[] a = PageSpec.Split(new char[]{',',' ', ';'}, StringSplitOptions.RemoveEmptyEntries);
 
 				// select item
 				foreach(string s in a)
