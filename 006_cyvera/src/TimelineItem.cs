@@ -51,9 +51,9 @@ internal sealed class TimelineItem : ShapeElement {
 			left = dimension.ComputeSize();
 		}
 		if (this.element.GetContextType() == ContextType.ComboBox || this.element.GetContextType() == ContextType.DropDownList) {
-			// The width is the widest entry text plus 20; at least one entry is needed, because
-			// Max over an empty sequence throws.
-			width = ((IEnumerable<ReferenceEntry>)this.element.GetProperties().GetEntries()).Select((ReferenceEntry entry) => entry.GetText()).Max((string text) => context.Measurer.MeasureString(text, this.GetOwner2())) + 20.0;
+			// The width is the widest entry text plus 20; a list with no entries counts its widest
+			// text as 0, so the width is 20.
+			width = ((IEnumerable<ReferenceEntry>)this.element.GetProperties().GetEntries()).Select((ReferenceEntry entry) => entry.GetText()).Select((string text) => context.Measurer.MeasureString(text, this.GetOwner2())).DefaultIfEmpty().Max() + 20.0;
 			this.SetExtent(new Bounds(left, this.GetLineBounds().Right(), width + this.GetOwner2().Padding.Value, this.GetLineBounds().Bottom()));
 		} else if (this.element.GetContextType() == ContextType.PlainText || this.element.GetContextType() == ContextType.RichText) {
 			lineCount = 1.0;
