@@ -6,7 +6,7 @@
 /// its left operand from the next level down. When the current character is its operator, the level
 /// advances past it and parses the right operand, calling itself for '+' and '*' and looping left to
 /// right over the next level down for '-' and '/'. Whitespace is skipped only after a
-/// number token.
+/// number token and after the ')' of a nested group or calc call.
 /// </summary>
 internal static class ExpressionParser
 {
@@ -40,7 +40,7 @@ internal static class ExpressionParser
     {
         INamed expression = ParseSum(source);
         // No spaces are skipped before this check, so ')' must come right after the last token or
-        // after the trailing spaces a number already consumed.
+        // after the trailing spaces a number or a nested group already consumed.
         if (expression != null && source.CurrentChar() == ')')
         {
             CharLookup.Advance(source);
@@ -144,20 +144,25 @@ internal static class ExpressionParser
     }
 
     /// <summary>
-    /// A '(' is consumed here and its matching ')' is consumed by ParseGroup. A nested calc call
-    /// goes the same way once ConsumeCall has taken its opener. Anything else must be a number.
+    /// A '(' is consumed here and its matching ')' is consumed by ParseGroup, and the spaces after
+    /// it are skipped here so an operator may follow them. A nested calc call goes the same way
+    /// once ConsumeCall has taken its opener. Anything else must be a number.
     /// </summary>
     private static INamed ParsePrimary(this StringSource source)
     {
         if (source.CurrentChar() == '(')
         {
             CharLookup.Advance(source);
-            return ParseGroup(source);
+            INamed group = ParseGroup(source);
+            CharLookup.SkipSpaces(source);
+            return group;
         }
 
         if (TokenReader.ConsumeCall(source, Keywords2.Calc))
         {
-            return ParseGroup(source);
+            INamed call = ParseGroup(source);
+            CharLookup.SkipSpaces(source);
+            return call;
         }
 
         return ParseNumber(source);
