@@ -234,59 +234,6 @@ internal abstract partial class BaseNode {
     }
 
     /// <summary>
-    /// Each Enumerate method returns a new lazy sequence that starts at this node and passes
-    /// includeSelf through; the walking is done by the nested chain types.
-    /// </summary>
-    public IEnumerable<BaseNode> EnumeratePreviousItems(bool includeSelf) {
-        return new BaseNode.SelfAndNextChain(-2) {
-            owner = this,
-            includeSelf = includeSelf
-        };
-    }
-
-    public IEnumerable<BaseNode> EnumeratePreviousOwned(bool includeSelf) {
-        return new BaseNode.NextChain(-2) {
-            owner = this,
-            includeSelf = includeSelf
-        };
-    }
-
-    public IEnumerable<BaseNode> EnumeratePreviousValued(bool includeSelf) {
-        return new BaseNode.OutlineChain(-2) {
-            owner = this,
-            includeSelf = includeSelf
-        };
-    }
-
-    public IEnumerable<BaseNode> EnumerateNextItems(bool includeSelf) {
-        return new BaseNode.ParentChain(-2) {
-            owner = this,
-            includeSelf = includeSelf
-        };
-    }
-
-    public IEnumerable<BaseNode> EnumerateNextOwned(bool includeSelf) {
-        return new BaseNode.LinkedChain(-2) {
-            owner = this,
-            includeSelf = includeSelf
-        };
-    }
-
-    public IEnumerable<BaseNode> EnumerateNextValued(bool includeSelf) {
-        return new BaseNode.RootChain(-2) {
-            owner = this,
-            includeSelf = includeSelf
-        };
-    }
-
-    public IEnumerable<BaseNode> EnumerateAll(bool includeSelf) {
-        return new BaseNode.PreviousChain(-2) {
-            owner = this,
-            includeSelf = includeSelf
-        };
-    }
-
-    /// <summary>
     /// Defaults to the extent width; overrides may measure length differently.
     /// </summary>
     public virtual double GetLength() {
