@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 
-internal sealed partial class ArchiveEntry : SyntaxEntry
+internal sealed partial class ArchiveEntry
 {
     private sealed partial class ArchiveEntryEnumerator : System.Collections.IEnumerator, System.Collections.IEnumerable, System.IDisposable, System.Collections.Generic.IEnumerable<ArchiveEntry>, System.Collections.Generic.IEnumerator<ArchiveEntry>
     {
