@@ -1,6 +1,6 @@
-internal sealed class BlockCollection : TypedCollection<cbb>
+internal sealed class BlockCollection2 : TypedCollection<cbb>
 {
-    internal BlockCollection(TreeNode owner) : base(owner, (bji)1)
+    internal BlockCollection2(TreeNode owner) : base(owner, (bji)1)
     {
     }
 
