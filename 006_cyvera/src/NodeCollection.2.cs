@@ -1,6 +1,6 @@
-internal sealed class NodeCollection : TypedNodeList<WrapperNode> {
+internal sealed class WrapperNodeCollection : TypedNodeList<WrapperNode> {
 
-	internal NodeCollection(TreeNode owner) : base(owner, new NodeKind[] { NodeKind.Wrapper }) {
+	internal WrapperNodeCollection(TreeNode owner) : base(owner, new NodeKind[] { NodeKind.Wrapper }) {
 	}
 
 	/// <summary>Ensure the 1st element is a wrapper node. Other content is placed inside a new wrapper</summary>

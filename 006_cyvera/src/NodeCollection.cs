@@ -5,9 +5,9 @@
  */
 using System.Collections.Generic;
 
-internal sealed class NodeCollection : ElementListBase<BookmarkRange>
+internal sealed class BookmarkRangeCollection : ElementListBase<BookmarkRange>
 {
-	internal NodeCollection(ChildElement owner)
+	internal BookmarkRangeCollection(ChildElement owner)
 		: base(owner, new ElementKind2[] { ElementKind2.Bookmark })
 	{
 	}
