@@ -20,7 +20,7 @@ internal sealed class NodeCollection : TypedNodeList<WrapperNode> {
 		}
 
 		// need to add a container
-		if (node is ContentNode || node is ScopeNode || node is ajz) {
+		if (node is ContentNode || node is ScopeTreeNode || node is ajz) {
 			// The new wrapper takes the node's tux() value, which InsertNode checks against the
 			// owner's before adding.
 			WrapperNode wrapper = new WrapperNode(node.tux());

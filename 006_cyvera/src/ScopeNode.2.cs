@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 
-internal abstract partial class ScopeNode : TreeNode {
+internal abstract partial class ScopeTreeNode : TreeNode {
 
 	/// <summary>Walk the nodes reached by ymb, starting with this node when it is a leaf</summary>
-	internal IEnumerable<ScopeNode> WalkDescendants(bool includeSelf, ScopeNode boundary) {
-		ScopeNode node;
+	internal IEnumerable<ScopeTreeNode> WalkDescendants(bool includeSelf, ScopeTreeNode boundary) {
+		ScopeTreeNode node;
 		// Text, named and non-parent nodes count as leaves and may start the walk themselves; a
 		// parent always starts at ymb(boundary).
 		if (includeSelf && (this is TextNode || this is NamedNode || !(this is ParentNode))) {
@@ -19,8 +19,8 @@ internal abstract partial class ScopeNode : TreeNode {
 	}
 
 	/// <summary>Walk the nodes reached by yma, starting with this node when it is a leaf</summary>
-	internal IEnumerable<ScopeNode> WalkExtendedDescendants(bool includeSelf, ScopeNode boundary) {
-		ScopeNode node;
+	internal IEnumerable<ScopeTreeNode> WalkExtendedDescendants(bool includeSelf, ScopeTreeNode boundary) {
+		ScopeTreeNode node;
 		// Same leaf rule as WalkDescendants, but stepping with yma.
 		if (includeSelf && (this is TextNode || this is NamedNode || !(this is ParentNode))) {
 			node = this;
