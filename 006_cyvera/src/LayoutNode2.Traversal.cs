@@ -6,12 +6,12 @@ internal partial class LayoutNode2
 {
 	public TextRange BuildDefault()
 	{
-		return Build(LayoutOptions.Default());
+		return Build(LayoutOptions.GetDefault());
 	}
 
 	public IEnumerable<GroupList> EnumerateDefaultOutlines()
 	{
-		return EnumerateOutlines(LayoutOptions.Default());
+		return EnumerateOutlines(LayoutOptions.GetDefault());
 	}
 
 	public override string ToString()
