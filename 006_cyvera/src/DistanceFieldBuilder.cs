@@ -491,10 +491,10 @@ internal sealed class DistanceFieldBuilder : TM
 		// top then returns early.
 		if (source.Z)
 		{
-			this.Dilate(source.BMFgU(), stride, rows, plane);
-			this.Dilate(source.BMFgy(), stride, rows, plane);
-			this.Dilate(source.BMFgC(), stride, rows, plane);
-			this.Dilate(source.BMFgu(), stride, rows, plane);
+			this.Dilate(source.TopRight(), stride, rows, plane);
+			this.Dilate(source.BottomLeft(), stride, rows, plane);
+			this.Dilate(source.BottomRight(), stride, rows, plane);
+			this.Dilate(source.TopLeft(), stride, rows, plane);
 		}
 	}
 }
