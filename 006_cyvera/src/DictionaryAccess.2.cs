@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 internal static partial class DictionaryAccess
 {
-	public static IEnumerable<PdfDictionary> EnumerateChain(PdfDictionary start, bool includeSelf, Func<PdfDictionary, PdfDictionary> walker)
+	public static IEnumerable<PdfDictionary> WalkChain(PdfDictionary start, bool includeSelf, Func<PdfDictionary, PdfDictionary> walker)
 	{
 		if (start == null)
 		{

@@ -127,17 +127,12 @@ internal static partial class DictionaryAccess
 	}
 
 	/// <summary>
-	/// Hands the start dictionary, includeSelf and next to NodeChainEnumerable and returns it to
-	/// the caller.
+	/// Hands the start dictionary, includeSelf and next to WalkChain and returns its lazy sequence
+	/// to the caller.
 	/// </summary>
 	public static IEnumerable<PdfDictionary> EnumerateChain(this PdfDictionary dictionary, bool includeSelf, Func<PdfDictionary, PdfDictionary> next)
 	{
-		return new DictionaryAccess.NodeChainEnumerable(-2)
-		{
-			cmn = dictionary,
-			D = includeSelf,
-			M = next
-		};
+		return DictionaryAccess.WalkChain(dictionary, includeSelf, next);
 	}
 
 	public static IEnumerable<PdfDictionary> EnumerateChain(this PdfDictionary dictionary, bool includeSelf)
